@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class BaseServerPacket : BasePacket
+{
+	public abstract int GetOpcode();
+	protected BaseServerPacket(){}
+}
