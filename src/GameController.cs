@@ -463,9 +463,9 @@ public class GameController : IgnoreTimeScale
 		
 		iTdl = (GameObject)Instantiate( DragonPrefab[6] , new Vector3( 0 , 0 , 0 ) , Quaternion.identity );
 
-		ObjectAction.InitActionData( StoryData );
+		ObjectAction.InitActionData( StoryData , null , null );
 		ObjectAction OA = iTdl.AddComponent<ObjectAction>();
-		OA.SetAction( "story" , ObjectAction.ActionType.APPEAR , string.Empty , false , false , new ObjectAction.ActionComplete( StoryFinished ) );
+		OA.SetAction( "story" , ObjectAction.ActionType.APPEAR , string.Empty , false , false , new ObjectAction.ActionComplete( StoryFinished ) , null );
 		
 		Instantiate( iFightingEffect , new Vector3( 1 , 0 , 0 ) , Quaternion.identity );
 		Instantiate( iStoryBackground , new Vector3( 0 , 0 , 0 ) , Quaternion.identity );
@@ -1047,7 +1047,7 @@ public class GameController : IgnoreTimeScale
 		}
 
 		//Common Gift
-		Goods[] mGifts = CommonData.GetMyPacket().GetGoodsByType( (int)Goods.GOODS_TYPE.Gift );
+		Goods[] mGifts = CommonData.GetMyPacket().GetGoodsByType( (int)GoodsTemplate.GoodsType.Forever );
 		if( mGifts.Length > 0 )
 		{
 			for( int i = 0; i < mGifts.Length; i++ )
@@ -1680,7 +1680,7 @@ public class GameController : IgnoreTimeScale
 			if( iPlayer.GetEnergy() <= iPlayer.GetEnergyMax() * 0.1f )
 			{
 				//可以复活
-				Goods[] gts = CommonData.GetMyPacket().GetGoodsByType( ( int )Goods.GOODS_TYPE.Protected_Clothing );
+				Goods[] gts = CommonData.GetMyPacket().GetGoodsByType( ( int )GoodsTemplate.GoodsType.Launch_Futou );
 				iPlayer.AddAttribute( gts[0].TT.BA , true );
 				CommonData.GetMyPacket().AddGoods( gts[0].TID , -1 );
 				PlayParticle( iPlayer.iUIHealEffect );
@@ -1717,7 +1717,7 @@ public class GameController : IgnoreTimeScale
 	{
 		// This expects at least one protection cap in the packet. It consumes one and starts the
 		// shield cooldown.
-		Goods[] gts = CommonData.GetMyPacket().GetGoodsByType( ( int )Goods.GOODS_TYPE.Protection_Cap );
+		Goods[] gts = CommonData.GetMyPacket().GetGoodsByType( ( int )GoodsTemplate.GoodsType.Launch_Shield );
 		CommonData.GetMyPacket().AddGoods( gts[0].TID , -1 );
 
 		iHudunCDTime = gts[0].TT.CDTime;

@@ -30,7 +30,7 @@ public class ListItemShop : MonoBehaviour
         //封装购买按钮
         iButtonBuy.GetComponentInChildren<UILabel>().text = "￥"+CommonData.GetFormatNum(aItem.Price) + ConstData.GetLocalString(9);
         //封装商品名字图标备注
-        if (aType == UIStartShop.ShopType.Common)
+        if (aType == UIStartShop.ShopType.Item)
         {
             //如果服务器上有数据，则用服务器的 没有则用本地的
             if (!string.IsNullOrEmpty(aItem.Name))

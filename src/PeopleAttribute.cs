@@ -232,9 +232,7 @@ public class BaseAttributeName : AbsJsonObject
 		iBANameH.Add("RushTime", ReadString ("rushTime", aData, null));
 		iBANameH.Add("RushCD", ReadString ("rushCD", aData, null));
 		iBANameH.Add("RushConsuem", ReadString ("rushConsuem", aData, null));
-		// The key here is "EsSpeed", while GetBADesShow names the row "ESpeed", so looking up that
-		// row gets null.
-		iBANameH.Add("EsSpeed", ReadString ("esSpeed", aData, null));
+		iBANameH.Add("ESpeed", ReadString ("esSpeed", aData, null));
 		iBANameH.Add("ES", ReadString ("es", aData, null));
 		iBANameH.Add("ESMax", ReadString ("esMax", aData, null));
 		iBANameH.Add("ESCount", ReadString ("esCount", aData, null));

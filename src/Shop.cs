@@ -259,7 +259,7 @@ public class Shop : AbsJsonObject
 				StartController.Controller().PopGain[0].Pop(ConstData.GetLocalString(3), 
 				                                            tempdragon,
 				                                            string.Empty,
-				                                            null);
+				                                            null, false);
 				StartController.Controller ().PlayEffect (19);
 			}
 			else if (aItem.Type[i] == 4)

@@ -498,4 +498,12 @@ public class StartController : IgnoreTimeScale
     }
 
     public bool isShowFirstBuy;
+
+    /// <summary>
+    /// Indexes of iEMAC that PlayEffect takes by name; 13 is the button click.
+    /// </summary>
+    public class MusicEffects
+    {
+        public const int ButtonEffect_1 = 13;
+    }
 }

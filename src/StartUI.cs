@@ -440,7 +440,7 @@ public class StartUI : MonoBehaviour {
                     skillC++;
                 } else if (aSkill == null) {
                     // Don't have
-                    SkillTemplate skillT = CommonData.GetSkillTemplate(i);
+                    SkillTemplate skillT = CommonData.GetSkillTemplate(aHumanTemp.SkillTID[i]);
                     if (CommonData.Money() >= skillT.LevelPrice[0]) {
                         skillC++;
                     }

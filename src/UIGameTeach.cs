@@ -37,7 +37,7 @@ public class UIGameTeach : MonoBehaviour {
 			time -= delat;
 		}else if (time <= 0) {
 			if (GameController.Controller().iTeaching != null) {
-				if(GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.Content)
+				if(GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.Show)
 				{
 					GameController.Controller().CloseTeaching();
 				}
@@ -57,7 +57,7 @@ public class UIGameTeach : MonoBehaviour {
 		BoxCollider box = UIBG.GetComponent<BoxCollider> ();
 		// Only Content steps take clicks on the background, so the player can tap anywhere to move
 		// on; other steps let touches reach the controls below.
-		if (teaching.Type == TeachingTemplate.TeachingType.Content) {
+		if (teaching.Type == TeachingTemplate.TeachingType.Show) {
 			box.enabled = true;
 		}else{
 			box.enabled = false;

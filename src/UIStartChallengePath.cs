@@ -102,7 +102,7 @@ public class UIStartChallengePath : AbsListViewUI {
 			UmengSdk.GetEvent(UmengSdk.UM_Challenge_Type[CommonData.cType]+"PLAY",
 			              	CommonData.GetPathData(CommonData.GetChallengePathID()).Name+"_"+CommonData.GetPathData(CommonData.GetChallengePathID()).ID);
 		} else {
-			StartController.Controller().Pop.PopWait (string.Empty,ConstData.GetLocalString (49),2f);
+			StartController.Controller().Pop.PopWait (string.Empty,ConstData.GetLocalString (49),2f,false,false);
 			StartController.Controller().PlayEffect(18);
 		}
 	}

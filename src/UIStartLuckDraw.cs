@@ -93,7 +93,7 @@ public class UIStartLuckDraw : MonoBehaviour
 			isRefresh = false;
 		}
 
-		LabelTime.text = "下次刷新 [99FF66]" + CommonData.GetFormatTime((long)CommonData.myLuckDrawPool.TimeInteval) + "[-]";
+		LabelTime.text = "下次刷新 [99FF66]" + CommonData.GetFormatTime((long)(CommonData.myLuckDrawPool.TimeInteval * 1000)) + "[-]";
 
 		if (UIGet.activeSelf)
 		{

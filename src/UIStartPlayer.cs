@@ -145,5 +145,11 @@ public class UIStartPlayer : AbsListViewUI
 		StartController.Controller().iUI.ToSkill(tOne.HumanTID, toMain);
 	}
 
+	// The rows send "SelectHuman" here; UIStartRide holds the handler that sets CurrHuman.
+	void SelectHuman(GameObject aUI)
+	{
+		GetComponent<UIStartRide>().SelectHuman(aUI);
+	}
+
 	#endregion
 }

@@ -65,7 +65,7 @@ public class UIStartZoo : MonoBehaviour
 
             // Relies on GetFormatTime returning at least two colon-separated parts, used as two
             // time units with localized suffixes.
-            string[] timeParts = CommonData.GetFormatTime(CommonData.myZoo.CurrFoodTime()).Split(':');
+            string[] timeParts = CommonData.GetFormatTime(CommonData.myZoo.CurrFoodTime() * 1000).Split(':');
             FoodTime.text = ConstData.GetLocalString(55) + timeParts[0] + ConstData.GetLocalString(56)
                 + timeParts[1] + ConstData.GetLocalString(57);
         }

@@ -66,7 +66,7 @@ public class UIStartZooDragonOperate : AbsListViewUI
 		bool isCreated = false;
 		
 		// Treat excludes the selected dragon, dead-from-hunger dragons and the current dragon.
-		if(parent.GetDOType() == UIStartZoo.DragonOperate.Treat)
+		if(parent.GetDOType() == UIStartZoo.DragonOperate.Update)
 		{
 			foreach(DictionaryEntry item in CommonData.myZoo.iDragonH)
 			{
@@ -249,7 +249,7 @@ public class UIStartZooDragonOperate : AbsListViewUI
 	{
 		parent = zoo;
 		price = 0;
-		if(parent.GetDOType() == UIStartZoo.DragonOperate.Treat)
+		if(parent.GetDOType() == UIStartZoo.DragonOperate.Update)
 		{
 			UITitle.text = ConstData.GetLocalString(66);
 			UIPriceTitle.text = ConstData.GetLocalString(67) + ConstData.GetLocalString(68);

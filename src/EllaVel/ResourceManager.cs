@@ -13,7 +13,7 @@ namespace EllaVel
 		private static ResourceManager ins = null;
 		private static GameObject container = null;
 		public static int mUid = 0;
-		private Dictionary<string, ResourcePacket> LocalResVersion = null;
+		private Dictionary<string, ResourcePacket> LocalResVersion = new Dictionary<string, ResourcePacket> ();
 		private Dictionary<string, ResourcePacket> ServerResVersion = null;
 		private List<string> NeedDownFiles = null;
 		public static string mMainVersion = "1";
@@ -32,7 +32,7 @@ namespace EllaVel
 			return ResourceManager.ins;
 		}
 
-		private void Awark ()
+		private void Awake ()
 		{
 			string saved = PlayerPrefs.GetString ("Res", string.Empty);
 			this.ParseVersionFile (saved, this.LocalResVersion);

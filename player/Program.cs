@@ -1,0 +1,222 @@
+// The start: does the engine host's part (loads the first scene, runs frames) and reads the player's
+// commands (tap, swipe, key, wait, show) from standard input, one a line.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public const float FrameTime = 0.02f;
+
+    // Frames keep pace with real time (the player); tests run them at once.
+    public static bool Paced;
+
+    static readonly Stopwatch sClock = Stopwatch.StartNew();
+    static double sGameSeconds;
+
+    public static int Main()
+    {
+        Paced = true;
+        RegisterScenes();
+        EngineHost.LoadScene("StartScene");
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.CompleteAdding();
+        });
+        reader.IsBackground = true;
+        reader.Start();
+        Step();
+        while (!lines.IsCompleted && !EngineHost.QuitRequested)
+        {
+            if (lines.TryTake(out string line))
+            {
+                Execute(line, Console.Out);
+            }
+            Step();
+        }
+        return 0;
+    }
+
+    // The scene content the code requires: the root objects of each scene, and the few placeholder
+    // fields whose exact length the code needs; placeholders do the rest.
+    public static void RegisterScenes()
+    {
+        EngineHost.RegisterScene("StartScene", () =>
+        {
+            new GameObject("StartController").AddComponent<StartController>();
+            new GameObject("SinaSdk").AddComponent<SinaSdk>();
+            new GameObject("ResourceManager").AddComponent<EllaVel.ResourceManager>();
+        });
+        EngineHost.RegisterScene("GameScene", () =>
+        {
+            new GameObject("GameController").AddComponent<GameController>();
+            new GameObject("SinaSdk").AddComponent<SinaSdk>();
+        });
+    }
+
+    // Runs one frame; the player waits for real time to catch up.
+    public static void Step()
+    {
+        EngineHost.Frame(FrameTime);
+        sGameSeconds += FrameTime;
+        if (Paced)
+        {
+            double ahead = sGameSeconds - sClock.Elapsed.TotalSeconds;
+            if (ahead > 0)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(ahead));
+            }
+        }
+    }
+
+    public static void Execute(string commandLine, TextWriter output)
+    {
+        string[] words = commandLine.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return;
+        }
+        switch (words[0])
+        {
+            case "tap":
+                Tap(words, output);
+                break;
+            case "swipe":
+                Swipe(words[1]);
+                break;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                Step();
+                break;
+            case "wait":
+                float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+                for (float t = 0; t < seconds; t += FrameTime)
+                {
+                    Step();
+                }
+                break;
+            case "show":
+                Show(output);
+                break;
+            default:
+                output.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+    }
+
+    static void Tap(string[] words, TextWriter output)
+    {
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        if (target == null)
+        {
+            output.WriteLine("no object: " + (words.Length > 1 ? words[1] : string.Empty));
+            return;
+        }
+        if (words.Length == 2)
+        {
+            target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return;
+        }
+        string method = words[2];
+        ParameterInfo[] parameters = FindParameters(target, method);
+        if (parameters == null)
+        {
+            output.WriteLine("no method " + method + " on " + words[1]);
+            return;
+        }
+        if (parameters.Length == 0)
+        {
+            target.SendMessage(method);
+            return;
+        }
+        object argument = words.Length > 3 ? Convert(words[3], parameters[0].ParameterType) : target;
+        target.SendMessage(method, argument);
+    }
+
+    static ParameterInfo[] FindParameters(GameObject aTarget, string aMethod)
+    {
+        foreach (Component c in aTarget.GetComponents<Component>())
+        {
+            for (Type t = c.GetType(); t != null; t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name == aMethod && m.GetParameters().Length <= 1)
+                    {
+                        return m.GetParameters();
+                    }
+                }
+            }
+        }
+        return null;
+    }
+
+    static object Convert(string aValue, Type aType)
+    {
+        if (aType == typeof(GameObject))
+        {
+            return GameObject.Find(aValue);
+        }
+        if (aType.IsEnum)
+        {
+            return Enum.Parse(aType, aValue, true);
+        }
+        if (aType == typeof(object))
+        {
+            return aValue;
+        }
+        return System.Convert.ChangeType(aValue, aType, CultureInfo.InvariantCulture);
+    }
+
+    // A finger moves across the middle of the screen over a few frames.
+    static void Swipe(string aDirection)
+    {
+        Vector3 from = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        Vector3 way = Vector3.zero;
+        switch (aDirection)
+        {
+            case "left": way = new Vector3(-Screen.width / 3f, 0, 0); break;
+            case "right": way = new Vector3(Screen.width / 3f, 0, 0); break;
+            case "up": way = new Vector3(0, Screen.height / 3f, 0); break;
+            case "down": way = new Vector3(0, -Screen.height / 3f, 0); break;
+        }
+        const int steps = 5;
+        for (int i = 0; i <= steps; i++)
+        {
+            Input.SetMouse(from + way * ((float)i / steps), true);
+            Step();
+        }
+        Input.SetMouse(from + way, false);
+        Step();
+    }
+
+    // The screen: every active label's path and text.
+    static void Show(TextWriter output)
+    {
+        foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+        {
+            if (!label.enabled || !label.gameObject.activeInHierarchy)
+            {
+                continue;
+            }
+            List<string> names = new List<string>();
+            for (Transform t = label.transform; t != null; t = t.parent)
+            {
+                names.Insert(0, t.name);
+            }
+            output.WriteLine(string.Join("/", names) + ": " + label.text);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// The result screen's "you passed a friend" panel, shown by SinaSdk.CompareRank: the friend now
+/// just below the player (SinaSdk.upUserRank) and both scores; ShowOff tells that friend through
+/// Weibo.
+/// </summary>
+public class SinaShowUI : MonoBehaviour
+{
+    public UILabel iName;
+    public UILabel iScore;
+    public UILabel iMyScore;
+
+    public void SetUI()
+    {
+        iName.text = SinaSdk.upUserRank.user.name;
+        iScore.text = SinaSdk.upUserRank.score + "m";
+        iMyScore.text = SinaSdk.myRank.score + "m";
+    }
+
+    public void ShowOff()
+    {
+        SinaSdk.ShowOff(string.Empty + SinaSdk.upUserRank.user.uid, iMyScore.text + " > " + iName.text + " " + iScore.text);
+        Close();
+    }
+
+    public void Close()
+    {
+        NGUITools.SetActive(gameObject, false);
+    }
+}

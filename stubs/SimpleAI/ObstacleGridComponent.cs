@@ -1,0 +1,44 @@
+// Stand-in for ObstacleGridComponent (the SimpleAI navigation library): marks on the object's PathGrid the cells
+// where footprints (FootprintComponent) stand, except the excluded ones; on Rasterize, and every frame while
+// m_rasterizeEveryFrame.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ObstacleGridComponent : MonoBehaviour
+{
+	public bool m_rasterizeEveryFrame = true;
+
+	readonly List<GameObject> m_excluded = new List<GameObject>();
+
+	void Update()
+	{
+		if (m_rasterizeEveryFrame)
+		{
+			Rasterize();
+		}
+	}
+
+	public void AddExcludeFootprint(GameObject go)
+	{
+		if (!m_excluded.Contains(go))
+		{
+			m_excluded.Add(go);
+		}
+	}
+
+	public void Rasterize()
+	{
+		SimpleAI.Navigation.PathGrid grid = GetComponent<PathGridComponent>().PathGrid;
+		for (int i = 0; i < grid.NumberOfRows * grid.NumberOfColumns; ++i)
+		{
+			grid.SetBlocked(i, false);
+		}
+		foreach (FootprintComponent footprint in Object.FindObjectsOfType<FootprintComponent>())
+		{
+			if (!m_excluded.Contains(footprint.gameObject) && footprint.gameObject.activeInHierarchy)
+			{
+				grid.SetBlocked(grid.GetCellIndex(footprint.transform.position), true);
+			}
+		}
+	}
+}

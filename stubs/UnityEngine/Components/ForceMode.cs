@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.ForceMode (Unity engine): how Rigidbody.AddForce applies a force.
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0
+	}
+}

@@ -1,0 +1,124 @@
+// Stand-in for UnityEngine.PlayerPrefs (Unity engine): saved keys in one JSON file at FilePath (default: the
+// PLAYERPREFS_PATH environment variable, else PlayerPrefs.json beside the program); every change is written.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		sealed class Store
+		{
+			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		static string sFilePath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") is string env && env.Length > 0
+			? env : Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
+		static Store sStore;
+
+		// Setting the path makes the next access read that file.
+		public static string FilePath
+		{
+			get { return sFilePath; }
+			set { sFilePath = value; sStore = null; }
+		}
+
+		static Store Data
+		{
+			get
+			{
+				if (sStore == null)
+				{
+					sStore = File.Exists(sFilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(sFilePath)) ?? new Store() : new Store();
+				}
+				return sStore;
+			}
+		}
+
+		public static void Save()
+		{
+			string dir = Path.GetDirectoryName(Path.GetFullPath(sFilePath));
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(sFilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));
+		}
+
+		static void Remove(string key)
+		{
+			Data.ints.Remove(key);
+			Data.floats.Remove(key);
+			Data.strings.Remove(key);
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			Remove(key);
+			Data.ints[key] = value;
+			Save();
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			Remove(key);
+			Data.floats[key] = value;
+			Save();
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Remove(key);
+			Data.strings[key] = value ?? string.Empty;
+			Save();
+		}
+
+		public static int GetInt(string key)
+		{
+			return GetInt(key, 0);
+		}
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			return Data.ints.TryGetValue(key, out int value) ? value : defaultValue;
+		}
+
+		public static float GetFloat(string key)
+		{
+			return GetFloat(key, 0f);
+		}
+
+		public static float GetFloat(string key, float defaultValue)
+		{
+			return Data.floats.TryGetValue(key, out float value) ? value : defaultValue;
+		}
+
+		public static string GetString(string key)
+		{
+			return GetString(key, string.Empty);
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			return Data.strings.TryGetValue(key, out string value) ? value : defaultValue;
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			Remove(key);
+			Save();
+		}
+
+		public static void DeleteAll()
+		{
+			sStore = new Store();
+			Save();
+		}
+	}
+}
