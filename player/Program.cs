@@ -53,6 +53,14 @@ public static class Program
     // fields whose exact length the code needs; placeholders do the rest.
     public static void RegisterScenes()
     {
+        // Pop-ups and panels the scenes keep hidden until the code shows them.
+        foreach (string field in new[] { "StartController.Pop", "StartController.PopGain", "StartController.mSignIn",
+            "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting", "StartUI.iUIHelp",
+            "StartUI.iUIAbout", "StartUI.iUILuckDraw" })
+        {
+            string[] names = field.Split('.');
+            EngineHost.SetFieldInactive(names[0], names[1]);
+        }
         EngineHost.RegisterScene("StartScene", () =>
         {
             new GameObject("StartController").AddComponent<StartController>();
@@ -126,6 +134,15 @@ public static class Program
         }
         if (words.Length == 2)
         {
+            // NGUI sends no click to a disabled button or through a switched-off collider.
+            foreach (Component c in target.GetComponents<Component>())
+            {
+                if ((c is UIButton && !((UIButton)c).isEnabled) || (c is UIImageButton && !((UIImageButton)c).isEnabled) || (c is Collider && !((Collider)c).enabled))
+                {
+                    output.WriteLine("disabled: " + words[1]);
+                    return;
+                }
+            }
             target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return;
         }

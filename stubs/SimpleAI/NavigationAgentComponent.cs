@@ -6,11 +6,6 @@ public class NavigationAgentComponent : MonoBehaviour
 {
 	bool m_active;
 
-	public bool IsMoving
-	{
-		get { return m_active; }
-	}
-
 	// replanInterval: how often the library would plan the path again; walking straight needs no plan.
 	public void MoveToPosition(Vector3 targetPosition, float replanInterval)
 	{

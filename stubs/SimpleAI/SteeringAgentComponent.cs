@@ -16,11 +16,6 @@ public class SteeringAgentComponent : MonoBehaviour
 	bool m_steering;
 	float m_speed;
 
-	public bool IsSteering
-	{
-		get { return m_steering; }
-	}
-
 	public void SteerTo(Vector3 target)
 	{
 		m_target = target;

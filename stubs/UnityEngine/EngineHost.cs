@@ -78,6 +78,13 @@ namespace UnityEngine
 			Placeholders.sObjects[(typeName, fieldName)] = value;
 		}
 
+		// Placeholder hook: the placeholders made for typeName.fieldName start inactive, as the scene keeps a
+		// panel or pop-up hidden until the code shows it.
+		public static void SetFieldInactive(string typeName, string fieldName)
+		{
+			Placeholders.sInactive[(typeName, fieldName)] = true;
+		}
+
 		// Runs one frame of deltaTime seconds (real time; game time is scaled by Time.timeScale).
 		public static void Frame(float deltaTime)
 		{

@@ -17,6 +17,7 @@ namespace UnityEngine
 
 		internal static readonly Dictionary<(string, string), int> sLengths = new Dictionary<(string, string), int>();
 		internal static readonly Dictionary<(string, string), Func<Component, object>> sObjects = new Dictionary<(string, string), Func<Component, object>>();
+		internal static readonly Dictionary<(string, string), bool> sInactive = new Dictionary<(string, string), bool>();
 		static readonly List<Type> sFilling = new List<Type>();
 
 		internal static bool IsGameType(Type type)
@@ -52,6 +53,10 @@ namespace UnityEngine
 						if (value != null)
 						{
 							field.SetValue(c, value);
+							if (Lookup(sInactive, type, field))
+							{
+								Deactivate(value);
+							}
 						}
 					}
 				}
@@ -134,6 +139,19 @@ namespace UnityEngine
 			Object blank = (Object)Activator.CreateInstance(art, true);
 			blank.name = name;
 			return blank;
+		}
+
+		// A panel the scene keeps hidden until the code shows it.
+		static void Deactivate(object value)
+		{
+			foreach (object one in value is Array array ? (IEnumerable<object>)array.Cast<object>() : new[] { value })
+			{
+				GameObject go = one is Component c ? c.mGameObject : one as GameObject;
+				if (go != null)
+				{
+					go.SetActive(false);
+				}
+			}
 		}
 
 		// A blank placeholder object under parent.

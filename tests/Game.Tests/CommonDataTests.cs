@@ -1,0 +1,279 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// CommonData and the game's data: the start scene's data calls, the first start, the save and the
+/// shop, through the game's own classes and the files of src/Resources.
+/// </summary>
+[Collection("Game")]
+public class CommonDataTests : IDisposable
+{
+    readonly string mPrefsPath;
+
+    public CommonDataTests()
+    {
+        EngineHost.Reset();
+        if (!Directory.Exists(EngineHost.ResourcesPath))
+        {
+            EngineHost.ResourcesPath = System.IO.Path.Combine(RepoRoot(), "src", "Resources");
+        }
+        mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "commondata-" + Guid.NewGuid().ToString("N") + ".json");
+        PlayerPrefs.FilePath = mPrefsPath;
+        PlayerPrefs.DeleteAll();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        if (File.Exists(mPrefsPath))
+        {
+            File.Delete(mPrefsPath);
+        }
+    }
+
+    static string RepoRoot()
+    {
+        DirectoryInfo tDir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (tDir != null && !File.Exists(System.IO.Path.Combine(tDir.FullName, "Game.slnx")))
+        {
+            tDir = tDir.Parent;
+        }
+        return tDir.FullName;
+    }
+
+    /// <summary>
+    /// StartController.Start's data calls, in its order.
+    /// </summary>
+    static void StartData()
+    {
+        ConstData.init();
+        CommonData.InitSystemData();
+        MissionManager.Init();
+        CommonData.InitTeaching();
+        CommonData.Load();
+        CommonData.LoadLuckDraw();
+        CommonData.myLuckDrawPool.CompareTime();
+    }
+
+    /// <summary>
+    /// What Shop.Buy reaches in the start scene: the controller and its StartUI.
+    /// </summary>
+    static void StartControllerWithUI()
+    {
+        StartController.Controller().iUI = new GameObject("iUI").AddComponent<StartUI>();
+    }
+
+    /// <summary>
+    /// Reads the save file again, as a new start of the game would.
+    /// </summary>
+    void Restart()
+    {
+        PlayerPrefs.FilePath = mPrefsPath;
+        CommonData.Load();
+        CommonData.LoadLuckDraw();
+    }
+
+    [Fact]
+    public void StartControllerDataCallsRunInOrderAndLoadEveryTemplate()
+    {
+        StartData();
+
+        Assert.False(string.IsNullOrEmpty(ConstData.GetLocalString(139)));
+        Assert.False(string.IsNullOrEmpty(ConstData.GetLocalNewString(25)));
+        Assert.Equal(TeachingTemplate.TeachingType.Ride, CommonData.GetTeachingTemplate(ConstData.TeachRideID).Type);
+        Assert.Equal(TeachingTemplate.TeachingType.Human, CommonData.GetTeachingTemplate(ConstData.TeachHumanID).Type);
+        Assert.Equal(TeachingTemplate.TeachingType.CType, CommonData.GetTeachingTemplate(ConstData.TeachCTypeID).Type);
+        Assert.Equal(TeachingTemplate.TeachingType.BuffChoice, CommonData.GetTeachingTemplate(ConstData.TeachGameBCID).Type);
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Equal(i, CommonData.GetChallTemplate(i).typeID);
+        }
+        Assert.NotNull(CommonData.GetPathTemplate(0));
+        Assert.NotNull(CommonData.GetPathTemplate(2));
+        Assert.NotNull(CommonData.GetPathTemplate(3));
+        Assert.True(CommonData.GetPathDataCount() >= 3);
+        Assert.NotEmpty(CommonData.GetPathData(0).teachList);
+        Assert.NotNull(CommonData.GetDesignPathData(CommonData.GetPathTemplate(3).pPathIds[0][0]));
+        Assert.Equal(3, CommonData.GetHumanTemplateCount());
+        Assert.Equal(12, CommonData.myLuckDrawPool.LDT.DrawGrids.Length);
+        Assert.NotNull(CommonData.myShop.GetItems(ConstData.FBShopID));
+        Assert.Equal(1, CommonData.GetGoodsTemplate(ConstData.GoodsShieldID).Type);
+        // A first start has never drawn, so the draw is due at once.
+        Assert.Equal(0f, CommonData.myLuckDrawPool.TimeInteval);
+    }
+
+    [Fact]
+    public void FirstStartMakesNewPlayerFromTheDataAndSavesIt()
+    {
+        StartData();
+
+        JsonElement tNew = JsonDocument.Parse(File.ReadAllText(System.IO.Path.Combine(EngineHost.ResourcesPath, "GameConst.json")))
+            .RootElement.GetProperty("newPlayer");
+        Assert.Equal(tNew.GetProperty("money").GetInt32(), CommonData.Money());
+        Assert.Equal(tNew.GetProperty("cash").GetInt32(), CommonData.Cash());
+        Assert.Equal(tNew.GetProperty("egg").GetInt32(), CommonData.EggFragments());
+        Assert.Equal(-1, CommonData.CurrDragon);
+        // The payment tables are indexed by UUID 0-2: three dragons, locked until the ride tutorial.
+        for (int i = 0; i < 3; i++)
+        {
+            Dragon tDragon = CommonData.myZoo.GetDragon(i);
+            Assert.True(tDragon.IsLock);
+            Assert.Equal(i, tDragon.DT.ID);
+        }
+        Assert.True(CommonData.EggFragments() >= CommonData.myZoo.GetDragon(0).DT.UnLock[0]);
+        foreach (JsonElement tGoods in tNew.GetProperty("packet").EnumerateArray())
+        {
+            Assert.Equal(tGoods.GetProperty("count").GetInt32(), CommonData.GetMyPacket().OwnCount(tGoods.GetProperty("id").GetInt32()));
+        }
+        // The game's tutorial runs first, then the start scene's chain from the ride tutorial.
+        Assert.True(CommonData.GameTeach);
+        Assert.True(CommonData.RideTeach);
+        Assert.False(CommonData.ShopTeach || CommonData.FeedTeach || CommonData.HumanTeach || CommonData.CTypeTeach || CommonData.GameBCTeach);
+        Assert.Equal(CommonData.myLuckDrawPool.LDT.Free, CommonData.myLuckDrawPool.FreeCount);
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Player", string.Empty)));
+    }
+
+    [Fact]
+    public void SaveThenLoadGivesBackTheSamePlayer()
+    {
+        StartData();
+        CommonData.SetMoney(12345);
+        CommonData.SetCash(67);
+        CommonData.SetEggFragments(8);
+        CommonData.myZoo.GetDragon(0).IsLock = false;
+        CommonData.myZoo.GetDragon(0).LevelUp();
+        CommonData.myZoo.GetDragon(2).Exp = 150;
+        CommonData.CurrDragon = 0;
+        CommonData.GetMyPacket().SetGoods(ConstData.GoodsShieldID, 4);
+        CommonData.AddSkill(1, 2);
+        CommonData.AddHuman(1, 3);
+        CommonData.GameStatistics[0].MaxLength = 1500;
+        CommonData.GameStatistics[1].MaxTime[1] = 42.5f;
+        CommonData.AllSta().ShopItem[1] = 2;
+        CommonData.GetMyMissionManager().RefreshMission(CommonData.GameStatistics, new Statistics[] { null, null, null, null, new Statistics { Length = 400 } });
+        CommonData.RideTeach = false;
+        CommonData.HumanTeach = true;
+        CommonData.myLuckDrawPool.Refresh();
+        CommonData.myLuckDrawPool.FreeCount = 1;
+        int[] tDrawn = CommonData.myLuckDrawPool.GetMyShopIDs();
+        string tRefreshed = CommonData.myLuckDrawPool.LastRefreshTime;
+        string[] tDragons = { CommonData.myZoo.GetDragon(0).GetJsonBody(), CommonData.myZoo.GetDragon(2).GetJsonBody() };
+        string tStatistics = AbsJsonObject.AddArrayAttr(string.Empty, null, CommonData.GameStatistics);
+        string tMissions = CommonData.GetMyMissionManager().GetJsonBody();
+        CommonData.Save(true, false, null);
+
+        CommonData.SetMoney(0);
+        CommonData.myZoo = new Zoo();
+        Restart();
+
+        Assert.Equal(12345, CommonData.Money());
+        Assert.Equal(67, CommonData.Cash());
+        Assert.Equal(8, CommonData.EggFragments());
+        Assert.Equal(0, CommonData.CurrDragon);
+        Assert.Equal(3, CommonData.myZoo.iDragonH.Count);
+        Assert.False(CommonData.myZoo.GetDragon(0).IsLock);
+        Assert.Equal(1, CommonData.myZoo.GetDragon(0).Level);
+        Assert.Equal(tDragons[0], CommonData.myZoo.GetDragon(0).GetJsonBody());
+        Assert.Equal(tDragons[1], CommonData.myZoo.GetDragon(2).GetJsonBody());
+        Assert.Equal(4, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
+        Assert.Equal(2, CommonData.GetSkillByTemplate(1).Level);
+        Assert.Equal(3, CommonData.GetHumanByTemplate(1).SkillUpIndex);
+        Assert.Equal(tStatistics, AbsJsonObject.AddArrayAttr(string.Empty, null, CommonData.GameStatistics));
+        Assert.Equal(1, CommonData.GetOpenPathDataCoutn());
+        Assert.Equal(tMissions, CommonData.GetMyMissionManager().GetJsonBody());
+        Assert.Contains(1, CommonData.GetMyMissionManager().FinishedMission());
+        Assert.False(CommonData.RideTeach);
+        Assert.True(CommonData.HumanTeach);
+        Assert.Equal(1, CommonData.myLuckDrawPool.FreeCount);
+        Assert.Equal(tRefreshed, CommonData.myLuckDrawPool.LastRefreshTime);
+        Assert.Equal(tDrawn, CommonData.myLuckDrawPool.GetMyShopIDs());
+    }
+
+    [Fact]
+    public void SaveOfARunWritesBalancesAndPacketOnly()
+    {
+        StartData();
+        CommonData.myZoo.GetDragon(1).IsLock = false;
+        CommonData.SetCash(3);
+        CommonData.GetMyPacket().SetGoods(ConstData.GoodsShieldID, 1);
+        CommonData.Save(false, true, null);
+
+        Restart();
+
+        Assert.Equal(3, CommonData.Cash());
+        Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
+        Assert.True(CommonData.myZoo.GetDragon(1).IsLock);
+    }
+
+    [Fact]
+    public void BuyingWithMoneyChargesMoneyAndGrantsTheGoods()
+    {
+        StartData();
+        StartControllerWithUI();
+        ShopItem tItem = CommonData.myShop.GetItems(1);
+        Assert.False(tItem.IsCash);
+        CommonData.SetMoney(tItem.Price + 50);
+        int tOwned = CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]);
+
+        Assert.Equal(1, CommonData.myShop.BuyItems(tItem.ID));
+
+        Assert.Equal(50, CommonData.Money());
+        Assert.Equal(tOwned + tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
+        Assert.Equal(1, CommonData.AllSta().ShopItem[tItem.ID]);
+        Assert.Equal(tItem.Price, CommonData.AllSta().MoneyConsum);
+        Restart();
+        Assert.Equal(50, CommonData.Money());
+        Assert.Equal(tOwned + tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
+    }
+
+    [Fact]
+    public void BuyingWithCashChargesCashAndGrantsTheGoods()
+    {
+        StartData();
+        StartControllerWithUI();
+        ShopItem tItem = CommonData.myShop.GetItems(3);
+        Assert.True(tItem.IsCash);
+        CommonData.SetCash(tItem.Price);
+        int tMoney = CommonData.Money();
+
+        Assert.Equal(1, CommonData.myShop.BuyItems(tItem.ID));
+
+        Assert.Equal(0, CommonData.Cash());
+        Assert.Equal(tMoney, CommonData.Money());
+        Assert.Equal(tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
+        Assert.Equal(tItem.Price, CommonData.AllSta().CashConsum);
+    }
+
+    [Fact]
+    public void BuyingWithoutEnoughMoneyOrCashIsRefused()
+    {
+        StartData();
+        StartControllerWithUI();
+        ShopItem tItem = CommonData.myShop.GetItems(1);
+        ShopItem tEgg = CommonData.myShop.GetItems(20);
+        CommonData.SetMoney(tItem.Price - 1);
+        CommonData.SetCash(tEgg.Price - 1);
+        int tOwned = CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]);
+
+        Assert.Equal(-1, CommonData.myShop.BuyItems(tItem.ID));
+        Assert.Equal(-1, CommonData.myShop.BuyItems(tEgg.ID));
+
+        Assert.Equal(tItem.Price - 1, CommonData.Money());
+        Assert.Equal(tEgg.Price - 1, CommonData.Cash());
+        Assert.Equal(tOwned, CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
+        Assert.Equal(3, CommonData.myZoo.iDragonH.Count);
+        Assert.Equal(0, CommonData.AllSta().ShopItem[tItem.ID]);
+        Assert.Equal(0, CommonData.AllSta().ShopItem[tEgg.ID]);
+    }
+
+    [Fact]
+    public void TimesAreFormattedFromMillisecondsWithColons()
+    {
+        Assert.Equal("1:05:432", CommonData.GetFormatTime(65432));
+        Assert.Equal("0:00:000", CommonData.GetFormatTime(-5));
+        Assert.Equal("12,345", CommonData.GetFormatNum(12345));
+    }
+}

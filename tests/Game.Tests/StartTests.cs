@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+// The start: the player registers the scenes, loads StartScene and runs frames; NGUI and iTween pieces
+// the panels rest on.
+[Collection("Game")]
+public class StartTests
+{
+    [Fact]
+    public void StartSceneShowsTheSavedPlayer()
+    {
+        GameRun.Start();
+        CommonData.SetMoney(1234);
+        CommonData.SetCash(56);
+        CommonData.GameTeach = false;
+        CommonData.Save(true, false, null);
+
+        GameRun.Start("StartScene", false);
+        GameRun.Do("tap StartController/iUI ToStart");
+        GameRun.Do("wait 7");
+
+        string tScreen = GameRun.Do("show");
+        Assert.Contains("StartController/iUI/iMoney: " + CommonData.GetFormatNum(1234), tScreen);
+        Assert.Contains("56", GameRun.Find<StartUI>("StartController/iUI").iCash.GetComponentInChildren<UILabel>().text);
+        Assert.NotEqual(string.Empty, GameRun.Find<StartUI>("StartController/iUI").iTips.text);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
