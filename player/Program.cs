@@ -54,7 +54,7 @@ public static class Program
     public static void RegisterScenes()
     {
         // Pop-ups and panels the scenes keep hidden until the code shows them.
-        foreach (string field in new[] { "StartController.Pop", "StartController.PopGain", "StartController.mSignIn",
+        foreach (string field in new[] { "PopUI.PopParent", "PopGainUI.PopParent", "StartController.mSignIn",
             "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting", "StartUI.iUIHelp",
             "StartUI.iUIAbout", "StartUI.iUILuckDraw" })
         {
@@ -219,12 +219,12 @@ public static class Program
         Step();
     }
 
-    // The screen: every active label's path and text.
+    // The screen: every active label's path and text (a blank label shows nothing).
     static void Show(TextWriter output)
     {
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
         {
-            if (!label.enabled || !label.gameObject.activeInHierarchy)
+            if (!label.enabled || !label.gameObject.activeInHierarchy || string.IsNullOrEmpty(label.text))
             {
                 continue;
             }

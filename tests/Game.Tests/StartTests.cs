@@ -25,4 +25,19 @@ public class StartTests
         Assert.NotEqual(string.Empty, GameRun.Find<StartUI>("StartController/iUI").iTips.text);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void WaitPopUpClosesWhenItsTweenFinishes()
+    {
+        GameRun.Start();
+        PopUI tPop = StartController.Controller().Pop;
+
+        tPop.PopWait(string.Empty, "wait", 1f, false, false);
+        GameRun.Frames(10);
+        Assert.True(tPop.PopParent.activeInHierarchy);
+        Assert.Contains("Pop/UIContent: wait", GameRun.Do("show"));
+
+        GameRun.Do("wait 2");
+        Assert.False(tPop.PopParent.activeInHierarchy);
+    }
 }
