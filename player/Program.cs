@@ -56,10 +56,117 @@ public static class Program
         // Pop-ups and panels the scenes keep hidden until the code shows them.
         foreach (string field in new[] { "PopUI.PopParent", "PopGainUI.PopParent", "StartController.mSignIn",
             "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting", "StartUI.iUIHelp",
-            "StartUI.iUIAbout", "StartUI.iUILuckDraw" })
+            "StartUI.iUIAbout", "StartUI.iUILuckDraw",
+            "GameUI.iBuffChoices", "UIGameResult.iRelive", "UIGameResult.iOver", "UIGameResult.iFinishTip",
+            "UIGameResult.iBtnPathNext", "UIGameResult.sinaShow", "UIGamePause.iPause", "UIGamePause.iPauseResume",
+            "UIGameTeach.UIBG", "UIGameTeach.UIContent", "UIGameBCTeach.UIBG", "UIGameBCTeach.UIContent",
+            "UIGameBCTeach.UIAnima", "UIGameBCTeach.UIAnimaB", "MessageUI.labels", "MessageSinaFriendUI.iPicText",
+            "StartUI.iFirstBuyShow", "UIStartRideNew.DragonUpdate", "UIStartRideNew.UIOperateByCash",
+            "UIStartRideNewUpdate.UIOperateByCash", "UIStartLevel.mInfoPanel", "UIStartLevel.mPicPanel" })
         {
             string[] names = field.Split('.');
             EngineHost.SetFieldInactive(names[0], names[1]);
+        }
+        // GameScene: the runner is made by GameController.SetPlayer, not placed in the scene.
+        EngineHost.SetFieldObject("GameController", "iPlayer", c => null);
+        // The speed label is the store of the shown speed (GameUI.SetSpeedValue parses it): the scene starts it at 0.
+        EngineHost.SetFieldObject("GameUI", "iSpeedValue", c =>
+        {
+            UILabel label = EngineHost.NewPlaceholder("iSpeedValue", c).AddComponent<UILabel>();
+            label.text = "0";
+            return label;
+        });
+        // StartScene: the older zoo panel carries its UIStartZoo (nothing in the code asks for it before a tap does).
+        EngineHost.SetFieldObject("StartUI", "iUIZooUI", c =>
+        {
+            GameObject panel = EngineHost.NewPlaceholder("iUIZooUI", c);
+            panel.AddComponent<UIStartZoo>();
+            return panel;
+        });
+        // StartScene: the level map carries its UIStartLevel (only SinaSdk asks for it, after a distance rank).
+        EngineHost.SetFieldObject("StartUI", "iUILevel", c =>
+        {
+            GameObject panel = EngineHost.NewPlaceholder("iUILevel", c);
+            panel.AddComponent<UIStartLevel>();
+            return panel;
+        });
+        // StartScene: the older zoo's pick list starts with no dragon picked (its price starts at 0).
+        EngineHost.SetFieldObject("ListItemZooDragonOperate", "Select", c =>
+        {
+            UICheckbox box = EngineHost.NewPlaceholder("Select", c).AddComponent<UICheckbox>();
+            box.startsChecked = false;
+            return box;
+        });
+        // StartScene: the settings' checkboxes and sliders report to the settings panel.
+        foreach (string wiring in new[] { "iBackS.SetBackSound", "iEffectS.SetEffectSound", "iMessage.SetMessage", "iVoice.SetVoice" })
+        {
+            string[] names = wiring.Split('.');
+            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
+            {
+                UICheckbox box = EngineHost.NewPlaceholder(names[0], c).AddComponent<UICheckbox>();
+                box.eventReceiver = c.gameObject;
+                box.functionName = names[1];
+                return box;
+            });
+        }
+        foreach (string wiring in new[] { "iBackSound.OnBackSliderChange", "iEffectSound.OnEffectSliderChange" })
+        {
+            string[] names = wiring.Split('.');
+            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
+            {
+                UISlider slider = EngineHost.NewPlaceholder(names[0], c).AddComponent<UISlider>();
+                slider.thumb = EngineHost.NewPlaceholder("thumb", slider).transform;
+                slider.eventReceiver = c.gameObject;
+                slider.functionName = names[1];
+                return slider;
+            });
+        }
+        // StartScene: buttons whose message the code names at run time send it to the panel that holds them.
+        foreach (string field in new[] { "UIStartZooNewDragonShow.BtnOperateLeft", "UIStartZooNewDragonShow.BtnOperateRight",
+            "UIStartRideNewUpdate.BtnUpdate" })
+        {
+            string[] names = field.Split('.');
+            EngineHost.SetFieldObject(names[0], names[1], c =>
+            {
+                GameObject button = EngineHost.NewPlaceholder(names[1], c);
+                button.AddComponent<UIButtonMessage>().target = c.gameObject;
+                return button;
+            });
+        }
+        // StartScene: the skill screen's upgrade button sends LvUpdate to the screen.
+        EngineHost.SetFieldObject("UIStartSkill", "BtnUpdate", c =>
+        {
+            GameObject button = EngineHost.NewPlaceholder("BtnUpdate", c);
+            UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+            message.target = c.gameObject;
+            message.functionName = "LvUpdate";
+            return button;
+        });
+        // StartScene: the ride screen's and its upgrade panel's confirm pop-up holds its text and buttons.
+        foreach (string field in new[] { "UIStartRideNew.OperateByCashText", "UIStartRideNew.BtnByCashOK",
+            "UIStartRideNew.BtnByCashCancel", "UIStartRideNewUpdate.OperateByCashText", "UIStartRideNewUpdate.BtnByCashOK",
+            "UIStartRideNewUpdate.BtnByCashCancel" })
+        {
+            string[] names = field.Split('.');
+            EngineHost.SetFieldObject(names[0], names[1], c => EngineHost.NewPlaceholder(names[1],
+                (c is UIStartRideNew ? ((UIStartRideNew)c).UIOperateByCash : ((UIStartRideNewUpdate)c).UIOperateByCash).transform));
+        }
+        // The relive, result and pause panels hold their own labels and buttons, hidden with the panel.
+        foreach (string field in new[] { "iReliveTitle", "iReliveDragIcon", "iReliveDragCount", "iReliveTime", "iReliveTip",
+            "iReliveRun", "iReliveRunOffset", "iReliveMoney", "iReliveDragFragment", "iInfoTitle", "iBtnReliveOK",
+            "iBtnReliveCancel", "iReliveYiLong" })
+        {
+            EngineHost.SetFieldObject("UIGameResult", field, c => EngineHost.NewPlaceholder(field, ((UIGameResult)c).iRelive.transform));
+        }
+        foreach (string field in new[] { "iTitle", "iOverRunTitle", "iOverRun", "iItemTitle", "iOverMoney", "iOverMoneyReward",
+            "iOverDragFragment", "iOverDragonCount", "iOverSkillCount", "iMissionTitle", "iMission", "iScore", "iBtnReplay",
+            "iBtnDoubleMoney", "iDoubleMoneyText", "iDoubleMoneyIcon", "iDoubleMoneyBg" })
+        {
+            EngineHost.SetFieldObject("UIGameResult", field, c => EngineHost.NewPlaceholder(field, ((UIGameResult)c).iOver.transform));
+        }
+        foreach (string field in new[] { "iTips", "iTitle", "iBtnReplay", "iBtnHome", "iUIDragon" })
+        {
+            EngineHost.SetFieldObject("UIGamePause", field, c => EngineHost.NewPlaceholder(field, ((UIGamePause)c).iPause.transform));
         }
         EngineHost.RegisterScene("StartScene", () =>
         {

@@ -101,7 +101,9 @@ public class AbsListViewUI : MonoBehaviour
     /// Rows the screen has just built still carry their prefab's clone name: they are named Row0,
     /// Row1, ... in the order they were added. Whenever the rows change the grid lays them out again;
     /// rows a Refresh destroyed stay under iList until the end of that frame, so the layout is
-    /// redone the frame after, when only the new rows are left.
+    /// redone the frame after, when only the new rows are left. A screen that rebuilt its rows twice
+    /// in one frame leaves the second set numbered after the first: the frame after, once the first
+    /// set is gone, the rows are numbered again from Row0.
     /// </summary>
     void LateUpdate()
     {
@@ -115,6 +117,18 @@ public class AbsListViewUI : MonoBehaviour
                 tRow.name = "Row" + tNew;
                 tNew++;
                 tChanged = true;
+            }
+        }
+        if (tChanged && tNew == 0)
+        {
+            int tIndex = 0;
+            foreach (Transform tRow in iList.transform)
+            {
+                if (tRow.name.StartsWith("Row"))
+                {
+                    tRow.name = "Row" + tIndex;
+                    tIndex++;
+                }
             }
         }
         if (tChanged && mGrid != null)

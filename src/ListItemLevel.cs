@@ -11,4 +11,10 @@ public class ListItemLevel : MonoBehaviour
     public UILabel NumberText;
     public GameObject UIPic;
     public GameObject UIline;
+
+    // Each level is named after its track (Level1, Level2, ...) so a tap can tell them apart.
+    void Start()
+    {
+        name = "Level" + Index;
+    }
 }

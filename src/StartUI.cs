@@ -578,6 +578,7 @@ public class StartUI : MonoBehaviour {
             ToMain();
             SetButtonState(ButtonState.ChallengePath);
             NGUITools.SetActive(iUIChallengePath, true);
+            NGUITools.SetActive(iUILevel, true);
 
             UIStartChallengePath aUI = iUIChallengePath.GetComponent<UIStartChallengePath>();
             aUI.SetList(1, UIGrid.Arrangement.Vertical);
@@ -684,6 +685,7 @@ public class StartUI : MonoBehaviour {
             SetButtonState(ButtonState.Zoo);
             NGUITools.SetActive(iZooNoFood, false);
             NGUITools.SetActive(iUIZooNew, true);
+            NGUITools.SetActive(iUIZooUI, true);
             iUIZooNew.GetComponent<UIStartZooNew>().InitUI();
         }
     }

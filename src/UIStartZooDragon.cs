@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// List of the player's dragons; each row routes clicks to the UIStartZooNew parent, so
-/// SetParent(UIStartZooNew) must run before Init.
+/// List of the player's dragons; each row routes clicks to the parent given by SetParent (UIStartZooNew
+/// or the older UIStartZoo), so SetParent must run before Init.
 /// </summary>
 public class UIStartZooDragon : AbsListViewUI 
 {
@@ -53,7 +53,7 @@ public class UIStartZooDragon : AbsListViewUI
 
 			// With nothing selected yet (-1), the first dragon in hashtable order becomes the
 			// selection. Hashtable order is not insertion order.
-			if(i == 0 && parentNew.curDragonUUID == -1)
+			if(i == 0 && parentNew != null && parentNew.curDragonUUID == -1)
 			{		
 				parentNew.curDragonUUID = aDragon.UUID;
 			}
@@ -87,7 +87,7 @@ public class UIStartZooDragon : AbsListViewUI
 		aDragonItem.SetValue(aDragon);
 		// Only the selected dragon gets the highlighted background; the icon background is the
 		// same either way.
-		if(parentNew.curDragonUUID == aDragon.UUID)
+		if((parentNew != null ? parentNew.curDragonUUID : parent.curDragonUUID) == aDragon.UUID)
 		{
 			aDragonItem.BG.spriteName = "ui_form_bg1";
 			aDragonItem.IconBG.spriteName = "ui_head_bg";
@@ -101,13 +101,13 @@ public class UIStartZooDragon : AbsListViewUI
 		// Both the icon button and the whole row send ShowDragonInfo with the row object, so a
 		// click on either selects the dragon.
 		UIItemMessage aMItemButton = aDragonItem.IconButton.GetComponent<UIItemMessage>();
-		aMItemButton.target = parentNew.gameObject;
+		aMItemButton.target = parentNew != null ? parentNew.gameObject : parent.gameObject;
 		aMItemButton.functionName = "ShowDragonInfo";
 		aMItemButton.messageContent = aItem;
 
 		aMItemButton.GetComponent<UIDragCamera>().draggableCamera = aCameraZoo;
 		UIItemMessage aMItem = aItem.GetComponent<UIItemMessage>();
-		aMItem.target = parentNew.gameObject;
+		aMItem.target = parentNew != null ? parentNew.gameObject : parent.gameObject;
 		aMItem.functionName = "ShowDragonInfo";
 		aMItem.messageContent = aItem;
 		

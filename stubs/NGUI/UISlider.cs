@@ -12,13 +12,13 @@ public class UISlider : IgnoreTimeScale
 
 	public delegate void OnValueChange(float val);
 
-	public Transform foreground;
 	public Transform thumb;
 	public Direction direction = Direction.Horizontal;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
 	public OnValueChange onValueChange;
 
+	Transform mForeground;
 	float mRawValue = 1f;
 	Vector2 mSize = Vector2.zero;
 	bool mInitDone;
@@ -39,6 +39,21 @@ public class UISlider : IgnoreTimeScale
 				Set(mRawValue, true);
 			}
 		}
+	}
+
+	// A placeholder slider stands for a scene slider, which has its foreground sprite: it gets a placeholder
+	// child for it.
+	public Transform foreground
+	{
+		get
+		{
+			if (mForeground == null && gameObject.isPlaceholder)
+			{
+				mForeground = EngineHost.NewPlaceholder("foreground", this).transform;
+			}
+			return mForeground;
+		}
+		set { mForeground = value; }
 	}
 
 	public float sliderValue
