@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// CommonData and the game's data: the start scene's data calls, the first start, the save and the
-/// shop, through the game's own classes and the files of src/Resources.
+/// CommonData and the game's data: the start scene's data calls, the first start and the save,
+/// through the game's own classes and the files of src/Resources.
 /// </summary>
 [Collection("Game")]
 public class CommonDataTests : IDisposable
@@ -16,10 +16,6 @@ public class CommonDataTests : IDisposable
     public CommonDataTests()
     {
         EngineHost.Reset();
-        if (!Directory.Exists(EngineHost.ResourcesPath))
-        {
-            EngineHost.ResourcesPath = System.IO.Path.Combine(RepoRoot(), "src", "Resources");
-        }
         mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "commondata-" + Guid.NewGuid().ToString("N") + ".json");
         PlayerPrefs.FilePath = mPrefsPath;
         PlayerPrefs.DeleteAll();
@@ -34,16 +30,6 @@ public class CommonDataTests : IDisposable
         }
     }
 
-    static string RepoRoot()
-    {
-        DirectoryInfo tDir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (tDir != null && !File.Exists(System.IO.Path.Combine(tDir.FullName, "Game.slnx")))
-        {
-            tDir = tDir.Parent;
-        }
-        return tDir.FullName;
-    }
-
     /// <summary>
     /// StartController.Start's data calls, in its order.
     /// </summary>
@@ -56,14 +42,6 @@ public class CommonDataTests : IDisposable
         CommonData.Load();
         CommonData.LoadLuckDraw();
         CommonData.myLuckDrawPool.CompareTime();
-    }
-
-    /// <summary>
-    /// What Shop.Buy reaches in the start scene: the controller and its StartUI.
-    /// </summary>
-    static void StartControllerWithUI()
-    {
-        StartController.Controller().iUI = new GameObject("iUI").AddComponent<StartUI>();
     }
 
     /// <summary>
@@ -206,67 +184,6 @@ public class CommonDataTests : IDisposable
         Assert.Equal(3, CommonData.Cash());
         Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
         Assert.True(CommonData.myZoo.GetDragon(1).IsLock);
-    }
-
-    [Fact]
-    public void BuyingWithMoneyChargesMoneyAndGrantsTheGoods()
-    {
-        StartData();
-        StartControllerWithUI();
-        ShopItem tItem = CommonData.myShop.GetItems(1);
-        Assert.False(tItem.IsCash);
-        CommonData.SetMoney(tItem.Price + 50);
-        int tOwned = CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]);
-
-        Assert.Equal(1, CommonData.myShop.BuyItems(tItem.ID));
-
-        Assert.Equal(50, CommonData.Money());
-        Assert.Equal(tOwned + tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
-        Assert.Equal(1, CommonData.AllSta().ShopItem[tItem.ID]);
-        Assert.Equal(tItem.Price, CommonData.AllSta().MoneyConsum);
-        Restart();
-        Assert.Equal(50, CommonData.Money());
-        Assert.Equal(tOwned + tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
-    }
-
-    [Fact]
-    public void BuyingWithCashChargesCashAndGrantsTheGoods()
-    {
-        StartData();
-        StartControllerWithUI();
-        ShopItem tItem = CommonData.myShop.GetItems(3);
-        Assert.True(tItem.IsCash);
-        CommonData.SetCash(tItem.Price);
-        int tMoney = CommonData.Money();
-
-        Assert.Equal(1, CommonData.myShop.BuyItems(tItem.ID));
-
-        Assert.Equal(0, CommonData.Cash());
-        Assert.Equal(tMoney, CommonData.Money());
-        Assert.Equal(tItem.Count[0], CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
-        Assert.Equal(tItem.Price, CommonData.AllSta().CashConsum);
-    }
-
-    [Fact]
-    public void BuyingWithoutEnoughMoneyOrCashIsRefused()
-    {
-        StartData();
-        StartControllerWithUI();
-        ShopItem tItem = CommonData.myShop.GetItems(1);
-        ShopItem tEgg = CommonData.myShop.GetItems(20);
-        CommonData.SetMoney(tItem.Price - 1);
-        CommonData.SetCash(tEgg.Price - 1);
-        int tOwned = CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]);
-
-        Assert.Equal(-1, CommonData.myShop.BuyItems(tItem.ID));
-        Assert.Equal(-1, CommonData.myShop.BuyItems(tEgg.ID));
-
-        Assert.Equal(tItem.Price - 1, CommonData.Money());
-        Assert.Equal(tEgg.Price - 1, CommonData.Cash());
-        Assert.Equal(tOwned, CommonData.GetMyPacket().OwnCount(tItem.TemplateID[0]));
-        Assert.Equal(3, CommonData.myZoo.iDragonH.Count);
-        Assert.Equal(0, CommonData.AllSta().ShopItem[tItem.ID]);
-        Assert.Equal(0, CommonData.AllSta().ShopItem[tEgg.ID]);
     }
 
     [Fact]

@@ -38,10 +38,6 @@ public class ServicesTests : IDisposable
     public ServicesTests()
     {
         EngineHost.Reset();
-        if (!Directory.Exists(EngineHost.ResourcesPath))
-        {
-            EngineHost.ResourcesPath = System.IO.Path.Combine(RepoRoot(), "src", "Resources");
-        }
         mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N") + ".json");
         PlayerPrefs.FilePath = mPrefsPath;
         PlayerPrefs.DeleteAll();
@@ -67,16 +63,6 @@ public class ServicesTests : IDisposable
         {
             File.Delete(mPrefsPath);
         }
-    }
-
-    static string RepoRoot()
-    {
-        DirectoryInfo tDir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (tDir != null && !File.Exists(System.IO.Path.Combine(tDir.FullName, "Game.slnx")))
-        {
-            tDir = tDir.Parent;
-        }
-        return tDir.FullName;
     }
 
     /// <summary>

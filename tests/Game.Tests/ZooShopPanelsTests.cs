@@ -214,12 +214,12 @@ public class ZooShopPanelsTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    [Fact]
-    public void OlderZooBreedsTwoGrownDragonsOfOneKind()
+    // The older zoo with a second grown Raptor of the other sex: the pair is picked for breeding.
+    void PickBreedingPair(int aMoney)
     {
         StartPlayer(() =>
         {
-            CommonData.SetMoney(1000);
+            CommonData.SetMoney(aMoney);
             Dragon tMate = CommonData.myZoo.CreatDragon(CommonData.GetDragonTemplate(2), true);
             tMate.Generation = CommonData.myZoo.GetDragon(2).Generation;
             tMate.IsVariation = false;
@@ -231,6 +231,12 @@ public class ZooShopPanelsTests
         Tap(Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonGenerateShow");
         Tap(Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 3) + "/Select");
+    }
+
+    [Fact]
+    public void OlderZooBreedsTwoGrownDragonsOfOneKind()
+    {
+        PickBreedingPair(1000);
 
         Tap(ZooOld + " OperateDragon");
 
@@ -265,20 +271,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void OlderZooRefusesABreedWithoutEnoughMoney()
     {
-        StartPlayer(() =>
-        {
-            CommonData.SetMoney(100);
-            Dragon tMate = CommonData.myZoo.CreatDragon(CommonData.GetDragonTemplate(2), true);
-            tMate.Generation = CommonData.myZoo.GetDragon(2).Generation;
-            tMate.IsVariation = false;
-            tMate.Sex = 1 - CommonData.myZoo.GetDragon(2).Sex;
-        });
-        Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
-        Tap(ZooOld + " OpenMore");
-        Tap(Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
-        Tap(ZooOld + " DragonGenerateShow");
-        Tap(Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 3) + "/Select");
+        PickBreedingPair(100);
 
         Tap(ZooOld + " OperateDragon");
 
