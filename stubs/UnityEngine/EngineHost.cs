@@ -129,12 +129,13 @@ namespace UnityEngine
 			}
 		}
 
-		// Destroys every object now, clears all pending work and resets Time and Input. Registered scenes,
-		// placeholder hooks and PlayerPrefs stay.
+		// Destroys every object now, clears all pending work (cancels running WWW requests too) and resets Time
+		// and Input. Registered scenes, placeholder hooks and PlayerPrefs stay.
 		public static void Reset()
 		{
 			Engine.DestroyAll(true);
 			Coroutines.Clear();
+			WWW.CancelAll();
 			Invokes.Clear();
 			Resources.Clear();
 			sPosted.Clear();

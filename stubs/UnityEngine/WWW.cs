@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WWW (Unity engine, Unity 4 API): a real HTTP request with HttpClient, started at
-// construction (GET for a url, POST for a form or a body). The handler's default proxy is used, so the standard
-// http_proxy setting (HttpClient.DefaultProxy) sends the code's *.example hosts to the GameServer stand-in.
-// A coroutine that yields a WWW resumes once isDone.
+// construction (GET for a url, POST for a form or a body). The proxy setting in force at construction
+// (HttpClient.DefaultProxy, from the standard http_proxy) is used, so it sends the code's *.example hosts to the
+// GameServer stand-in. A coroutine that yields a WWW resumes once isDone. EngineHost.Reset cancels the running ones.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +14,9 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
+		// The requests not yet done, for CancelAll.
+		static readonly HashSet<WWW> sRunning = new HashSet<WWW>();
+
 		readonly string mUrl;
 		readonly CancellationTokenSource mCancel = new CancellationTokenSource();
 		HttpClient mClient;
@@ -43,8 +46,11 @@ namespace UnityEngine
 				mDone = true;
 				return;
 			}
-			// A client per request, so the proxy setting in force now is the one used.
-			mClient = new HttpClient();
+			// A client per request, given the proxy setting in force now: the handler would read it only when the
+			// request gets a thread, which may be after the setting changed.
+			HttpClientHandler handler = new HttpClientHandler();
+			handler.Proxy = HttpClient.DefaultProxy;
+			mClient = new HttpClient(handler);
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null)
 			{
@@ -63,7 +69,28 @@ namespace UnityEngine
 					}
 				}
 			}
+			lock (sRunning)
+			{
+				sRunning.Add(this);
+			}
 			Task.Run(() => Send(request));
+		}
+
+		// EngineHost.Reset's: cancels every request still running, so none outlives the reset (a scene change does
+		// not cancel them, as in Unity).
+		internal static void CancelAll()
+		{
+			WWW[] running;
+			lock (sRunning)
+			{
+				running = new WWW[sRunning.Count];
+				sRunning.CopyTo(running);
+				sRunning.Clear();
+			}
+			foreach (WWW www in running)
+			{
+				www.mCancel.Cancel();
+			}
 		}
 
 		async Task Send(HttpRequestMessage request)
@@ -99,6 +126,10 @@ namespace UnityEngine
 			finally
 			{
 				request.Dispose();
+				lock (sRunning)
+				{
+					sRunning.Remove(this);
+				}
 				mDone = true;
 			}
 		}
