@@ -49,125 +49,10 @@ public static class Program
         return 0;
     }
 
-    // The scene content the code requires: the root objects of each scene, and the few placeholder
-    // fields whose exact length the code needs; placeholders do the rest.
+    // The scene content the code requires: the root objects of each scene, and the fields whose objects the
+    // scene makes in a certain way (hidden, placed under a panel, wired to a receiver); placeholders do the rest.
     public static void RegisterScenes()
     {
-        // Pop-ups and panels the scenes keep hidden until the code shows them.
-        foreach (string field in new[] { "PopUI.PopParent", "PopGainUI.PopParent", "StartController.mSignIn",
-            "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting", "StartUI.iUIHelp",
-            "StartUI.iUIAbout", "StartUI.iUILuckDraw",
-            "GameUI.iBuffChoices", "UIGameResult.iRelive", "UIGameResult.iOver", "UIGameResult.iFinishTip",
-            "UIGameResult.iBtnPathNext", "UIGameResult.sinaShow", "UIGamePause.iPause", "UIGamePause.iPauseResume",
-            "UIGameTeach.UIBG", "UIGameTeach.UIContent", "UIGameBCTeach.UIBG", "UIGameBCTeach.UIContent",
-            "UIGameBCTeach.UIAnima", "UIGameBCTeach.UIAnimaB", "MessageUI.labels", "MessageSinaFriendUI.iPicText",
-            "StartUI.iFirstBuyShow", "UIStartRideNew.DragonUpdate", "UIStartRideNew.UIOperateByCash",
-            "UIStartRideNewUpdate.UIOperateByCash", "UIStartLevel.mInfoPanel", "UIStartLevel.mPicPanel" })
-        {
-            string[] names = field.Split('.');
-            EngineHost.SetFieldInactive(names[0], names[1]);
-        }
-        // GameScene: the runner is made by GameController.SetPlayer, not placed in the scene.
-        EngineHost.SetFieldObject("GameController", "iPlayer", c => null);
-        // The speed label is the store of the shown speed (GameUI.SetSpeedValue parses it): the scene starts it at 0.
-        EngineHost.SetFieldObject("GameUI", "iSpeedValue", c =>
-        {
-            UILabel label = EngineHost.NewPlaceholder("iSpeedValue", c).AddComponent<UILabel>();
-            label.text = "0";
-            return label;
-        });
-        // StartScene: the older zoo panel carries its UIStartZoo (nothing in the code asks for it before a tap does).
-        EngineHost.SetFieldObject("StartUI", "iUIZooUI", c =>
-        {
-            GameObject panel = EngineHost.NewPlaceholder("iUIZooUI", c);
-            panel.AddComponent<UIStartZoo>();
-            return panel;
-        });
-        // StartScene: the level map carries its UIStartLevel (only SinaSdk asks for it, after a distance rank).
-        EngineHost.SetFieldObject("StartUI", "iUILevel", c =>
-        {
-            GameObject panel = EngineHost.NewPlaceholder("iUILevel", c);
-            panel.AddComponent<UIStartLevel>();
-            return panel;
-        });
-        // StartScene: the older zoo's pick list starts with no dragon picked (its price starts at 0).
-        EngineHost.SetFieldObject("ListItemZooDragonOperate", "Select", c =>
-        {
-            UICheckbox box = EngineHost.NewPlaceholder("Select", c).AddComponent<UICheckbox>();
-            box.startsChecked = false;
-            return box;
-        });
-        // StartScene: the settings' checkboxes and sliders report to the settings panel.
-        foreach (string wiring in new[] { "iBackS.SetBackSound", "iEffectS.SetEffectSound", "iMessage.SetMessage", "iVoice.SetVoice" })
-        {
-            string[] names = wiring.Split('.');
-            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
-            {
-                UICheckbox box = EngineHost.NewPlaceholder(names[0], c).AddComponent<UICheckbox>();
-                box.eventReceiver = c.gameObject;
-                box.functionName = names[1];
-                return box;
-            });
-        }
-        foreach (string wiring in new[] { "iBackSound.OnBackSliderChange", "iEffectSound.OnEffectSliderChange" })
-        {
-            string[] names = wiring.Split('.');
-            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
-            {
-                UISlider slider = EngineHost.NewPlaceholder(names[0], c).AddComponent<UISlider>();
-                slider.thumb = EngineHost.NewPlaceholder("thumb", slider).transform;
-                slider.eventReceiver = c.gameObject;
-                slider.functionName = names[1];
-                return slider;
-            });
-        }
-        // StartScene: buttons whose message the code names at run time send it to the panel that holds them.
-        foreach (string field in new[] { "UIStartZooNewDragonShow.BtnOperateLeft", "UIStartZooNewDragonShow.BtnOperateRight",
-            "UIStartRideNewUpdate.BtnUpdate" })
-        {
-            string[] names = field.Split('.');
-            EngineHost.SetFieldObject(names[0], names[1], c =>
-            {
-                GameObject button = EngineHost.NewPlaceholder(names[1], c);
-                button.AddComponent<UIButtonMessage>().target = c.gameObject;
-                return button;
-            });
-        }
-        // StartScene: the skill screen's upgrade button sends LvUpdate to the screen.
-        EngineHost.SetFieldObject("UIStartSkill", "BtnUpdate", c =>
-        {
-            GameObject button = EngineHost.NewPlaceholder("BtnUpdate", c);
-            UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-            message.target = c.gameObject;
-            message.functionName = "LvUpdate";
-            return button;
-        });
-        // StartScene: the ride screen's and its upgrade panel's confirm pop-up holds its text and buttons.
-        foreach (string field in new[] { "UIStartRideNew.OperateByCashText", "UIStartRideNew.BtnByCashOK",
-            "UIStartRideNew.BtnByCashCancel", "UIStartRideNewUpdate.OperateByCashText", "UIStartRideNewUpdate.BtnByCashOK",
-            "UIStartRideNewUpdate.BtnByCashCancel" })
-        {
-            string[] names = field.Split('.');
-            EngineHost.SetFieldObject(names[0], names[1], c => EngineHost.NewPlaceholder(names[1],
-                (c is UIStartRideNew ? ((UIStartRideNew)c).UIOperateByCash : ((UIStartRideNewUpdate)c).UIOperateByCash).transform));
-        }
-        // The relive, result and pause panels hold their own labels and buttons, hidden with the panel.
-        foreach (string field in new[] { "iReliveTitle", "iReliveDragIcon", "iReliveDragCount", "iReliveTime", "iReliveTip",
-            "iReliveRun", "iReliveRunOffset", "iReliveMoney", "iReliveDragFragment", "iInfoTitle", "iBtnReliveOK",
-            "iBtnReliveCancel", "iReliveYiLong" })
-        {
-            EngineHost.SetFieldObject("UIGameResult", field, c => EngineHost.NewPlaceholder(field, ((UIGameResult)c).iRelive.transform));
-        }
-        foreach (string field in new[] { "iTitle", "iOverRunTitle", "iOverRun", "iItemTitle", "iOverMoney", "iOverMoneyReward",
-            "iOverDragFragment", "iOverDragonCount", "iOverSkillCount", "iMissionTitle", "iMission", "iScore", "iBtnReplay",
-            "iBtnDoubleMoney", "iDoubleMoneyText", "iDoubleMoneyIcon", "iDoubleMoneyBg" })
-        {
-            EngineHost.SetFieldObject("UIGameResult", field, c => EngineHost.NewPlaceholder(field, ((UIGameResult)c).iOver.transform));
-        }
-        foreach (string field in new[] { "iTips", "iTitle", "iBtnReplay", "iBtnHome", "iUIDragon" })
-        {
-            EngineHost.SetFieldObject("UIGamePause", field, c => EngineHost.NewPlaceholder(field, ((UIGamePause)c).iPause.transform));
-        }
         EngineHost.RegisterScene("StartScene", () =>
         {
             new GameObject("StartController").AddComponent<StartController>();
@@ -178,6 +63,119 @@ public static class Program
         {
             new GameObject("GameController").AddComponent<GameController>();
             new GameObject("SinaSdk").AddComponent<SinaSdk>();
+        });
+
+        // Both scenes: the pop-ups stay hidden until the code shows them.
+        Hidden("PopUI.PopParent", "PopGainUI.PopParent");
+
+        // StartScene: pop-ups and panels hidden until the code shows them.
+        Hidden("StartController.mSignIn", "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting",
+            "StartUI.iUIHelp", "StartUI.iUIAbout", "StartUI.iUILuckDraw", "StartUI.iFirstBuyShow", "UIStartRideNew.DragonUpdate",
+            "UIStartRideNew.UIOperateByCash", "UIStartRideNewUpdate.UIOperateByCash", "UIStartLevel.mInfoPanel",
+            "UIStartLevel.mPicPanel");
+        // The ride screen's and its upgrade panel's confirm pop-up holds its text and buttons.
+        Under<UIStartRideNew>(c => c.UIOperateByCash, "OperateByCashText", "BtnByCashOK", "BtnByCashCancel");
+        Under<UIStartRideNewUpdate>(c => c.UIOperateByCash, "OperateByCashText", "BtnByCashOK", "BtnByCashCancel");
+        // The older zoo panel and the level map carry their scripts (nothing asks for them before a tap does;
+        // for the level map only SinaSdk, after a distance rank).
+        EngineHost.SetFieldObject("StartUI", "iUIZooUI", c => Carrying<UIStartZoo>("iUIZooUI", c));
+        EngineHost.SetFieldObject("StartUI", "iUILevel", c => Carrying<UIStartLevel>("iUILevel", c));
+        // The older zoo's pick list starts with no dragon picked (its price starts at 0).
+        EngineHost.SetFieldObject("ListItemZooDragonOperate", "Select", c =>
+        {
+            UICheckbox box = Carrying<UICheckbox>("Select", c);
+            box.startsChecked = false;
+            return box;
+        });
+        // Buttons send their message to the panel that holds them (the code names most messages at run time).
+        Sender("UIStartZooNewDragonShow.BtnOperateLeft", null);
+        Sender("UIStartZooNewDragonShow.BtnOperateRight", null);
+        Sender("UIStartRideNewUpdate.BtnUpdate", null);
+        Sender("UIStartSkill.BtnUpdate", "LvUpdate");
+        // The settings' checkboxes and sliders report to the settings panel.
+        foreach (string wiring in new[] { "iBackS.SetBackSound", "iEffectS.SetEffectSound", "iMessage.SetMessage", "iVoice.SetVoice" })
+        {
+            string[] names = wiring.Split('.');
+            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
+            {
+                UICheckbox box = Carrying<UICheckbox>(names[0], c);
+                box.eventReceiver = c.gameObject;
+                box.functionName = names[1];
+                return box;
+            });
+        }
+        foreach (string wiring in new[] { "iBackSound.OnBackSliderChange", "iEffectSound.OnEffectSliderChange" })
+        {
+            string[] names = wiring.Split('.');
+            EngineHost.SetFieldObject("UIStartSetting", names[0], c =>
+            {
+                UISlider slider = Carrying<UISlider>(names[0], c);
+                slider.thumb = EngineHost.NewPlaceholder("thumb", slider).transform;
+                slider.eventReceiver = c.gameObject;
+                slider.functionName = names[1];
+                return slider;
+            });
+        }
+
+        // GameScene: pop-ups and panels hidden until the code shows them.
+        Hidden("GameUI.iBuffChoices", "UIGameResult.iRelive", "UIGameResult.iOver", "UIGameResult.iFinishTip",
+            "UIGameResult.iBtnPathNext", "UIGameResult.sinaShow", "UIGamePause.iPause", "UIGamePause.iPauseResume",
+            "UIGameTeach.UIBG", "UIGameTeach.UIContent", "UIGameBCTeach.UIBG", "UIGameBCTeach.UIContent",
+            "UIGameBCTeach.UIAnima", "UIGameBCTeach.UIAnimaB", "MessageUI.labels", "MessageSinaFriendUI.iPicText");
+        // The relive, result and pause panels hold their own labels and buttons, hidden with the panel.
+        Under<UIGameResult>(c => c.iRelive, "iReliveTitle", "iReliveDragIcon", "iReliveDragCount", "iReliveTime", "iReliveTip",
+            "iReliveRun", "iReliveRunOffset", "iReliveMoney", "iReliveDragFragment", "iInfoTitle", "iBtnReliveOK",
+            "iBtnReliveCancel", "iReliveYiLong");
+        Under<UIGameResult>(c => c.iOver, "iTitle", "iOverRunTitle", "iOverRun", "iItemTitle", "iOverMoney", "iOverMoneyReward",
+            "iOverDragFragment", "iOverDragonCount", "iOverSkillCount", "iMissionTitle", "iMission", "iScore", "iBtnReplay",
+            "iBtnDoubleMoney", "iDoubleMoneyText", "iDoubleMoneyIcon", "iDoubleMoneyBg");
+        Under<UIGamePause>(c => c.iPause, "iTips", "iTitle", "iBtnReplay", "iBtnHome", "iUIDragon");
+        // The runner is made by GameController.SetPlayer, not placed in the scene.
+        EngineHost.SetFieldObject("GameController", "iPlayer", c => null);
+        // The speed label is the store of the shown speed (GameUI.SetSpeedValue parses it): the scene starts it at 0.
+        EngineHost.SetFieldObject("GameUI", "iSpeedValue", c =>
+        {
+            UILabel label = Carrying<UILabel>("iSpeedValue", c);
+            label.text = "0";
+            return label;
+        });
+    }
+
+    // Each "Class.field" starts inactive.
+    static void Hidden(params string[] aFields)
+    {
+        foreach (string field in aFields)
+        {
+            string[] names = field.Split('.');
+            EngineHost.SetFieldInactive(names[0], names[1]);
+        }
+    }
+
+    // Each of aFields of T is a placeholder under the object aParent gives, hidden with it.
+    static void Under<T>(Func<T, GameObject> aParent, params string[] aFields) where T : Component
+    {
+        foreach (string field in aFields)
+        {
+            EngineHost.SetFieldObject(typeof(T).Name, field, c => EngineHost.NewPlaceholder(field, aParent((T)c).transform));
+        }
+    }
+
+    // A placeholder named aName under aOwner's object, carrying a T.
+    static T Carrying<T>(string aName, Component aOwner) where T : Component
+    {
+        return EngineHost.NewPlaceholder(aName, aOwner).AddComponent<T>();
+    }
+
+    // The button "Class.field" sends aMessage (null: the one the code sets) to the panel that holds it.
+    static void Sender(string aField, string aMessage)
+    {
+        string[] names = aField.Split('.');
+        EngineHost.SetFieldObject(names[0], names[1], c =>
+        {
+            UIButtonMessage message = Carrying<UIButtonMessage>(names[1], c);
+            message.target = c.gameObject;
+            message.functionName = aMessage;
+            return message.gameObject;
         });
     }
 

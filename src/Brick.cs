@@ -40,9 +40,9 @@ public class Brick : MonoBehaviour
     /// <summary>
     /// The big-mouth flower closes on the runner (true) or lets him go (false).
     /// </summary>
-    public void Bind(bool a)
+    public void Bind(bool aBind)
     {
-        if (a)
+        if (aBind)
         {
             PlayAnimation("Bind");
         }
@@ -88,9 +88,9 @@ public class Brick : MonoBehaviour
     /// <summary>
     /// Shakes the brick after a hit, harder the faster the runner ran into it.
     /// </summary>
-    public void Shake(int a)
+    public void Shake(int aSpeed)
     {
-        float aAmount = a * 0.02f;
+        float aAmount = aSpeed * 0.02f;
         iTween.ShakePosition(gameObject, iTween.Hash(
             "amount", new Vector3(aAmount, aAmount, 0),
             "time", 0.5f));
@@ -100,12 +100,12 @@ public class Brick : MonoBehaviour
     /// Turns the colliders of the brick and its parts on or off; a brick that was hit once does
     /// not hit again.
     /// </summary>
-    public void SetCollider(bool a)
+    public void SetCollider(bool aEnabled)
     {
         Collider[] aColliders = GetComponentsInChildren<Collider>(true);
         for (int i = 0; i < aColliders.Length; i++)
         {
-            aColliders[i].enabled = a;
+            aColliders[i].enabled = aEnabled;
         }
     }
 

@@ -8,12 +8,6 @@ using UnityEngine;
 public class DownloadTextureUI : MonoBehaviour
 {
     public string url;
-    private UITexture iTexture;
-
-    void Awake()
-    {
-        iTexture = GetComponent<UITexture>();
-    }
 
     void Start()
     {
@@ -30,7 +24,7 @@ public class DownloadTextureUI : MonoBehaviour
         yield return tWWW;
         if (string.IsNullOrEmpty(tWWW.error))
         {
-            iTexture.mainTexture = tWWW.texture;
+            GetComponent<UITexture>().mainTexture = tWWW.texture;
         }
         tWWW.Dispose();
     }

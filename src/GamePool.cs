@@ -81,33 +81,20 @@ public class GamePool : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the prefab array and preloads aCounts[i] inactive copies of prefab i. A later Load of
-    /// the same kind replaces the prefabs; copies already made stay in their pools.
+    /// Keeps the prefab array and preloads aCounts[i] inactive copies of prefab i.
     /// </summary>
     private void Load(POOL_KIND aKind, GameObject[] aPrefabs, int[] aCounts)
     {
         int k = (int)aKind;
         mPrefabs[k] = aPrefabs;
-        List<GameObject>[] aOld = mFree[k];
         mFree[k] = new List<GameObject>[aPrefabs.Length];
         for (int i = 0; i < aPrefabs.Length; i++)
         {
-            if (aOld != null && i < aOld.Length && aOld[i] != null)
-            {
-                mFree[k][i] = aOld[i];
-            }
-            else
-            {
-                mFree[k][i] = new List<GameObject>();
-            }
-            int aCount = (aCounts != null && i < aCounts.Length) ? aCounts[i] : 0;
+            mFree[k][i] = new List<GameObject>();
+            int aCount = i < aCounts.Length ? aCounts[i] : 0;
             for (int j = 0; j < aCount; j++)
             {
                 GameObject aObj = Make(aKind, i, Vector3.zero, Quaternion.identity);
-                if (aObj == null)
-                {
-                    break;
-                }
                 aObj.SetActive(false);
                 mFree[k][i].Add(aObj);
             }
@@ -116,22 +103,13 @@ public class GamePool : MonoBehaviour
 
     private GameObject Spawn(POOL_KIND aKind, int aIndex, Vector3 aPos, Quaternion aRot)
     {
-        List<GameObject> aFree = GetFree(aKind, aIndex);
-        GameObject aObj = null;
-        while (aFree != null && aFree.Count > 0)
-        {
-            aObj = aFree[aFree.Count - 1];
-            aFree.RemoveAt(aFree.Count - 1);
-            // A copy destroyed while it waited in the pool is skipped.
-            if (aObj != null)
-            {
-                break;
-            }
-        }
-        if (aObj == null)
+        List<GameObject> aFree = mFree[(int)aKind][aIndex];
+        if (aFree.Count == 0)
         {
             return Make(aKind, aIndex, aPos, aRot);
         }
+        GameObject aObj = aFree[aFree.Count - 1];
+        aFree.RemoveAt(aFree.Count - 1);
         aObj.transform.position = aPos;
         aObj.transform.rotation = aRot;
         aObj.SetActive(true);
@@ -140,33 +118,13 @@ public class GamePool : MonoBehaviour
 
     private void Unspawn(POOL_KIND aKind, int aIndex, GameObject aObj)
     {
-        if (aObj == null)
-        {
-            return;
-        }
         aObj.SetActive(false);
-        List<GameObject> aFree = GetFree(aKind, aIndex);
-        if (aFree == null)
-        {
-            // No pool of that index: the object is not reused.
-            Destroy(aObj);
-            return;
-        }
+        List<GameObject> aFree = mFree[(int)aKind][aIndex];
         // An object given back twice is kept once, so two spawns never share it.
         if (!aFree.Contains(aObj))
         {
             aFree.Add(aObj);
         }
-    }
-
-    private List<GameObject> GetFree(POOL_KIND aKind, int aIndex)
-    {
-        List<GameObject>[] aPools = mFree[(int)aKind];
-        if (aPools == null || aIndex < 0 || aIndex >= aPools.Length)
-        {
-            return null;
-        }
-        return aPools[aIndex];
     }
 
     /// <summary>
@@ -176,44 +134,23 @@ public class GamePool : MonoBehaviour
     /// </summary>
     private GameObject Make(POOL_KIND aKind, int aIndex, Vector3 aPos, Quaternion aRot)
     {
-        GameObject[] aPrefabs = mPrefabs[(int)aKind];
-        if (aPrefabs == null || aIndex < 0 || aIndex >= aPrefabs.Length || aPrefabs[aIndex] == null)
-        {
-            return null;
-        }
-        GameObject aObj = (GameObject)Instantiate(aPrefabs[aIndex], aPos, aRot);
+        GameObject aObj = (GameObject)Instantiate(mPrefabs[(int)aKind][aIndex], aPos, aRot);
         aObj.SetActive(true);
         if (aKind == POOL_KIND.PATH)
         {
-            Path aPath = aObj.GetComponent<Path>();
-            if (aPath != null)
-            {
-                aPath.iPathType = aIndex;
-            }
+            aObj.GetComponent<Path>().iPathType = aIndex;
         }
         else if (aKind == POOL_KIND.PATHMORE)
         {
-            PathMore aMore = aObj.GetComponent<PathMore>();
-            if (aMore != null)
-            {
-                aMore.iType = (PathMore.TYPE)(aIndex + 1);
-            }
+            aObj.GetComponent<PathMore>().iType = (PathMore.TYPE)(aIndex + 1);
         }
         else if (aKind == POOL_KIND.BRICK)
         {
-            Brick aBrick = aObj.GetComponent<Brick>();
-            if (aBrick != null)
-            {
-                aBrick.brickType = (Brick.BRICK_TYPE)(aIndex + 1);
-            }
+            aObj.GetComponent<Brick>().brickType = (Brick.BRICK_TYPE)(aIndex + 1);
         }
         else
         {
-            Item aItem = aObj.GetComponent<Item>();
-            if (aItem != null)
-            {
-                aItem.itemType = (Item.ITEM_TYPE)(aIndex + 1);
-            }
+            aObj.GetComponent<Item>().itemType = (Item.ITEM_TYPE)(aIndex + 1);
         }
         return aObj;
     }

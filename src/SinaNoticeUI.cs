@@ -23,9 +23,4 @@ public class SinaNoticeUI : MonoBehaviour
         }
         iContent.text = tContent;
     }
-
-    public void Close()
-    {
-        NGUITools.SetActive(gameObject, false);
-    }
 }

@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The result screen's "you passed a friend" panel, shown by SinaSdk.CompareRank: the friend now
-/// just below the player (SinaSdk.upUserRank) and both scores; ShowOff tells that friend through
-/// Weibo.
+/// just below the player (SinaSdk.upUserRank) and both scores.
 /// </summary>
 public class SinaShowUI : MonoBehaviour
 {
@@ -16,16 +15,5 @@ public class SinaShowUI : MonoBehaviour
         iName.text = SinaSdk.upUserRank.user.name;
         iScore.text = SinaSdk.upUserRank.score + "m";
         iMyScore.text = SinaSdk.myRank.score + "m";
-    }
-
-    public void ShowOff()
-    {
-        SinaSdk.ShowOff(string.Empty + SinaSdk.upUserRank.user.uid, iMyScore.text + " > " + iName.text + " " + iScore.text);
-        Close();
-    }
-
-    public void Close()
-    {
-        NGUITools.SetActive(gameObject, false);
     }
 }

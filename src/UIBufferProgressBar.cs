@@ -9,10 +9,10 @@ public class UIBufferProgressBar : MonoBehaviour
     public GameObject ProgressBar;
 
     /// <summary>
-    /// Shows a (the energy over its maximum), kept within 0..1.
+    /// Shows aValue (the energy over its maximum), kept within 0..1.
     /// </summary>
-    public void SetValue(float a)
+    public void SetValue(float aValue)
     {
-        ProgressBar.GetComponent<UISlider>().sliderValue = Mathf.Clamp01(a);
+        ProgressBar.GetComponent<UISlider>().sliderValue = Mathf.Clamp01(aValue);
     }
 }

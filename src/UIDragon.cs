@@ -22,7 +22,7 @@ public class UIDragon : MonoBehaviour
     private bool mHasTarget;
     private float mWait;
     // Seconds a dragon stands at a cell before it walks on.
-    private float mPause = 2f;
+    private const float PAUSE = 2f;
 
     void Update()
     {
@@ -43,7 +43,7 @@ public class UIDragon : MonoBehaviour
     void OnNavigationRequestSucceeded()
     {
         mHasTarget = false;
-        mWait = mPause;
+        mWait = PAUSE;
         SetState(DragonState.Idle);
     }
 
@@ -66,7 +66,7 @@ public class UIDragon : MonoBehaviour
         SetState(DragonState.Idle);
         if (aIsNew)
         {
-            mWait = mPause;
+            mWait = PAUSE;
         }
         else
         {

@@ -23,10 +23,4 @@ public class UIFirstBuy : MonoBehaviour
         StartController.Controller().PlayEffect(13);
         AliPay.Pay(AliPay.PAY_TYPE.Shop, ConstData.FBShopID);
     }
-
-    public void Close()
-    {
-        StartController.Controller().PlayEffect(13);
-        NGUITools.SetActive(gameObject, false);
-    }
 }

@@ -192,7 +192,7 @@ namespace com.unity3d.player
 			if (mBest.TryGetValue(type, out best))
 			{
 				JsonObject rank = new JsonObject();
-				rank["order"] = ranks.Count + 1;
+				rank["order"] = 1;
 				rank["group"] = scope;
 				rank["score"] = best.ToString();
 				rank["user"] = User();

@@ -78,11 +78,6 @@ public class GameServer : IDisposable
 				{
 					return;
 				}
-				string expect;
-				if (headers.TryGetValue("Expect", out expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
-				{
-					WriteAscii(stream, "HTTP/1.1 100 Continue\r\n\r\n");
-				}
 				string length;
 				byte[] body = new byte[headers.TryGetValue("Content-Length", out length) ? int.Parse(length) : 0];
 				int read = 0;
@@ -121,11 +116,7 @@ public class GameServer : IDisposable
 		string path = uri.AbsolutePath;
 		if (path.EndsWith("/hwdd/login.do") || path.EndsWith("/hwdd/signIn.do"))
 		{
-			Dictionary<string, string> form = ParseForm(uri.Query.TrimStart('?'));
-			foreach (KeyValuePair<string, string> pair in ParseForm(Encoding.UTF8.GetString(aBody)))
-			{
-				form[pair.Key] = pair.Value;
-			}
+			Dictionary<string, string> form = ParseForm(Encoding.UTF8.GetString(aBody));
 			string json = path.EndsWith("/login.do") ? mSign.Login(form) : mSign.SignIn(form);
 			return new Reply(200, "OK", json);
 		}
@@ -133,7 +124,6 @@ public class GameServer : IDisposable
 		{
 			Reply reply = new Reply(200, "OK", null);
 			reply.Body = Encoding.UTF8.GetBytes(mPlayer.Invoke(Encoding.UTF8.GetString(aBody), reply.Headers));
-			reply.Headers["Content-Type"] = "application/json";
 			return reply;
 		}
 		return new Reply(404, "Not Found", "{\"error\":\"no such page: " + path + "\"}");

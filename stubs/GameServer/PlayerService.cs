@@ -12,8 +12,8 @@ public class PlayerService
 	/// The server's main and side version; a client whose main version (id.cVer) differs is told
 	/// upRq 1 (update required).
 	/// </summary>
-	public static string MainVersion = "1";
-	public static string SideVersion = "0";
+	private const string MainVersion = "1";
+	private const string SideVersion = "0";
 
 	private readonly Dictionary<string, int> mSessions = new Dictionary<string, int>();
 	private readonly object mLock = new object();

@@ -66,7 +66,7 @@ public static class NGUITools
 		BoxCollider box = boxes.Length > 0 ? boxes[0] : go.AddComponent<BoxCollider>();
 		Vector3 min;
 		Vector3 max;
-		WidgetBounds(go.transform, go.transform, out min, out max);
+		WidgetBounds(go.transform, out min, out max);
 		box.isTrigger = true;
 		box.center = (min + max) * 0.5f;
 		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
@@ -118,14 +118,14 @@ public static class NGUITools
 		return 0xF;
 	}
 
-	// The box around the widgets under content, in root's space; a widget covers its scale (its size in NGUI 2)
-	// placed by its pivot. With no widget the box is the point where content is.
-	internal static void WidgetBounds(Transform root, Transform content, out Vector3 min, out Vector3 max)
+	// The box around the widgets under root, in root's space; a widget covers its scale (its size in NGUI 2)
+	// placed by its pivot. With no widget the box is root's own origin.
+	static void WidgetBounds(Transform root, out Vector3 min, out Vector3 max)
 	{
-		min = root.InverseTransformPoint(content.position);
+		min = Vector3.zero;
 		max = min;
 		bool first = true;
-		foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>())
+		foreach (UIWidget w in root.GetComponentsInChildren<UIWidget>())
 		{
 			float x0 = -0.5f;
 			float y0 = -0.5f;

@@ -1,5 +1,6 @@
-// Stand-in for NGUI 2 UIButtonMessage: on its trigger (a click by default) sends functionName to target, or to its
-// own object when target is empty, with the button's object as the argument.
+// Stand-in for NGUI 2 UIButtonMessage: on a click sends functionName to target, or to its own object when target is
+// empty, with the button's object as the argument. The game sets no other trigger; its UIItemMessage reads the
+// Trigger kinds.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -14,36 +15,10 @@ public class UIButtonMessage : MonoBehaviour
 
 	public GameObject target;
 	public string functionName;
-	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
 	void OnClick()
 	{
-		if (enabled && trigger == Trigger.OnClick)
-		{
-			Send();
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
-		{
-			Send();
-		}
-	}
-
-	void OnDoubleClick()
-	{
-		if (enabled && trigger == Trigger.OnDoubleClick)
-		{
-			Send();
-		}
-	}
-
-	void Send()
-	{
-		if (string.IsNullOrEmpty(functionName))
+		if (!enabled || string.IsNullOrEmpty(functionName))
 		{
 			return;
 		}
@@ -51,16 +26,6 @@ public class UIButtonMessage : MonoBehaviour
 		{
 			target = gameObject;
 		}
-		if (includeChildren)
-		{
-			foreach (Transform t in target.GetComponentsInChildren<Transform>())
-			{
-				t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-		else
-		{
-			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -6,7 +6,6 @@ public class UICheckbox : MonoBehaviour
 {
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone = false;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 
@@ -19,7 +18,7 @@ public class UICheckbox : MonoBehaviour
 		set
 		{
 			// In a radio group a box is unchecked only by checking another one.
-			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
+			if (radioButtonRoot == null || value || !mStarted)
 			{
 				Set(value);
 			}

@@ -1,5 +1,6 @@
 // Stand-in for NGUI 2 UIDraggablePanel: a clipped panel whose content is scrolled by moving the panel object
-// (the clip range moves the other way); ResetPosition scrolls back to where it started.
+// (the clip range moves the other way); ResetPosition scrolls back to where it started. Its scroll bars are scene
+// content that is not there.
 using UnityEngine;
 
 public class UIDraggablePanel : IgnoreTimeScale
@@ -25,14 +26,6 @@ public class UIDraggablePanel : IgnoreTimeScale
 			cr.x -= relative.x;
 			cr.y -= relative.y;
 			panels[0].clipRange = cr;
-		}
-		if (horizontalScrollBar != null)
-		{
-			horizontalScrollBar.scrollValue = 0f;
-		}
-		if (verticalScrollBar != null)
-		{
-			verticalScrollBar.scrollValue = 0f;
 		}
 	}
 }

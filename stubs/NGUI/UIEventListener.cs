@@ -1,5 +1,5 @@
-// Stand-in for NGUI 2 UIEventListener: turns the touch messages an object receives (OnClick, OnPress, OnDrag)
-// into delegate calls.
+// Stand-in for NGUI 2 UIEventListener: turns the clicks an object receives into onClick calls. Nothing here sends
+// presses or drags (no screen), so onPress and onDrag only hold what the game hooks up.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -17,22 +17,6 @@ public class UIEventListener : MonoBehaviour
 		if (onClick != null)
 		{
 			onClick(gameObject);
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (onPress != null)
-		{
-			onPress(gameObject, isPressed);
-		}
-	}
-
-	void OnDrag(Vector2 delta)
-	{
-		if (onDrag != null)
-		{
-			onDrag(gameObject, delta);
 		}
 	}
 

@@ -1,6 +1,5 @@
-// Stand-in for NGUI 2 UIGrid: lays its children out in cells of cellWidth by cellHeight, in rows (Horizontal) or
-// columns (Vertical) of maxPerLine (0: one line); on Start and whenever repositionNow is set.
-using System.Collections.Generic;
+// Stand-in for NGUI 2 UIGrid: lays its active children out in cells of cellWidth by cellHeight, in rows (Horizontal)
+// or columns (Vertical) of maxPerLine (0: one line); on Start and whenever repositionNow is set.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
@@ -16,8 +15,6 @@ public class UIGrid : MonoBehaviour
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool repositionNow = false;
-	public bool sorted = false;
-	public bool hideInactive = true;
 
 	bool mStarted;
 
@@ -43,24 +40,15 @@ public class UIGrid : MonoBehaviour
 			repositionNow = true;
 			return;
 		}
-		List<Transform> children = new List<Transform>();
+		int x = 0;
+		int y = 0;
 		for (int i = 0; i < transform.childCount; ++i)
 		{
 			Transform t = transform.GetChild(i);
-			if (!hideInactive || NGUITools.GetActive(t.gameObject))
+			if (!NGUITools.GetActive(t.gameObject))
 			{
-				children.Add(t);
+				continue;
 			}
-		}
-		if (sorted)
-		{
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
-
-		int x = 0;
-		int y = 0;
-		foreach (Transform t in children)
-		{
 			float depth = t.localPosition.z;
 			t.localPosition = arrangement == Arrangement.Horizontal
 				? new Vector3(cellWidth * x, -cellHeight * y, depth)

@@ -4,21 +4,11 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
-	Vector4 mClipRange = Vector4.zero;
 	float mAlpha = 1f;
 
-	public UIDrawCall.Clipping clipping
-	{
-		get { return mClipping; }
-		set { mClipping = value; }
-	}
+	public UIDrawCall.Clipping clipping { get; set; }
 
-	public Vector4 clipRange
-	{
-		get { return mClipRange; }
-		set { mClipRange = value; }
-	}
+	public Vector4 clipRange { get; set; }
 
 	public float alpha
 	{

@@ -1,5 +1,5 @@
-// Stand-in for NGUI 2 UIRoot: the UI's root; the enabled roots are listed, and pixelSizeAdjustment turns screen
-// pixels into UI units (1 when the UI is pixel-perfect, else manualHeight over the screen height).
+// Stand-in for NGUI 2 UIRoot: the UI's root; the enabled roots are listed. The roots are automatic (pixel-perfect,
+// as nothing sets a manual height), so pixelSizeAdjustment, screen pixels to UI units, is 1.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,19 +7,9 @@ public class UIRoot : MonoBehaviour
 {
 	public static List<UIRoot> list = new List<UIRoot>();
 
-	public bool automatic = true;
-	public int manualHeight = 720;
-
 	public float pixelSizeAdjustment
 	{
-		get
-		{
-			if (automatic || Screen.height <= 0)
-			{
-				return 1f;
-			}
-			return (float)manualHeight / Screen.height;
-		}
+		get { return 1f; }
 	}
 
 	void OnEnable()

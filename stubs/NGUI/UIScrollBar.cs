@@ -1,5 +1,6 @@
 // Stand-in for NGUI 2 UIScrollBar (the project's copy, with protected state, protected touch handlers and a
-// virtual ForceUpdate): a scroll value and a bar size (mSize) that place the foreground sprite along the background.
+// virtual ForceUpdate): a scroll value and a bar size (mSize). The bar's sprites are scene content that is not
+// there (background and foreground stay empty), so there is nothing to place.
 using UnityEngine;
 
 public class UIScrollBar : MonoBehaviour
@@ -10,8 +11,6 @@ public class UIScrollBar : MonoBehaviour
 		Vertical,
 	}
 
-	UISprite mBG;
-	UISprite mFG;
 	protected Direction mDir = Direction.Horizontal;
 	protected bool mInverted = false;
 	protected float mScroll = 0f;
@@ -19,22 +18,12 @@ public class UIScrollBar : MonoBehaviour
 
 	public UISprite background
 	{
-		get { return mBG; }
-		set
-		{
-			mBG = value;
-			ForceUpdate();
-		}
+		get { return null; }
 	}
 
 	public UISprite foreground
 	{
-		get { return mFG; }
-		set
-		{
-			mFG = value;
-			ForceUpdate();
-		}
+		get { return null; }
 	}
 
 	public float scrollValue
@@ -51,31 +40,11 @@ public class UIScrollBar : MonoBehaviour
 		}
 	}
 
-	// Sizes the foreground to mSize of the background and moves it along by scrollValue.
 	public virtual void ForceUpdate()
 	{
-		if (mBG == null || mFG == null)
-		{
-			return;
-		}
-		Vector3 bgs = mBG.transform.localScale;
-		Vector3 bgp = mBG.transform.localPosition;
-		float val = mInverted ? 1f - mScroll : mScroll;
-		if (mDir == Direction.Horizontal)
-		{
-			float length = bgs.x * mSize;
-			mFG.transform.localScale = new Vector3(length, bgs.y, mFG.transform.localScale.z);
-			mFG.transform.localPosition = new Vector3(bgp.x - bgs.x / 2f + length / 2f + (bgs.x - length) * val, bgp.y, mFG.transform.localPosition.z);
-		}
-		else
-		{
-			float length = bgs.y * mSize;
-			mFG.transform.localScale = new Vector3(bgs.x, length, mFG.transform.localScale.z);
-			mFG.transform.localPosition = new Vector3(bgp.x, bgp.y + bgs.y / 2f - length / 2f - (bgs.y - length) * val, mFG.transform.localPosition.z);
-		}
 	}
 
-	// A press carries no touch point in this stand-in (no screen); dragging moves the bar.
+	// The game hooks these to the bar's press and drag events, which nothing here sends (no screen).
 	protected void OnPressBackground(GameObject go, bool isPressed)
 	{
 	}
@@ -86,32 +55,9 @@ public class UIScrollBar : MonoBehaviour
 
 	protected void OnDragBackground(GameObject go, Vector2 delta)
 	{
-		DragBy(delta);
 	}
 
 	protected void OnDragForeground(GameObject go, Vector2 delta)
 	{
-		DragBy(delta);
-	}
-
-	// Moves the value by a drag of delta units along the track's free length (down is forward when vertical).
-	void DragBy(Vector2 delta)
-	{
-		if (mBG == null)
-		{
-			return;
-		}
-		Vector3 bgs = mBG.transform.localScale;
-		float free = (mDir == Direction.Horizontal ? bgs.x : bgs.y) * (1f - mSize);
-		if (free <= 0f)
-		{
-			return;
-		}
-		float move = mDir == Direction.Horizontal ? delta.x : -delta.y;
-		if (mInverted)
-		{
-			move = -move;
-		}
-		scrollValue = mScroll + move / free;
 	}
 }

@@ -1,22 +1,12 @@
-// Stand-in for NGUI 2 UISlider: a value from 0 to 1 that sizes the foreground (fullSize is its size at 1) and
-// places the thumb; a change is sent as functionName(float) to eventReceiver and to onValueChange.
+// Stand-in for NGUI 2 UISlider (horizontal, as the game's are): a value from 0 to 1 that sizes the foreground
+// (fullSize is its size at 1) and places the thumb; a change is sent as functionName(float) to eventReceiver.
 using UnityEngine;
 
 public class UISlider : IgnoreTimeScale
 {
-	public enum Direction
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public delegate void OnValueChange(float val);
-
 	public Transform thumb;
-	public Direction direction = Direction.Horizontal;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
-	public OnValueChange onValueChange;
 
 	Transform mForeground;
 	float mRawValue = 1f;
@@ -90,15 +80,7 @@ public class UISlider : IgnoreTimeScale
 		}
 		mRawValue = val;
 
-		Vector3 scale = new Vector3(mSize.x, mSize.y, 1f);
-		if (direction == Direction.Horizontal)
-		{
-			scale.x *= val;
-		}
-		else
-		{
-			scale.y *= val;
-		}
+		Vector3 scale = new Vector3(mSize.x * val, mSize.y, 1f);
 		if (foreground != null)
 		{
 			scale.z = foreground.localScale.z;
@@ -107,24 +89,13 @@ public class UISlider : IgnoreTimeScale
 		if (thumb != null)
 		{
 			Vector3 pos = thumb.localPosition;
-			if (direction == Direction.Horizontal)
-			{
-				pos.x = scale.x;
-			}
-			else
-			{
-				pos.y = scale.y;
-			}
+			pos.x = scale.x;
 			thumb.localPosition = pos;
 		}
 
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 		{
 			eventReceiver.SendMessage(functionName, val, SendMessageOptions.DontRequireReceiver);
-		}
-		if (onValueChange != null)
-		{
-			onValueChange(val);
 		}
 	}
 }

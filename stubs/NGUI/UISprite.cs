@@ -11,7 +11,6 @@ public class UISprite : UIWidget
 	}
 
 	string mSpriteName = "";
-	Type mType = Type.Simple;
 
 	public string spriteName
 	{
@@ -19,9 +18,5 @@ public class UISprite : UIWidget
 		set { mSpriteName = value ?? ""; }
 	}
 
-	public virtual Type type
-	{
-		get { return mType; }
-		set { mType = value; }
-	}
+	public virtual Type type { get; set; }
 }

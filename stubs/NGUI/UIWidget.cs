@@ -13,7 +13,6 @@ public class UIWidget : MonoBehaviour
 	}
 
 	Color mColor = Color.white;
-	Pivot mPivot = Pivot.Center;
 
 	public Color color
 	{
@@ -27,9 +26,5 @@ public class UIWidget : MonoBehaviour
 		set { mColor.a = value; }
 	}
 
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set { mPivot = value; }
-	}
+	public Pivot pivot { get; set; }
 }

@@ -4,32 +4,20 @@ using UnityEngine;
 
 public class NavigationAgentComponent : MonoBehaviour
 {
-	bool m_active;
-
 	// replanInterval: how often the library would plan the path again; walking straight needs no plan.
 	public void MoveToPosition(Vector3 targetPosition, float replanInterval)
 	{
-		SteeringAgentComponent[] steering = GetComponents<SteeringAgentComponent>();
-		SteeringAgentComponent agent = steering.Length > 0 ? steering[0] : gameObject.AddComponent<SteeringAgentComponent>();
-		m_active = true;
-		agent.SteerTo(targetPosition);
+		GetComponent<SteeringAgentComponent>().SteerTo(targetPosition);
 	}
 
 	public void CancelActiveRequest()
 	{
-		m_active = false;
-		foreach (SteeringAgentComponent agent in GetComponents<SteeringAgentComponent>())
-		{
-			agent.StopSteering();
-		}
+		GetComponent<SteeringAgentComponent>().StopSteering();
 	}
 
+	// The steering agent arrived (a cancelled request stops it, so only a live request gets here).
 	void OnSteeringRequestSucceeded()
 	{
-		if (m_active)
-		{
-			m_active = false;
-			SendMessage("OnNavigationRequestSucceeded", SendMessageOptions.DontRequireReceiver);
-		}
+		SendMessage("OnNavigationRequestSucceeded", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -1,22 +1,14 @@
 // Stand-in for ObstacleGridComponent (the SimpleAI navigation library): marks on the object's PathGrid the cells
-// where footprints (FootprintComponent) stand, except the excluded ones; on Rasterize, and every frame while
-// m_rasterizeEveryFrame.
+// where footprints (FootprintComponent) stand, except the excluded ones, on Rasterize. The zoo turns
+// m_rasterizeEveryFrame off and calls Rasterize itself, so nothing rasterizes per frame.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class ObstacleGridComponent : MonoBehaviour
 {
-	public bool m_rasterizeEveryFrame = true;
+	public bool m_rasterizeEveryFrame;
 
 	readonly List<GameObject> m_excluded = new List<GameObject>();
-
-	void Update()
-	{
-		if (m_rasterizeEveryFrame)
-		{
-			Rasterize();
-		}
-	}
 
 	public void AddExcludeFootprint(GameObject go)
 	{

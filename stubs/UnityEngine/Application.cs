@@ -13,16 +13,6 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static string loadedLevelName
-		{
-			get { return EngineHost.CurrentScene; }
-		}
-
 		public static string persistentDataPath
 		{
 			get

@@ -7,19 +7,15 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour mOwner;
-		internal readonly string mMethodName;
-		internal readonly IEnumerator mRoutine;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal object mWait;
 		internal float mResumeTime;
 		internal int mFrame;
 		internal bool mDone;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			mOwner = owner;
-			mRoutine = routine;
-			mMethodName = methodName;
 			mStack.Push(routine);
 		}
 	}

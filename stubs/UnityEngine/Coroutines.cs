@@ -12,13 +12,13 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> sRunning = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
 				return null;
 			}
-			Coroutine co = new Coroutine(owner, routine, methodName);
+			Coroutine co = new Coroutine(owner, routine);
 			if (!owner.mGameObject.IsLive)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -30,11 +30,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+		internal static void Stop(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in sRunning)
 			{
-				if (ReferenceEquals(co.mOwner, owner) && match(co))
+				if (ReferenceEquals(co.mOwner, owner))
 				{
 					co.mDone = true;
 				}

@@ -71,19 +71,9 @@ namespace UnityEngine
 		// The types named by a class's [RequireComponent(typeof(...))] attributes.
 		static IEnumerable<Type> RequiredTypes(Type type)
 		{
-			foreach (System.Reflection.CustomAttributeData a in type.GetCustomAttributesData())
+			foreach (RequireComponent a in type.GetCustomAttributes(typeof(RequireComponent), false))
 			{
-				if (a.AttributeType.Name != "RequireComponent")
-				{
-					continue;
-				}
-				foreach (System.Reflection.CustomAttributeTypedArgument arg in a.ConstructorArguments)
-				{
-					if (arg.Value is Type t)
-					{
-						yield return t;
-					}
-				}
+				yield return a.m_Type0;
 			}
 		}
 
@@ -185,7 +175,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in sComponents.ToArray())
 			{
-				if (c.mOn && c.mStarted && !c.mDestroyed && Messages.Find(c.GetType(), method, 0) != null)
+				if (c.mOn && c.mStarted && !c.mDestroyed)
 				{
 					Call(c, method);
 				}
@@ -291,8 +281,7 @@ namespace UnityEngine
 			c.mDestroyed = true;
 			if (c is MonoBehaviour mb)
 			{
-				Coroutines.Stop(mb, co => true);
-				Invokes.Cancel(mb, null);
+				Coroutines.Stop(mb);
 			}
 		}
 

@@ -17,14 +17,14 @@ namespace UnityEngine
 		// The folder Resources.Load reads.
 		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		// The scene last loaded (Application.loadedLevelName).
+		// The scene last loaded.
 		public static string CurrentScene { get; private set; } = string.Empty;
 
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; set; }
 
-		// Exceptions thrown by the game's methods the engine called (life cycle, messages, coroutines,
-		// Invoke); each is also logged to standard error and the frame goes on, as in Unity.
+		// Exceptions thrown by the game's methods the engine called (life cycle, messages, coroutines); each is
+		// also logged to standard error and the frame goes on, as in Unity.
 		public static List<Exception> Errors { get; } = new List<Exception>();
 
 		// How to build a scene: build creates its root GameObjects and adds their components.
@@ -52,10 +52,6 @@ namespace UnityEngine
 			sPosted.Add(action);
 		}
 
-		// The length placeholder arrays get: above the highest index src/ reads on such an array (iPathMorePrbs
-		// up to 16).
-		public const int DefaultArrayLength = Placeholders.DefaultArrayLength;
-
 		// A blank placeholder object named name under owner's object, as the engine makes for a field; for
 		// SetFieldObject hooks (e.g. one that hands back such an object set inactive).
 		public static GameObject NewPlaceholder(string name, Component owner)
@@ -63,16 +59,10 @@ namespace UnityEngine
 			return Placeholders.NewChild(name, owner.gameObject);
 		}
 
-		// Placeholder hook: the array field typeName.fieldName (typeName: the class name, e.g. "UIStartLuckDraw")
-		// gets this length instead of the default 20.
-		public static void SetFieldLength(string typeName, string fieldName, int length)
-		{
-			Placeholders.sLengths[(typeName, fieldName)] = length;
-		}
-
-		// Placeholder hook: the field typeName.fieldName is set to what value returns (given the component being
-		// filled) instead of a placeholder, whether or not it is null. A GameObject is turned into the field's
-		// component type (GetComponent) and a component into its GameObject when the field needs that.
+		// Placeholder hook: the field typeName.fieldName (typeName: the class name, e.g. "UIStartLuckDraw") is set
+		// to what value returns (given the component being filled) instead of a placeholder, whether or not it is
+		// null. A GameObject is turned into the field's component type (GetComponent) and a component into its
+		// GameObject when the field needs that.
 		public static void SetFieldObject(string typeName, string fieldName, Func<Component, object> value)
 		{
 			Placeholders.sObjects[(typeName, fieldName)] = value;
@@ -110,7 +100,6 @@ namespace UnityEngine
 			}
 			Time.deltaTime = scaled;
 			Engine.RunPhase("Update");
-			Invokes.Run();
 			Coroutines.Resume(false);
 			Engine.RunPhase("LateUpdate");
 			Coroutines.Resume(true);
@@ -136,7 +125,6 @@ namespace UnityEngine
 			Engine.DestroyAll(true);
 			Coroutines.Clear();
 			WWW.CancelAll();
-			Invokes.Clear();
 			Resources.Clear();
 			sPosted.Clear();
 			sPendingScene = null;

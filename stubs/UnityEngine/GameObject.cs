@@ -29,14 +29,6 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		public Transform transform
 		{
 			get { return mTransform; }
@@ -50,11 +42,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 
 		public int layer { get; set; }
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
 
 		public bool activeSelf
 		{
@@ -74,13 +61,6 @@ namespace UnityEngine
 				}
 				return true;
 			}
-		}
-
-		// Unity 4's old flag: reads activeInHierarchy, writes SetActive.
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -136,11 +116,6 @@ namespace UnityEngine
 			return (T)Get(typeof(T), true);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return Get(type, true);
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			List<T> result = new List<T>();
@@ -154,20 +129,16 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
+		// Searches this object and its active children, depth first.
 		public T GetComponentInChildren<T>() where T : Component
 		{
-			return (T)GetComponentInChildren(typeof(T));
-		}
-
-		// Searches this object and its active children, depth first.
-		public Component GetComponentInChildren(Type type)
-		{
+			Type type = typeof(T);
 			foreach (GameObject go in mTransform.Tree(false))
 			{
 				Component c = go.Get(type, false);
 				if (!(c is null))
 				{
-					return c;
+					return (T)c;
 				}
 			}
 			if (!isPlaceholder)
@@ -179,10 +150,10 @@ namespace UnityEngine
 				Component c = go.Get(type, false);
 				if (!(c is null))
 				{
-					return c;
+					return (T)c;
 				}
 			}
-			return Get(type, true);
+			return (T)Get(type, true);
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component
@@ -198,19 +169,6 @@ namespace UnityEngine
 				result.AddRange(go.GetComponents<T>());
 			}
 			return result.ToArray();
-		}
-
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = mTransform; !(t is null); t = t.mParent)
-			{
-				Component c = t.mGameObject.Get(typeof(T), false);
-				if (!(c is null))
-				{
-					return (T)c;
-				}
-			}
-			return null;
 		}
 
 		public void SendMessage(string methodName)
@@ -233,74 +191,10 @@ namespace UnityEngine
 			Messages.Send(this, methodName, null, false, options);
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			Messages.Broadcast(this, methodName, parameter, true, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			Messages.Broadcast(this, methodName, null, false, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			Messages.Upwards(this, methodName, value, true, options);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			Messages.Upwards(this, methodName, null, false, options);
-		}
-
 		// An active object by name, or by a path of names from a root ("a/b/c").
 		public static GameObject Find(string name)
 		{
 			return Engine.Find(name);
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				if (go.tag == tag && go.activeInHierarchy)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
 		}
 
 		// Unity 4 shortcut properties.
@@ -308,9 +202,5 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return (ParticleSystem)Get(typeof(ParticleSystem), true); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)Get(typeof(Rigidbody), true); } }
 		public Collider collider { get { return (Collider)Get(typeof(Collider), true); } }
-		public Renderer renderer { get { return (Renderer)Get(typeof(Renderer), true); } }
-		public Camera camera { get { return (Camera)Get(typeof(Camera), true); } }
-		public Light light { get { return (Light)Get(typeof(Light), true); } }
-		public AudioSource audio { get { return (AudioSource)Get(typeof(AudioSource), true); } }
 	}
 }

@@ -10,16 +10,15 @@ namespace UnityEngine
 		static bool sHeld;
 		static bool sWasHeld;
 		static bool sMouseDown;
-		static bool sMouseUp;
 
-		// Host: the key reads as pressed (GetKeyDown and GetKey) during the next frame only.
+		// Host: the key reads as pressed (GetKeyDown) during the next frame only.
 		public static void PressKey(KeyCode key)
 		{
 			sPending.Add(key);
 		}
 
 		// Host: puts the mouse (the finger) at a screen position and holds or releases the left button.
-		// GetMouseButtonDown(0)/Up(0) are true in the first frame that sees the change.
+		// GetMouseButtonDown(0) is true in the first frame that sees the press.
 		public static void SetMouse(Vector3 position, bool held)
 		{
 			mousePosition = position;
@@ -29,11 +28,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetKeyDown(KeyCode key)
-		{
-			return sDown.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key)
 		{
 			return sDown.Contains(key);
 		}
@@ -48,18 +42,12 @@ namespace UnityEngine
 			return button == 0 && sMouseDown;
 		}
 
-		public static bool GetMouseButtonUp(int button)
-		{
-			return button == 0 && sMouseUp;
-		}
-
 		internal static void BeginFrame()
 		{
 			sDown.Clear();
 			sDown.UnionWith(sPending);
 			sPending.Clear();
 			sMouseDown = sHeld && !sWasHeld;
-			sMouseUp = !sHeld && sWasHeld;
 			sWasHeld = sHeld;
 		}
 
@@ -67,7 +55,7 @@ namespace UnityEngine
 		{
 			sPending.Clear();
 			sDown.Clear();
-			sHeld = sWasHeld = sMouseDown = sMouseUp = false;
+			sHeld = sWasHeld = sMouseDown = false;
 			mousePosition = Vector3.zero;
 		}
 	}

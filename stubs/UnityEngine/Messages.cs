@@ -1,5 +1,5 @@
 // Part of the Unity engine stand-in (no public API): finds and calls methods by name, whatever their access,
-// for the life cycle, SendMessage/BroadcastMessage/SendMessageUpwards, Invoke and StartCoroutine(string).
+// for the life cycle and SendMessage.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +42,7 @@ namespace UnityEngine
 				object result = m.Invoke(target, args);
 				if (result is IEnumerator routine && target is MonoBehaviour mb && m.ReturnType == typeof(IEnumerator))
 				{
-					Coroutines.Start(mb, routine, m.Name);
+					Coroutines.Start(mb, routine);
 				}
 				return result;
 			}
@@ -55,7 +55,7 @@ namespace UnityEngine
 
 		// Calls methodName on one component: with the value when the method takes a parameter, else without.
 		// Returns false when the component has no such method.
-		internal static bool CallOn(Component c, string methodName, object value, bool hasValue)
+		static bool CallOn(Component c, string methodName, object value, bool hasValue)
 		{
 			Type type = c.GetType();
 			MethodInfo one = Find(type, methodName, 1);
@@ -100,74 +100,23 @@ namespace UnityEngine
 			}
 		}
 
-		static bool SendTo(GameObject go, string methodName, object value, bool hasValue)
+		// Calls methodName on each component of an active object.
+		internal static void Send(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
 		{
 			bool received = false;
-			if (!go.activeInHierarchy || go.mDestroyed)
+			if (go.activeInHierarchy && !go.mDestroyed)
 			{
-				return false;
-			}
-			foreach (Component c in go.mComponents.ToArray())
-			{
-				if (!c.mDestroyed && CallOn(c, methodName, value, hasValue))
+				foreach (Component c in go.mComponents.ToArray())
 				{
-					received = true;
+					if (!c.mDestroyed && CallOn(c, methodName, value, hasValue))
+					{
+						received = true;
+					}
 				}
 			}
-			return received;
-		}
-
-		static void Check(bool received, GameObject go, string methodName, SendMessageOptions options)
-		{
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + go.name + ")");
-			}
-		}
-
-		internal static void Send(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			Check(SendTo(go, methodName, value, hasValue), go, methodName, options);
-		}
-
-		internal static void Broadcast(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject child in new List<GameObject>(go.mTransform.Tree(false)))
-			{
-				received |= SendTo(child, methodName, value, hasValue);
-			}
-			Check(received, go, methodName, options);
-		}
-
-		internal static void Upwards(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = go.mTransform; !(t is null); t = t.mParent)
-			{
-				received |= SendTo(t.mGameObject, methodName, value, hasValue);
-			}
-			Check(received, go, methodName, options);
-		}
-
-		// StartCoroutine(string): the named method's enumerator.
-		internal static IEnumerator CallForRoutine(MonoBehaviour mb, string methodName, object value)
-		{
-			MethodInfo m = Find(mb.GetType(), methodName, value == null ? 0 : 1) ?? Find(mb.GetType(), methodName, 0) ?? Find(mb.GetType(), methodName, 1);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
-			try
-			{
-				return (IEnumerator)m.Invoke(mb, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				EngineHost.Report(e.InnerException ?? e);
-				return null;
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Object (Unity engine): names, Instantiate, Destroy and Unity's null rule
 // (a destroyed object == null and is false as a bool).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,11 +15,6 @@ namespace UnityEngine
 		{
 			get { return mName; }
 			set { mName = value; }
-		}
-
-		public int GetInstanceID()
-		{
-			return mId;
 		}
 
 		internal static bool IsAlive(Object o)
@@ -106,38 +100,9 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsAlive(obj))
-			{
-				Engine.DestroyNow(obj);
-			}
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] found = Engine.FindObjects(type, false, true);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Engine.FindObjects(type, false, false);
-		}
-
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			Object[] found = FindObjectsOfType(typeof(T));
+			Object[] found = Engine.FindObjects(typeof(T), false, false);
 			T[] result = new T[found.Length];
 			Array.Copy(found, result, found.Length);
 			return result;

@@ -10,12 +10,10 @@ namespace UnityEngine
 {
 	internal static class Placeholders
 	{
-		// Arrays get this length unless EngineHost.SetFieldLength names another: above the highest index
-		// src/ reads on such an array (iPathMorePrbs up to 16).
-		internal const int DefaultArrayLength = 20;
+		// The length arrays get: above the highest index src/ reads on such an array (iPathMorePrbs up to 16).
+		const int ArrayLength = 20;
 		const int MaxDepth = 12;
 
-		internal static readonly Dictionary<(string, string), int> sLengths = new Dictionary<(string, string), int>();
 		internal static readonly Dictionary<(string, string), Func<Component, object>> sObjects = new Dictionary<(string, string), Func<Component, object>>();
 		internal static readonly Dictionary<(string, string), bool> sInactive = new Dictionary<(string, string), bool>();
 		static readonly List<Type> sFilling = new List<Type>();
@@ -49,7 +47,7 @@ namespace UnityEngine
 					}
 					else if (field.GetValue(c) is null)
 					{
-						object value = Make(field.FieldType, field.Name, c, Lookup(sLengths, type, field));
+						object value = Make(field.FieldType, field.Name, c);
 						if (value != null)
 						{
 							field.SetValue(c, value);
@@ -79,7 +77,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		static object Make(Type type, string name, Component owner, int length)
+		static object Make(Type type, string name, Component owner)
 		{
 			if (type.IsArray)
 			{
@@ -88,7 +86,7 @@ namespace UnityEngine
 				{
 					return null;
 				}
-				Array array = Array.CreateInstance(element, length > 0 ? length : DefaultArrayLength);
+				Array array = Array.CreateInstance(element, ArrayLength);
 				for (int i = 0; i < array.Length; i++)
 				{
 					array.SetValue(MakeOne(element, name + "[" + i + "]", owner, true), i);
@@ -181,7 +179,7 @@ namespace UnityEngine
 		{
 			if (value is GameObject go && type != typeof(GameObject) && typeof(Component).IsAssignableFrom(type))
 			{
-				return go.GetComponent(type);
+				return go.Get(type, true);
 			}
 			if (value is Component c && type == typeof(GameObject))
 			{

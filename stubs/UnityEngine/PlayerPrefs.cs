@@ -12,7 +12,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -39,7 +38,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			string dir = Path.GetDirectoryName(Path.GetFullPath(sFilePath));
 			Directory.CreateDirectory(dir);
@@ -49,7 +48,6 @@ namespace UnityEngine
 		static void Remove(string key)
 		{
 			Data.ints.Remove(key);
-			Data.floats.Remove(key);
 			Data.strings.Remove(key);
 		}
 
@@ -60,38 +58,11 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Remove(key);
-			Data.floats[key] = value;
-			Save();
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Remove(key);
 			Data.strings[key] = value ?? string.Empty;
 			Save();
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			return Data.ints.TryGetValue(key, out int value) ? value : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			return Data.floats.TryGetValue(key, out float value) ? value : defaultValue;
 		}
 
 		public static string GetString(string key)
@@ -102,17 +73,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue)
 		{
 			return Data.strings.TryGetValue(key, out string value) ? value : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
 		}
 
 		public static void DeleteAll()

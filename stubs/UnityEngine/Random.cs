@@ -1,16 +1,9 @@
-// Stand-in for UnityEngine.Random (Unity engine): seeded pseudo-random numbers.
+// Stand-in for UnityEngine.Random (Unity engine): pseudo-random numbers.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random sRandom = new System.Random();
-		static int sSeed;
-
-		public static int seed
-		{
-			get { return sSeed; }
-			set { sSeed = value; sRandom = new System.Random(value); }
-		}
 
 		// Max is exclusive; when max <= min, min is returned.
 		public static int Range(int min, int max)

@@ -27,11 +27,6 @@ namespace UnityEngine
 			return loaded;
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
-
 		static Object Find(string path, Type type)
 		{
 			string name = Path.GetFileName(path);

@@ -1,14 +1,8 @@
-// Stand-in for UnityEngine.RuntimePlatform (Unity engine): platform ids with Unity's values.
+// Stand-in for UnityEngine.RuntimePlatform (Unity engine): the platform id, with Unity's value.
 namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 }

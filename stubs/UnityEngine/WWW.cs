@@ -17,9 +17,7 @@ namespace UnityEngine
 		// The requests not yet done, for CancelAll.
 		static readonly HashSet<WWW> sRunning = new HashSet<WWW>();
 
-		readonly string mUrl;
 		readonly CancellationTokenSource mCancel = new CancellationTokenSource();
-		HttpClient mClient;
 		byte[] mBytes = new byte[0];
 		string mError;
 		Dictionary<string, string> mResponseHeaders = new Dictionary<string, string>();
@@ -39,7 +37,6 @@ namespace UnityEngine
 
 		WWW(string url, byte[] postData, Hashtable headers, string failure)
 		{
-			mUrl = url;
 			if (failure != null)
 			{
 				mError = failure;
@@ -50,7 +47,7 @@ namespace UnityEngine
 			// request gets a thread, which may be after the setting changed.
 			HttpClientHandler handler = new HttpClientHandler();
 			handler.Proxy = HttpClient.DefaultProxy;
-			mClient = new HttpClient(handler);
+			HttpClient client = new HttpClient(handler);
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null)
 			{
@@ -73,7 +70,7 @@ namespace UnityEngine
 			{
 				sRunning.Add(this);
 			}
-			Task.Run(() => Send(request));
+			Task.Run(() => Send(client, request));
 		}
 
 		// EngineHost.Reset's: cancels every request still running, so none outlives the reset (a scene change does
@@ -93,11 +90,11 @@ namespace UnityEngine
 			}
 		}
 
-		async Task Send(HttpRequestMessage request)
+		async Task Send(HttpClient client, HttpRequestMessage request)
 		{
 			try
 			{
-				using (HttpResponseMessage response = await mClient.SendAsync(request, mCancel.Token))
+				using (HttpResponseMessage response = await client.SendAsync(request, mCancel.Token))
 				{
 					byte[] body = await response.Content.ReadAsByteArrayAsync(mCancel.Token);
 					// Unity gives the header names in upper case, and the status line as STATUS.
@@ -126,6 +123,7 @@ namespace UnityEngine
 			finally
 			{
 				request.Dispose();
+				client.Dispose();
 				lock (sRunning)
 				{
 					sRunning.Remove(this);
@@ -139,11 +137,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			return new WWW(url, null, null, "asset bundles are not available: " + url);
-		}
-
-		public string url
-		{
-			get { return mUrl; }
 		}
 
 		public bool isDone
@@ -184,15 +177,12 @@ namespace UnityEngine
 			get { return null; }
 		}
 
+		// Cancels the request if it still runs (its client is let go when the request ends).
 		public void Dispose()
 		{
 			if (!mDone)
 			{
 				mCancel.Cancel();
-			}
-			if (mClient != null)
-			{
-				mClient.Dispose();
 			}
 		}
 	}

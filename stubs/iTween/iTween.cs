@@ -1,6 +1,7 @@
 // Stand-in for iTween (the tweening library): each call adds an iTween component to the target that, in its
-// Update, runs the tween over game time with the ease type, sends `onupdate` and `oncomplete` by SendMessage and
-// then removes itself; PutOnPath/PointOnPath place points on a smooth curve through a path of transforms.
+// Update, runs the tween over game time with the ease type (ValueTo sending each value to `onupdate`), sends
+// `oncomplete` by SendMessage and then removes itself; PutOnPath/PointOnPath place points on a smooth curve
+// through a path of transforms.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -108,19 +109,9 @@ public class iTween : MonoBehaviour
 		Launch(target, args, Kind.Value);
 	}
 
-	// Whole numbers among the values become floats, as the tweens read them.
 	static void Launch(GameObject target, Hashtable args, Kind kind)
 	{
-		Hashtable clean = new Hashtable(args.Count);
-		foreach (DictionaryEntry e in args)
-		{
-			object value = e.Value;
-			if (value is int || value is double || value is long)
-			{
-				value = Convert.ToSingle(value);
-			}
-			clean[e.Key.ToString().ToLowerInvariant()] = value;
-		}
+		Hashtable clean = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
 		// A new tween of a kind replaces one of that kind already running on the object.
 		foreach (iTween running in target.GetComponents<iTween>())
 		{
@@ -144,6 +135,7 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
+		// An iTween that no call launched (one a placeholder's GetComponent<iTween>() added) does nothing.
 		if (mArgs == null)
 		{
 			return;
@@ -159,7 +151,6 @@ public class iTween : MonoBehaviour
 		if (percentage >= 1f)
 		{
 			CallBack("oncomplete", mArgs.ContainsKey("oncompleteparams"), mArgs["oncompleteparams"]);
-			mArgs = null;
 			Destroy(this);
 		}
 	}
@@ -254,9 +245,8 @@ public class iTween : MonoBehaviour
 			}
 			case Kind.Value:
 				CallBack("onupdate", true, mFrom.x + (mTo.x - mFrom.x) * e);
-				return;
+				break;
 		}
-		CallBack("onupdate", mArgs.ContainsKey("onupdateparams"), mArgs["onupdateparams"]);
 	}
 
 	// Sends the method named by the key to its "...target" object (this object when none is given).

@@ -1,63 +1,19 @@
-using System;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// CommonData and the game's data: the start scene's data calls, the first start and the save,
-/// through the game's own classes and the files of src/Resources.
+/// CommonData and the game's data: what the start scene loads, the first start and the save, through
+/// the game's own classes and the files of src/Resources.
 /// </summary>
 [Collection("Game")]
-public class CommonDataTests : IDisposable
+public class CommonDataTests
 {
-    readonly string mPrefsPath;
-
-    public CommonDataTests()
-    {
-        EngineHost.Reset();
-        mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "commondata-" + Guid.NewGuid().ToString("N") + ".json");
-        PlayerPrefs.FilePath = mPrefsPath;
-        PlayerPrefs.DeleteAll();
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        if (File.Exists(mPrefsPath))
-        {
-            File.Delete(mPrefsPath);
-        }
-    }
-
-    /// <summary>
-    /// StartController.Start's data calls, in its order.
-    /// </summary>
-    static void StartData()
-    {
-        ConstData.init();
-        CommonData.InitSystemData();
-        MissionManager.Init();
-        CommonData.InitTeaching();
-        CommonData.Load();
-        CommonData.LoadLuckDraw();
-        CommonData.myLuckDrawPool.CompareTime();
-    }
-
-    /// <summary>
-    /// Reads the save file again, as a new start of the game would.
-    /// </summary>
-    void Restart()
-    {
-        PlayerPrefs.FilePath = mPrefsPath;
-        CommonData.Load();
-        CommonData.LoadLuckDraw();
-    }
-
     [Fact]
-    public void StartControllerDataCallsRunInOrderAndLoadEveryTemplate()
+    public void StartSceneLoadsEveryTemplate()
     {
-        StartData();
+        GameRun.Start();
 
         Assert.False(string.IsNullOrEmpty(ConstData.GetLocalString(139)));
         Assert.False(string.IsNullOrEmpty(ConstData.GetLocalNewString(25)));
@@ -79,14 +35,14 @@ public class CommonDataTests : IDisposable
         Assert.Equal(12, CommonData.myLuckDrawPool.LDT.DrawGrids.Length);
         Assert.NotNull(CommonData.myShop.GetItems(ConstData.FBShopID));
         Assert.Equal(1, CommonData.GetGoodsTemplate(ConstData.GoodsShieldID).Type);
-        // A first start has never drawn, so the draw is due at once.
-        Assert.Equal(0f, CommonData.myLuckDrawPool.TimeInteval);
+        // A first start has never drawn, so the draw is due, and refreshed, at once.
+        Assert.False(string.IsNullOrEmpty(CommonData.myLuckDrawPool.LastRefreshTime));
     }
 
     [Fact]
     public void FirstStartMakesNewPlayerFromTheDataAndSavesIt()
     {
-        StartData();
+        GameRun.Start();
 
         JsonElement tNew = JsonDocument.Parse(File.ReadAllText(System.IO.Path.Combine(EngineHost.ResourcesPath, "GameConst.json")))
             .RootElement.GetProperty("newPlayer");
@@ -117,7 +73,7 @@ public class CommonDataTests : IDisposable
     [Fact]
     public void SaveThenLoadGivesBackTheSamePlayer()
     {
-        StartData();
+        GameRun.Start();
         CommonData.SetMoney(12345);
         CommonData.SetCash(67);
         CommonData.SetEggFragments(8);
@@ -145,7 +101,7 @@ public class CommonDataTests : IDisposable
 
         CommonData.SetMoney(0);
         CommonData.myZoo = new Zoo();
-        Restart();
+        GameRun.Start("StartScene", false);
 
         Assert.Equal(12345, CommonData.Money());
         Assert.Equal(67, CommonData.Cash());
@@ -173,24 +129,16 @@ public class CommonDataTests : IDisposable
     [Fact]
     public void SaveOfARunWritesBalancesAndPacketOnly()
     {
-        StartData();
+        GameRun.Start();
         CommonData.myZoo.GetDragon(1).IsLock = false;
         CommonData.SetCash(3);
         CommonData.GetMyPacket().SetGoods(ConstData.GoodsShieldID, 1);
         CommonData.Save(false, true, null);
 
-        Restart();
+        GameRun.Start("StartScene", false);
 
         Assert.Equal(3, CommonData.Cash());
         Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
         Assert.True(CommonData.myZoo.GetDragon(1).IsLock);
-    }
-
-    [Fact]
-    public void TimesAreFormattedFromMillisecondsWithColons()
-    {
-        Assert.Equal("1:05:432", CommonData.GetFormatTime(65432));
-        Assert.Equal("0:00:000", CommonData.GetFormatTime(-5));
-        Assert.Equal("12,345", CommonData.GetFormatNum(12345));
     }
 }

@@ -13,12 +13,7 @@ public class GameSceneTests
     // A finished player (no tutorials) starts GameScene in mode aType.
     static void StartRace(int aType, bool aTeach = false)
     {
-        GameRun.Start();
-        CommonData.GameTeach = aTeach;
-        CommonData.RideTeach = false;
-        CommonData.cType = aType;
-        CommonData.Save(true, false, null);
-        GameRun.Start("GameScene", false);
+        GameRun.StartFinished("GameScene", () => { CommonData.GameTeach = aTeach; CommonData.cType = aType; });
     }
 
     // The buff choice opens 1.2 s after the start; its start button closes it and resumes the run.
@@ -43,10 +38,7 @@ public class GameSceneTests
     // Runs until the relive panel opens (the runner has fallen below the down line).
     static void RunToDeath()
     {
-        for (int i = 0; i < 400 && !GameController.Controller().iUI.iResult.GetComponent<UIGameResult>().IsRelive(); i++)
-        {
-            GameRun.Frames(1);
-        }
+        GameRun.WaitFor(() => GameController.Controller().iUI.iResult.GetComponent<UIGameResult>().IsRelive(), 8);
     }
 
     [Fact]
@@ -79,13 +71,7 @@ public class GameSceneTests
     [Fact]
     public void BuyingABuffWithoutCashOffersThePaidTopUpWhichFails()
     {
-        GameRun.Start();
-        CommonData.GameTeach = false;
-        CommonData.RideTeach = false;
-        CommonData.SetCash(0);
-        CommonData.cType = 2;
-        CommonData.Save(true, false, null);
-        GameRun.Start("GameScene", false);
+        GameRun.StartFinished("GameScene", () => { CommonData.SetCash(0); CommonData.cType = 2; });
         GameRun.Do("wait 1.3");
 
         ListItemBuffChoice tShield = BuffRow(ConstData.GoodsShieldID);
@@ -265,12 +251,8 @@ public class GameSceneTests
     {
         StartRace(1);
         CloseBuffChoice();
-        for (int i = 0; i < 400 && !GameController.Controller().iUI.iResult.GetComponent<UIGameResult>().IsOver(); i++)
-        {
-            GameRun.Frames(1);
-        }
         UIGameResult tResult = GameController.Controller().iUI.iResult.GetComponent<UIGameResult>();
-        Assert.True(tResult.IsOver());
+        Assert.True(GameRun.WaitFor(tResult.IsOver, 8));
         Assert.False(tResult.IsRelive());
         Assert.True(GameController.Controller().GetChallengeTime() > 0);
     }

@@ -16,7 +16,6 @@ using Xunit;
 [Collection("Game")]
 public class ServicesTests : IDisposable
 {
-    readonly string mPrefsPath;
     readonly IWebProxy mProxy;
     readonly StringWriter mServerLog = new StringWriter();
     readonly GameServer mServer;
@@ -37,20 +36,12 @@ public class ServicesTests : IDisposable
 
     public ServicesTests()
     {
-        EngineHost.Reset();
-        mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N") + ".json");
-        PlayerPrefs.FilePath = mPrefsPath;
-        PlayerPrefs.DeleteAll();
-        CommonData.isLogin = false;
-        SinaSdk.SU = null;
-        UnityPlayer.currentActivity = new UnityPlayerActivity();
-
+        GameRun.Reset();
         mServer = new GameServer(0);
         mServer.Log = TextWriter.Synchronized(mServerLog);
         mServer.Start();
         mProxy = HttpClient.DefaultProxy;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + mServer.Port);
-        Program.RegisterScenes();
     }
 
     public void Dispose()
@@ -58,11 +49,6 @@ public class ServicesTests : IDisposable
         EngineHost.Reset();
         HttpClient.DefaultProxy = mProxy;
         mServer.Dispose();
-        UnityPlayerActivity.NextPayPaid = false;
-        if (File.Exists(mPrefsPath))
-        {
-            File.Delete(mPrefsPath);
-        }
     }
 
     /// <summary>
@@ -79,12 +65,14 @@ public class ServicesTests : IDisposable
         }
     }
 
-    static void Frames(int aCount)
+    /// <summary>
+    /// Gives a reply that should change nothing time to arrive.
+    /// </summary>
+    static void Settle()
     {
-        for (int i = 0; i < aCount; i++)
-        {
-            Program.Step();
-        }
+        GameRun.Frames(20);
+        Thread.Sleep(200);
+        GameRun.Frames(20);
     }
 
     int Served(string aPage)
@@ -116,17 +104,13 @@ public class ServicesTests : IDisposable
         // A second punch-in the same day is refused: nothing more is granted.
         tSign.SignIn();
         RunUntil(() => Served("signIn.do") == 2);
-        Frames(20);
-        Thread.Sleep(200);
-        Frames(20);
+        Settle();
         Assert.Equal(tMoney + 100, CommonData.Money());
 
         // On the next start the same user logs in; having punched in today, no strip is shown.
         EngineHost.LoadScene("StartScene");
         RunUntil(() => Served("login.do") == 2);
-        Frames(20);
-        Thread.Sleep(200);
-        Frames(20);
+        Settle();
         Assert.NotEqual(ConstData.GetLocalString(123), StartController.Controller().mSignIn.Title.text);
     }
 
@@ -181,7 +165,7 @@ public class ServicesTests : IDisposable
     public void WeiboLoginShowsTheUserAndRankKeepsTheBestScore()
     {
         EngineHost.LoadScene("StartScene");
-        Frames(3);
+        GameRun.Frames(3);
         SinaSdk.CheckLogin();
         Assert.False(CommonData.isLogin);
 
@@ -206,10 +190,10 @@ public class ServicesTests : IDisposable
 
         // A lower score keeps the best; a higher one replaces it.
         SinaSdk.UpdateRank(80, 1);
-        Frames(3);
+        GameRun.Frames(3);
         Assert.Equal("120", SinaSdk.myRankList[0].score);
         SinaSdk.UpdateRank(150, 1);
-        Frames(3);
+        GameRun.Frames(3);
         Assert.Equal("150", SinaSdk.myRankList[0].score);
 
         // Other rank types keep their own board.
@@ -223,12 +207,12 @@ public class ServicesTests : IDisposable
     public void StaminaIsSpentByStartGameAndRefusedWhenTooLittleIsLeft()
     {
         EngineHost.LoadScene("StartScene");
-        Frames(3);
+        GameRun.Frames(3);
         SinaSdk.Login();
         RunUntil(() => CommonData.isLogin);
 
         SinaSdk.GetPower();
-        Frames(1);
+        GameRun.Frames(1);
         Assert.Equal(UnityPlayerActivity.MaxPower, CommonData.sPower);
         Assert.Equal(UnityPlayerActivity.MaxPower, CommonData.sPowerMax);
 
@@ -236,7 +220,7 @@ public class ServicesTests : IDisposable
         LoadingUI tLoading = StartController.Controller().LoadUI;
         tLoading.Show("loading");
         SinaSdk.StartGame(UnityPlayerActivity.MaxPower + 1);
-        Frames(2);
+        GameRun.Frames(2);
         Assert.False(tLoading.IsPop());
         Assert.Equal("StartScene", EngineHost.CurrentScene);
 
@@ -245,7 +229,7 @@ public class ServicesTests : IDisposable
         RunUntil(() => EngineHost.CurrentScene == "GameScene");
         Assert.Equal(0, CommonData.sPower);
         SinaSdk.GetPower();
-        Frames(2);
+        GameRun.Frames(2);
         Assert.Equal(0, CommonData.sPower);
     }
 
@@ -253,7 +237,7 @@ public class ServicesTests : IDisposable
     public void ShopPaymentIsRefusedUnpaidAndGrantedOnlyWhenTheTestPays()
     {
         EngineHost.LoadScene("StartScene");
-        Frames(3);
+        GameRun.Frames(3);
         AliPay.mPaySDK = AliPay.PAY_SDK.SK;
         const int tShells = 50;
         int tCash = CommonData.Cash();

@@ -1,4 +1,3 @@
-using System;
 using com.unity3d.player;
 using UnityEngine;
 using Xunit;
@@ -9,43 +8,10 @@ using Xunit;
 /// the taps the scene's buttons and rows send.
 /// </summary>
 [Collection("Game")]
-public class StartPanelsTests : IDisposable
+public class StartPanelsTests
 {
     const string UI = "StartController/iUI";
     const string Ride = UI + "/iUIRide";
-
-    public StartPanelsTests()
-    {
-        // A fresh start of the app: nobody logged in to Weibo, every payment unpaid.
-        UnityPlayer.currentActivity = new UnityPlayerActivity();
-        UnityPlayerActivity.NextPayPaid = false;
-        CommonData.isLogin = false;
-        AliPay.isBuyMoneyFailed = false;
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        UnityPlayerActivity.NextPayPaid = false;
-    }
-
-    /// <summary>
-    /// A player who has played the tutorials through, on the title screen.
-    /// </summary>
-    static void StartFinished()
-    {
-        GameRun.Start();
-        CommonData.GameTeach = false;
-        CommonData.RideTeach = false;
-        CommonData.Save(true, false, null);
-        GameRun.Start("StartScene", false);
-    }
-
-    static void ToChallenge()
-    {
-        StartFinished();
-        GameRun.Do("tap " + UI + " ToStart");
-    }
 
     static bool Active(string aPath)
     {
@@ -53,42 +19,25 @@ public class StartPanelsTests : IDisposable
         return tGO != null && tGO.activeInHierarchy;
     }
 
-    static string Screen()
-    {
-        return GameRun.Do("show");
-    }
-
-    static void Wait(int aFrames)
-    {
-        GameRun.Frames(aFrames);
-    }
-
     // The ride screen's row of the dragon with this UUID.
     static string RideRow(int aUUID)
     {
-        foreach (Transform tRow in GameRun.Find<UIStartRideNew>(Ride).iList.transform)
-        {
-            if (tRow.GetComponent<ListItemRideNew>().UUID == aUUID)
-            {
-                return Ride + "/iList/" + tRow.name;
-            }
-        }
-        throw new InvalidOperationException("no ride row for dragon " + aUUID);
+        return GameRun.Row<ListItemRideNew>(Ride + "/iList", r => r.UUID == aUUID);
     }
 
     // J1: the title screen leads into the challenge panel and back.
     [Fact]
     public void TitleStartsThePanelsAndBackReturnsToTheTitle()
     {
-        StartFinished();
+        GameRun.StartFinished();
         Assert.True(Active(UI + "/iUIBegin"));
         Assert.False(Active(UI + "/iUITitleBar"));
 
         GameRun.Do("tap " + UI + " ToStart");
         Assert.False(Active(UI + "/iUIBegin"));
         Assert.True(Active(UI + "/iUITitleBar"));
-        Assert.Contains(UI + "/iUIChallenge/iList/Row0/iName: " + CommonData.GetChallTemplate(3).Name, Screen());
-        Assert.Contains(UI + "/iMoney: " + CommonData.GetFormatNum(CommonData.Money()), Screen());
+        Assert.Contains(UI + "/iUIChallenge/iList/Row0/iName: " + CommonData.GetChallTemplate(3).Name, GameRun.Do("show"));
+        Assert.Contains(UI + "/iMoney: " + CommonData.GetFormatNum(CommonData.Money()), GameRun.Do("show"));
 
         GameRun.Do("tap " + UI + " BtnToBegin");
         Assert.True(Active(UI + "/iUIBegin"));
@@ -106,7 +55,7 @@ public class StartPanelsTests : IDisposable
 
         GameRun.Do("tap " + UI + " ToStart");
         Assert.Equal(3, CommonData.cType);
-        Wait(3);
+        GameRun.Frames(3);
         Assert.Equal("GameScene", EngineHost.CurrentScene);
     }
 
@@ -114,15 +63,15 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void FirstBuyPackUnpaidGrantsNothing()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         int tEggs = CommonData.EggFragments();
         int tCash = CommonData.Cash();
 
         GameRun.Do("tap " + UI + " FistBuy");
-        Assert.Contains(UI + "/iFirstBuyShow/iName: " + CommonData.myShop.GetItems(ConstData.FBShopID).Name, Screen());
+        Assert.Contains(UI + "/iFirstBuyShow/iName: " + CommonData.myShop.GetItems(ConstData.FBShopID).Name, GameRun.Do("show"));
 
         GameRun.Do("tap " + UI + "/iFirstBuyShow Buy");
-        Wait(2);
+        GameRun.Frames(2);
         Assert.True(AliPay.isBuyMoneyFailed);
         Assert.Equal(tEggs, CommonData.EggFragments());
         Assert.Equal(tCash, CommonData.Cash());
@@ -136,18 +85,18 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void FirstBuyPackPaidGrantsThePack()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         int tEggs = CommonData.EggFragments();
         GameRun.Do("tap " + UI + " FistBuy");
 
         UnityPlayerActivity.NextPayPaid = true;
         GameRun.Do("tap " + UI + "/iFirstBuyShow Buy");
-        Wait(2);
+        GameRun.Frames(2);
         Assert.True(CommonData.EggFragments() > tEggs);
         Assert.Equal(1, CommonData.AllSta().ShopItem[ConstData.FBShopID]);
         Assert.False(Active(UI + "/iFirstBuyShow"));
         Assert.False(Active(UI + "/iBtnFirstBuy"));
-        Assert.Contains("您已有足够的龙蛋碎片", Screen());
+        Assert.Contains("您已有足够的龙蛋碎片", GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -156,7 +105,7 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void ChallengeRowPicksTheModeAndOpensTheRankScreen()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         CommonData.cType = 0;
 
         GameRun.Do("tap " + UI + "/iUIChallenge/iList/Row1");
@@ -166,7 +115,7 @@ public class StartPanelsTests : IDisposable
         GameRun.Do("tap " + UI + "/iUIChallenge/iList/Row0");
         Assert.Equal(3, CommonData.cType);
         Assert.True(Active(UI + "/iUIRank"));
-        Assert.Contains(UI + "/iUIRank/ListLoadTip: 登录新浪微博后能看排行榜哟", Screen());
+        Assert.Contains(UI + "/iUIRank/ListLoadTip: 登录新浪微博后能看排行榜哟", GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -174,21 +123,21 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RankScreenListsTheBoardAndStartsTheGame()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + " SinaLogin");
-        Wait(2);
+        GameRun.Frames(2);
         Assert.True(CommonData.isLogin);
         SinaSdk.UpdateRank(1234, 1);
-        Wait(2);
+        GameRun.Frames(2);
 
         GameRun.Do("tap " + UI + "/iUIChallenge/iList/Row0");
         GameRun.Do("tap " + UI + "/iUIRank RankDistance");
-        Wait(2);
+        GameRun.Frames(2);
         Assert.Equal(1, UIStartRank.cID);
-        Assert.Contains(UI + "/iUIRank/RankList/iList/Row0/iScore: 1234", Screen());
+        Assert.Contains(UI + "/iUIRank/RankList/iList/Row0/iScore: 1234", GameRun.Do("show"));
 
         GameRun.Do("tap " + UI + "/iUIRank StartGame");
-        Wait(3);
+        GameRun.Frames(3);
         Assert.Equal("GameScene", EngineHost.CurrentScene);
     }
 
@@ -196,13 +145,13 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RankTabWithoutLoginOffersTheLogin()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + "/iUIChallenge/iList/Row0");
         UIStartRank.iScope = SinaSdk.rank_scope_attention;
 
         GameRun.Do("tap " + UI + "/iUIRank RankWord");
         Assert.Equal(SinaSdk.rank_scope_attention, UIStartRank.iScope);
-        Assert.Contains("要登录新浪微博后才能查看排行榜哟~", Screen());
+        Assert.Contains("要登录新浪微博后才能查看排行榜哟~", GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -210,14 +159,14 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void TrackListAndLevelMapPickTheTrack()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + " ToChallengePath");
-        Assert.Contains(UI + "/iUIChallengePath/iList/Row0/iName: " + CommonData.GetPathData(1).Name, Screen());
+        Assert.Contains(UI + "/iUIChallengePath/iList/Row0/iName: " + CommonData.GetPathData(1).Name, GameRun.Do("show"));
         GameRun.Do("tap " + UI + "/iUIChallengePath/iList/Row0");
         Assert.Equal(1, CommonData.GetChallengePathID());
 
         GameRun.Do("tap " + UI + "/iUILevel Init");
-        Wait(1);
+        GameRun.Frames(1);
         // No track has a time yet: level 1 is open, level 2 is locked and ignores the tap.
         GameRun.Do("tap " + UI + "/iUILevel/mMapItemLayer/Level2");
         Assert.False(Active(UI + "/iUILevel/mInfoPanel"));
@@ -226,14 +175,14 @@ public class StartPanelsTests : IDisposable
         Assert.Equal(1, CommonData.cType);
         Assert.Equal(1, CommonData.GetChallengePathID());
         Assert.True(Active(UI + "/iUILevel/mInfoPanel"));
-        Assert.Contains(UI + "/iUILevel/mPathName: " + CommonData.GetPathData(1).Name, Screen());
+        Assert.Contains(UI + "/iUILevel/mPathName: " + CommonData.GetPathData(1).Name, GameRun.Do("show"));
 
         GameRun.Do("tap " + UI + "/iUILevel CloseInfoPanel");
         Assert.False(Active(UI + "/iUILevel/mInfoPanel"));
         Assert.Empty(EngineHost.Errors);
 
         GameRun.Do("tap " + UI + "/iUILevel StartGamePath");
-        Wait(3);
+        GameRun.Frames(3);
         Assert.Equal("GameScene", EngineHost.CurrentScene);
     }
 
@@ -241,13 +190,13 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void TrackGoWithoutATrackStays()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + " ToChallengePath");
         Assert.Equal(0, CommonData.GetChallengePathID());
 
         GameRun.Do("tap " + UI + "/iUIChallengePath ButtonGo");
-        Wait(3);
-        Assert.Contains(ConstData.GetLocalString(49), Screen());
+        GameRun.Frames(3);
+        Assert.Contains(ConstData.GetLocalString(49), GameRun.Do("show"));
         Assert.Equal("StartScene", EngineHost.CurrentScene);
         Assert.Empty(EngineHost.Errors);
     }
@@ -256,13 +205,13 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void CharacterRowChoosesTheCharacter()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + "/iUIChallenge ToPlayer");
-        Assert.Contains(UI + "/iUIPlayer/iList/Row2/iName: " + CommonData.GetHumanTemplate(2).Name, Screen());
+        Assert.Contains(UI + "/iUIPlayer/iList/Row2/iName: " + CommonData.GetHumanTemplate(2).Name, GameRun.Do("show"));
 
         GameRun.Do("tap " + UI + "/iUIPlayer/iList/Row2");
         Assert.Equal(2, CommonData.CurrHuman);
-        Assert.Contains(UI + "/iUIPlayer/CurrHName: " + CommonData.GetHumanTemplate(2).Name, Screen());
+        Assert.Contains(UI + "/iUIPlayer/CurrHName: " + CommonData.GetHumanTemplate(2).Name, GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
 
         GameRun.Start("StartScene", false);
@@ -273,20 +222,20 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void SkillUpgradePaysMoney()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + "/iUIChallenge ToPlayer");
         GameRun.Do("tap " + UI + "/iUIPlayer/iList/Row0/ButtonSel");
         HumanTemplate tHuman = CommonData.GetHumanTemplate(0);
         SkillTemplate tSkill = CommonData.GetSkillTemplate(tHuman.SkillUpTID[0]);
-        Assert.Contains(UI + "/iUISkill/UpdateName: " + tSkill.Name, Screen());
+        Assert.Contains(UI + "/iUISkill/UpdateName: " + tSkill.Name, GameRun.Do("show"));
         int tMoney = CommonData.Money();
 
         Assert.Equal(string.Empty, GameRun.Do("tap " + UI + "/iUISkill/BtnUpdate"));
         Assert.Equal(tMoney - tSkill.LevelPrice[0], CommonData.Money());
         Assert.Equal(0, CommonData.GetSkillByTemplate(tSkill.ID).Level);
         Assert.Equal(1, CommonData.GetHumanByTemplate(0).SkillUpIndex);
-        Assert.Contains(UI + "/iMoney: " + CommonData.GetFormatNum(CommonData.Money()), Screen());
-        Assert.Contains(UI + "/iUISkill/UpdateName: " + CommonData.GetSkillTemplate(tHuman.SkillUpTID[1]).Name, Screen());
+        Assert.Contains(UI + "/iMoney: " + CommonData.GetFormatNum(CommonData.Money()), GameRun.Do("show"));
+        Assert.Contains(UI + "/iUISkill/UpdateName: " + CommonData.GetSkillTemplate(tHuman.SkillUpTID[1]).Name, GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -294,7 +243,7 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void SkillUpgradeWithoutMoneyIsRefused()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         CommonData.SetMoney(0);
         GameRun.Do("tap " + UI + "/iUIChallenge ToPlayer");
         GameRun.Do("tap " + UI + "/iUIPlayer/iList/Row0/ButtonSel");
@@ -309,23 +258,23 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RideUnlocksWithEggFragmentsAndChoosesTheDragon()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + "/iUIChallenge ToRide");
         Dragon tDragon = CommonData.myZoo.GetDragon(0);
         Assert.True(tDragon.IsLock);
         CommonData.SetEggFragments(tDragon.DT.UnLock[0]);
 
         GameRun.Do("tap " + RideRow(0) + "/ButtonUnlock");
-        Assert.Contains(Ride + "/UIOperateByCash/OperateByCashText: 是否花费", Screen());
+        Assert.Contains(Ride + "/UIOperateByCash/OperateByCashText: 是否花费", GameRun.Do("show"));
         GameRun.Do("tap " + Ride + "/UIOperateByCash/BtnByCashOK");
         Assert.False(tDragon.IsLock);
         Assert.Equal(0, CommonData.EggFragments());
-        Assert.Contains(Ride + "/FragmentCount: 0", Screen());
+        Assert.Contains(Ride + "/FragmentCount: 0", GameRun.Do("show"));
         Assert.False(Active(Ride + "/UIOperateByCash"));
 
         GameRun.Do("tap " + RideRow(0));
         Assert.Equal(0, CommonData.CurrDragon);
-        Wait(1);
+        GameRun.Frames(1);
         GameRun.Do("tap " + RideRow(0));
         Assert.Equal(-1, CommonData.CurrDragon);
         Assert.Empty(EngineHost.Errors);
@@ -335,15 +284,15 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RideUnlockWithoutEggFragmentsStaysLockedWhenUnpaid()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         GameRun.Do("tap " + UI + "/iUIChallenge ToRide");
         Dragon tDragon = CommonData.myZoo.GetDragon(1);
         CommonData.SetEggFragments(tDragon.DT.UnLock[0] - 1);
 
         GameRun.Do("tap " + RideRow(1) + "/ButtonUnlock");
-        Assert.Contains("费用不足", Screen());
+        Assert.Contains("费用不足", GameRun.Do("show"));
         GameRun.Do("tap " + Ride + "/UIOperateByCash/BtnByCashOK");
-        Wait(2);
+        GameRun.Frames(2);
         Assert.True(AliPay.isBuyMoneyFailed);
         Assert.True(tDragon.IsLock);
         Assert.Equal(tDragon.DT.UnLock[0] - 1, CommonData.EggFragments());
@@ -358,20 +307,20 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RideUpgradeLevelsUpAndRaisesTheRate()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         Dragon tDragon = CommonData.myZoo.GetDragon(0);
         tDragon.IsLock = false;
         GameRun.Do("tap " + UI + "/iUIChallenge ToRide");
         GameRun.Do("tap " + RideRow(0) + "/ButtonSel");
         string tPanel = Ride + "/DragonUpdate";
         int tMax = tDragon.DT.Rate[0].MaxLevel;
-        Assert.Contains(tPanel + "/Level: Lv.0/" + tMax, Screen());
+        Assert.Contains(tPanel + "/Level: Lv.0/" + tMax, GameRun.Do("show"));
 
         CommonData.SetMoney(tDragon.DT.LevelNeed[0][0]);
         GameRun.Do("tap " + tPanel + "/BtnUpdate");
         Assert.Equal(1, tDragon.Level);
         Assert.Equal(0, CommonData.Money());
-        Assert.Contains(tPanel + "/Level: Lv.1/" + tMax, Screen());
+        Assert.Contains(tPanel + "/Level: Lv.1/" + tMax, GameRun.Do("show"));
 
         int tCash = CommonData.Cash();
         GameRun.Do("tap " + tPanel + "/BtnUpdate");
@@ -388,7 +337,7 @@ public class StartPanelsTests : IDisposable
         GameRun.Do("tap " + tPanel + "/UIOperateByCash/BtnByCashOK");
         Assert.Equal(1, tDragon.RateID);
         Assert.Equal(0, CommonData.EggFragments());
-        Assert.Contains(tPanel + "/Level: Lv." + tMax + "/" + tDragon.DT.Rate[1].MaxLevel, Screen());
+        Assert.Contains(tPanel + "/Level: Lv." + tMax + "/" + tDragon.DT.Rate[1].MaxLevel, GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -396,7 +345,7 @@ public class StartPanelsTests : IDisposable
     [Fact]
     public void RideUpgradeWithoutCashOpensTheShop()
     {
-        ToChallenge();
+        GameRun.ToChallenge();
         Dragon tDragon = CommonData.myZoo.GetDragon(0);
         tDragon.IsLock = false;
         CommonData.SetMoney(0);

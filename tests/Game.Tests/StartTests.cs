@@ -9,14 +9,7 @@ public class StartTests
     [Fact]
     public void StartSceneShowsTheSavedPlayer()
     {
-        GameRun.Start();
-        CommonData.SetMoney(1234);
-        CommonData.SetCash(56);
-        CommonData.GameTeach = false;
-        CommonData.Save(true, false, null);
-
-        GameRun.Start("StartScene", false);
-        GameRun.Do("tap StartController/iUI ToStart");
+        GameRun.ToChallenge(() => { CommonData.SetMoney(1234); CommonData.SetCash(56); });
         GameRun.Do("wait 7");
 
         string tScreen = GameRun.Do("show");

@@ -15,47 +15,9 @@ public class ZooShopPanelsTests
     const string ZooOld = UI + "/iUIZooUI";
     const string Shop = UI + "/iUIShop";
 
-    /// <summary>
-    /// A player who has finished the game and ride tutorials (or, with aTeach, is in the start-scene
-    /// tutorial aTeach sets), with the save aSetup makes, on the challenge screen.
-    /// </summary>
-    static void StartPlayer(Action aSetup, bool aFinished = true)
-    {
-        GameRun.Start();
-        CommonData.GameTeach = false;
-        CommonData.RideTeach = !aFinished;
-        aSetup?.Invoke();
-        CommonData.Save(true, false, null);
-        GameRun.Start("StartScene", false);
-        Assert.Equal(string.Empty, GameRun.Do("tap " + UI + " ToStart"));
-    }
-
     static void Tap(string aCommand)
     {
         Assert.Equal(string.Empty, GameRun.Do("tap " + aCommand));
-    }
-
-    // The path of the list row whose component matches; rows are named once the list has settled.
-    static string Row<T>(string aList, Func<T, bool> aMatch) where T : Component
-    {
-        GameRun.Frames(2);
-        foreach (Transform tRow in GameObject.Find(aList).transform)
-        {
-            if (aMatch(tRow.GetComponent<T>()))
-            {
-                return aList + "/" + tRow.name;
-            }
-        }
-        throw new Xunit.Sdk.XunitException("no matching row under " + aList);
-    }
-
-    static bool WaitFor(Func<bool> aDone, float aSeconds)
-    {
-        for (float t = 0; t < aSeconds && !aDone(); t += Program.FrameTime)
-        {
-            GameRun.Frames(1);
-        }
-        return aDone();
     }
 
     static string Text(string aPath)
@@ -73,9 +35,9 @@ public class ZooShopPanelsTests
     [Fact]
     public void ZooUnlocksADragonWithEggFragmentsAndLevelsItUpWithMoney()
     {
-        StartPlayer(() => { CommonData.SetEggFragments(40); CommonData.SetMoney(1000); });
+        GameRun.ToChallenge(() => { CommonData.SetEggFragments(40); CommonData.SetMoney(1000); });
         Tap(UI + " ToZoo");
-        Tap(Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
         Dragon tRex = CommonData.myZoo.GetDragon(0);
 
         Tap(ZooInfo + "/BtnOperateLeft");
@@ -93,7 +55,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void ZooAtTheRateCapOffersTheNextRateForEggFragments()
     {
-        StartPlayer(() =>
+        GameRun.ToChallenge(() =>
         {
             CommonData.SetEggFragments(100);
             Dragon tD = CommonData.myZoo.GetDragon(0);
@@ -101,7 +63,7 @@ public class ZooShopPanelsTests
             tD.Level = tD.DT.Rate[0].MaxLevel;
         });
         Tap(UI + " ToZoo");
-        Tap(Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
         Tap(ZooInfo + " OpenUpdate");
         Dragon tRex = CommonData.myZoo.GetDragon(0);
         int tNeed = tRex.DT.Rate[1].Need[0];
@@ -116,9 +78,9 @@ public class ZooShopPanelsTests
     [Fact]
     public void ZooRefusesAnUnlockWithoutEnoughFragmentsOrCash()
     {
-        StartPlayer(() => { CommonData.SetEggFragments(5); CommonData.SetCash(2); });
+        GameRun.ToChallenge(() => { CommonData.SetEggFragments(5); CommonData.SetCash(2); });
         Tap(UI + " ToZoo");
-        Tap(Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 2));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 2));
 
         Assert.StartsWith("disabled", GameRun.Do("tap " + ZooInfo + "/BtnOperateLeft"));
         Assert.StartsWith("disabled", GameRun.Do("tap " + ZooInfo + "/BtnOperateRight"));
@@ -133,9 +95,9 @@ public class ZooShopPanelsTests
     [Fact]
     public void ZooRefusesALevelUpWithoutEnoughMoney()
     {
-        StartPlayer(() => { CommonData.SetMoney(10); CommonData.myZoo.GetDragon(0).IsLock = false; });
+        GameRun.ToChallenge(() => { CommonData.SetMoney(10); CommonData.myZoo.GetDragon(0).IsLock = false; });
         Tap(UI + " ToZoo");
-        Tap(Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooNew + "/iUIDragonList/iList", r => r.UUID == 0));
         Tap(ZooInfo + " OpenUpdate");
 
         Assert.StartsWith("disabled", GameRun.Do("tap " + ZooInfo + "/BtnOperateLeft"));
@@ -150,11 +112,11 @@ public class ZooShopPanelsTests
     [Fact]
     public void OlderZooFeedsTheDragonsForMoney()
     {
-        StartPlayer(() => CommonData.SetMoney(500));
+        GameRun.ToChallenge(() => CommonData.SetMoney(500));
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenFeed");
-        string tChow = Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40);
+        string tChow = GameRun.Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40);
 
         Tap(tChow);
 
@@ -169,7 +131,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void OlderZooExchangesFragmentsForADragonAndRefusesAFullZoo()
     {
-        StartPlayer(() => CommonData.SetEggFragments(200));
+        GameRun.ToChallenge(() => CommonData.SetEggFragments(200));
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         int tCost = CommonData.myZoo.ExchangeCount();
@@ -197,13 +159,13 @@ public class ZooShopPanelsTests
     [Fact]
     public void OlderZooSellsThePickedDragon()
     {
-        StartPlayer(() => CommonData.SetMoney(100));
+        GameRun.ToChallenge(() => CommonData.SetMoney(100));
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
-        Tap(Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonSellShow");
-        Tap(Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 1) + "/Select");
+        Tap(GameRun.Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 1) + "/Select");
         int tPrice = CommonData.GetZooTemplate().SellPrice;
         Assert.Equal(CommonData.GetFormatNum(tPrice), Text(ZooOld + "/iUIDragonOperate/UIPrice"));
 
@@ -217,7 +179,7 @@ public class ZooShopPanelsTests
     // The older zoo with a second grown Raptor of the other sex: the pair is picked for breeding.
     void PickBreedingPair(int aMoney)
     {
-        StartPlayer(() =>
+        GameRun.ToChallenge(() =>
         {
             CommonData.SetMoney(aMoney);
             Dragon tMate = CommonData.myZoo.CreatDragon(CommonData.GetDragonTemplate(2), true);
@@ -228,9 +190,9 @@ public class ZooShopPanelsTests
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
-        Tap(Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonGenerateShow");
-        Tap(Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 3) + "/Select");
+        Tap(GameRun.Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 3) + "/Select");
     }
 
     [Fact]
@@ -252,13 +214,13 @@ public class ZooShopPanelsTests
     [Fact]
     public void OlderZooFeedUpgradeSpendsMoneyAndTheMaterialDragon()
     {
-        StartPlayer(() => CommonData.SetMoney(1000));
+        GameRun.ToChallenge(() => CommonData.SetMoney(1000));
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
-        Tap(Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
+        Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonUpdateShow");
-        Tap(Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 0) + "/Select");
+        Tap(GameRun.Row<ListItemZooDragonOperate>(ZooOld + "/iUIDragonOperate/iList", r => r.UUID == 0) + "/Select");
 
         Tap(ZooOld + " OperateDragon");
 
@@ -285,20 +247,20 @@ public class ZooShopPanelsTests
     [Fact]
     public void ShopSellsItemsForMoneyAndForCash()
     {
-        StartPlayer(() => { CommonData.SetMoney(500); CommonData.SetCash(20); });
+        GameRun.ToChallenge(() => { CommonData.SetMoney(500); CommonData.SetCash(20); });
         Tap(UI + " ToShop");
         Tap(Shop + " ShowItem");
         int tHams = CommonData.GetMyPacket().OwnCount(0);
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 3) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 3) + "/iButtonBuy");
 
         Assert.Equal(200, CommonData.Money());
         Assert.Equal(15, CommonData.Cash());
         Assert.Equal(tHams + 1, CommonData.GetMyPacket().OwnCount(0));
         Assert.Equal(ConstData.GetLocalString(52), PopText());
         GameRun.Frames(2);
-        Assert.Equal(ConstData.GetLocalString(42) + (tHams + 1), Text(Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iHaveCount"));
+        Assert.Equal(ConstData.GetLocalString(42) + (tHams + 1), Text(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iHaveCount"));
         Assert.Equal("200", Text(UI + "/iMoney"));
         Assert.Empty(EngineHost.Errors);
     }
@@ -306,11 +268,11 @@ public class ZooShopPanelsTests
     [Fact]
     public void ShopEggTabBuysADragonWithCashAndRefusesAFullZoo()
     {
-        StartPlayer(() => CommonData.SetCash(100));
+        GameRun.ToChallenge(() => CommonData.SetCash(100));
         Tap(UI + " ToShop");
         Tap(Shop + " ShowEgg");
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 20) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 20) + "/iButtonBuy");
 
         Assert.Equal(70, CommonData.Cash());
         Assert.Equal(4, CommonData.myZoo.iDragonH.Count);
@@ -320,7 +282,7 @@ public class ZooShopPanelsTests
         {
             CommonData.myZoo.CreatDragon(CommonData.GetDragonTemplate(0));
         }
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 20) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 20) + "/iButtonBuy");
 
         Assert.Equal(70, CommonData.Cash());
         Assert.Equal(ConstData.GetLocalString(97), PopText());
@@ -329,29 +291,28 @@ public class ZooShopPanelsTests
     [Fact]
     public void ShopOffersTheTopUpWhenMoneyOrCashIsShort()
     {
-        StartPlayer(() => { CommonData.SetMoney(100); CommonData.SetCash(1); });
+        GameRun.ToChallenge(() => { CommonData.SetMoney(100); CommonData.SetCash(1); });
         Tap(UI + " ToShop");
         Tap(Shop + " ShowItem");
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
         Assert.Equal(ConstData.GetLocalString(114), PopText());
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 3) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 3) + "/iButtonBuy");
 
         Assert.Equal(100, CommonData.Money());
         Assert.Equal(1, CommonData.Cash());
         Tap("StartController/Pop Yes");
         GameRun.Frames(2);
-        Assert.NotNull(GameObject.Find(Row<ListItemShop>(Shop + "/iList", r => r.ID == 50)));
+        Assert.NotNull(GameObject.Find(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 50)));
     }
 
     [Fact]
     public void ShopRealMoneyItemGoesThroughTheBillingAndStaysUnpaid()
     {
-        StartPlayer(() => CommonData.SetCash(20));
+        GameRun.ToChallenge(() => CommonData.SetCash(20));
         Tap(UI + " ToShop");
-        AliPay.isBuyMoneyFailed = false;
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 50) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 50) + "/iButtonBuy");
         GameRun.Frames(2);
 
         Assert.True(AliPay.isBuyMoneyFailed);
@@ -364,7 +325,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void LuckDrawSpendsAFreeDrawAndGrantsThePrize()
     {
-        StartPlayer(() => { CommonData.SetMoney(500); CommonData.SetCash(20); });
+        GameRun.ToChallenge(() => { CommonData.SetMoney(500); CommonData.SetCash(20); });
         Tap(UI + " ToLuckDraw");
         int tFree = CommonData.myLuckDrawPool.FreeCount;
         Assert.Equal("(" + tFree + "次)", Text(UI + "/iUILuckDraw/BtnDraw"));
@@ -388,7 +349,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void LuckDrawPaysWithCashOnceTheFreeDrawsAreGone()
     {
-        StartPlayer(() => CommonData.SetCash(7));
+        GameRun.ToChallenge(() => CommonData.SetCash(7));
         CommonData.myLuckDrawPool.FreeCount = 0;
         Tap(UI + " ToLuckDraw");
 
@@ -402,7 +363,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void LuckDrawRefusesWithoutEnoughCash()
     {
-        StartPlayer(() => CommonData.SetCash(4));
+        GameRun.ToChallenge(() => CommonData.SetCash(4));
         CommonData.myLuckDrawPool.FreeCount = 0;
         Tap(UI + " ToLuckDraw");
 
@@ -418,11 +379,11 @@ public class ZooShopPanelsTests
     [Fact]
     public void AchievementEarnedInTheShopPopsItsRewardAndIsListedDone()
     {
-        StartPlayer(() => CommonData.SetMoney(3000));
+        GameRun.ToChallenge(() => CommonData.SetMoney(3000));
         Tap(UI + " ToShop");
         Tap(Shop + " ShowItem");
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 4) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 4) + "/iButtonBuy");
 
         PopGainUI tPop = StartController.Controller().PopGain[2];
         Assert.True(tPop.IsPop());
@@ -435,7 +396,7 @@ public class ZooShopPanelsTests
 
         Tap(UI + " ToRank");
         Tap(UI + "/iUIRank ToAchievement");
-        string tRow = Row<ListItemMission>(UI + "/iUIMission/iList", r => r.iName.text == "Big spender");
+        string tRow = GameRun.Row<ListItemMission>(UI + "/iUIMission/iList", r => r.iName.text == "Big spender");
         Assert.Equal("100%", Text(tRow + "/iProgressText"));
         Assert.Equal(ConstData.GetLocalString(11), Text(UI + "/iUIMission/Title"));
     }
@@ -443,7 +404,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void MissionFinishedByThePlayedRunsPopsItsRewardOnTheNextShopBuy()
     {
-        StartPlayer(() =>
+        GameRun.ToChallenge(() =>
         {
             Statistics[] tRound = new Statistics[CommonData.GameStatistics.Length];
             tRound[tRound.Length - 1] = new Statistics();
@@ -456,7 +417,7 @@ public class ZooShopPanelsTests
         Tap(UI + " ToShop");
         Tap(Shop + " ShowItem");
 
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
 
         PopGainUI tPop = StartController.Controller().PopGain[1];
         Assert.True(tPop.IsPop());
@@ -468,7 +429,7 @@ public class ZooShopPanelsTests
 
         Tap(UI + " ToRank");
         Tap(UI + "/iUIRank ToMission");
-        Assert.Equal("100%", Text(Row<ListItemMission>(UI + "/iUIMission/iList", r => r.iName.text == "Keep running") + "/iProgressText"));
+        Assert.Equal("100%", Text(GameRun.Row<ListItemMission>(UI + "/iUIMission/iList", r => r.iName.text == "Keep running") + "/iProgressText"));
         Assert.Equal("Jumper", Text(UI + "/iUIMission/iList/Row0/iName"));
     }
 
@@ -477,7 +438,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void SettingsSwitchTheMusicAndSaveOnClose()
     {
-        StartPlayer(null);
+        GameRun.ToChallenge();
         Tap(UI + " ToSetting");
         Assert.Equal(ConstData.GetLocalString(78), Text(UI + "/iUISetting/iTitle"));
 
@@ -496,7 +457,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void SettingsLeadToHelpAndAboutAndBack()
     {
-        StartPlayer(null);
+        GameRun.ToChallenge();
         StartUI tUI = StartController.Controller().iUI;
         Tap(UI + " ToSetting");
 
@@ -518,13 +479,13 @@ public class ZooShopPanelsTests
     [Fact]
     public void ShopTutorialGuidesTheFirstBuyAndEnds()
     {
-        StartPlayer(() => CommonData.ShopTeach = true);
+        GameRun.ToChallenge(() => CommonData.ShopTeach = true);
         Tap(UI + " ToShop");
         Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachShopID).Content[1], Text(UI + "/iUITeach/UIContent"));
         Assert.StartsWith("disabled", GameRun.Do("tap " + Shop + "/BtnCharge"));
 
         Tap(Shop + " ShowItem");
-        Tap(Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
+        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
         Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachShopID).Content[2], Text(UI + "/iUITeach/UIContent"));
         Assert.True(GameRun.Find<UIButton>(Shop + "/BtnCharge").isEnabled);
         GameRun.Do("wait 5");
@@ -538,13 +499,13 @@ public class ZooShopPanelsTests
     [Fact]
     public void FeedTutorialEndsInTheRideTutorial()
     {
-        StartPlayer(() => CommonData.FeedTeach = true);
+        GameRun.ToChallenge(() => CommonData.FeedTeach = true);
         Tap(UI + " ToZoo");
         Tap(ZooOld + " InitUI");
         Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachFeedID).Content[2], Text(UI + "/iUITeach/UIContent"));
         Tap(ZooOld + " OpenFeed");
 
-        Tap(Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40));
+        Tap(GameRun.Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40));
         GameRun.Do("wait 5");
 
         Assert.False(CommonData.FeedTeach);
@@ -556,15 +517,15 @@ public class ZooShopPanelsTests
     [Fact]
     public void RideAndHumanTutorialsHandOnAlongTheChain()
     {
-        StartPlayer(() => CommonData.SetEggFragments(10), false);
+        GameRun.ToChallenge(() => { CommonData.SetEggFragments(10); CommonData.RideTeach = true; });
         Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachRideID).Content[0], Text(UI + "/iUITeachNew/UIContent"));
         Tap(UI + "/iUIChallenge ToRide");
-        string tRex = Row<ListItemRideNew>(UI + "/iUIRide/iList", r => r.UUID == 0);
+        string tRex = GameRun.Row<ListItemRideNew>(UI + "/iUIRide/iList", r => r.UUID == 0);
         Tap(tRex + "/ButtonUnlock");
         Tap(UI + "/iUIRide/UIOperateByCash/BtnByCashOK");
         Tap(tRex + "/ButtonSel");
         Tap(UI + "/iUIRide ToBack");
-        Tap(Row<ListItemRideNew>(UI + "/iUIRide/iList", r => r.UUID == 0));
+        Tap(GameRun.Row<ListItemRideNew>(UI + "/iUIRide/iList", r => r.UUID == 0));
         Tap(UI + "/iUIRide ToBack");
 
         Assert.False(CommonData.RideTeach);
@@ -581,9 +542,9 @@ public class ZooShopPanelsTests
     [Fact]
     public void ChallengeTypeTutorialEndsTheChainWhenTheRunStarts()
     {
-        StartPlayer(() => CommonData.CTypeTeach = true);
+        GameRun.ToChallenge(() => CommonData.CTypeTeach = true);
         Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachCTypeID).Content[0], Text(UI + "/iUITeachNew/UIContent"));
-        Tap(Row<ListItemChallenge>(UI + "/iUIChallenge/iList", r => r.cID == 3));
+        Tap(GameRun.Row<ListItemChallenge>(UI + "/iUIChallenge/iList", r => r.cID == 3));
 
         Tap(UI + "/iUIRank StartGame");
 
@@ -598,7 +559,7 @@ public class ZooShopPanelsTests
     [Fact]
     public void BackButtonAsksAndQuits()
     {
-        StartPlayer(null);
+        GameRun.ToChallenge();
         Assert.Equal(string.Empty, GameRun.Do("key Escape"));
         Assert.Equal(ConstData.GetLocalString(84), PopText());
         Assert.True(StartController.Controller().Pop.PopParent.activeSelf);
@@ -612,13 +573,13 @@ public class ZooShopPanelsTests
     [Fact]
     public void BackgroundStoryPlaysItsScenesInTurn()
     {
-        StartPlayer(null);
+        GameRun.ToChallenge();
         ObjectAction tDragonA = StartController.Controller().iUI.iBackgroundDragon[0].GetComponent<ObjectAction>();
         Assert.Equal(ObjectAction.ActionType.APPEAR, tDragonA.GetActionType());
 
         // The first scene runs some 17 s, the second some 6 s, then the story starts over.
-        Assert.True(WaitFor(() => tDragonA.GetActionType() == ObjectAction.ActionType.MAGIC, 25));
-        Assert.True(WaitFor(() => tDragonA.GetActionType() == ObjectAction.ActionType.APPEAR, 15));
+        Assert.True(GameRun.WaitFor(() => tDragonA.GetActionType() == ObjectAction.ActionType.MAGIC, 25));
+        Assert.True(GameRun.WaitFor(() => tDragonA.GetActionType() == ObjectAction.ActionType.APPEAR, 15));
         Assert.Empty(EngineHost.Errors);
     }
 }

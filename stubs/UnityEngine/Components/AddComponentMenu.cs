@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AddComponentMenu (Unity engine): the editor menu entry of a component.
+// Stand-in for UnityEngine.AddComponentMenu (Unity engine): the editor menu entry of a component; there is no
+// editor here.
 using System;
 
 namespace UnityEngine
@@ -8,9 +9,6 @@ namespace UnityEngine
 	{
 		public AddComponentMenu(string menuName)
 		{
-			componentMenu = menuName;
 		}
-
-		public string componentMenu { get; private set; }
 	}
 }

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Animation (Unity engine, legacy animation): named clip states; Play and
 // CrossFade start a clip, which plays in game time until its length passes (Loop, PingPong and
 // ClampForever keep it playing). No poses are computed.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		private readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
 
@@ -89,11 +88,6 @@ namespace UnityEngine
 		// Applies the states' current times to the pose; there is no pose here.
 		public void Sample()
 		{
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<AnimationState>(mStates.Values).GetEnumerator();
 		}
 
 		private void Update()
