@@ -75,9 +75,9 @@ public class ConstData {
 	// 性别
 	public static int[] DragonSex = { 76, 77 };
 	// 文字提示ID
-	public static int TeachFeedID = 16;				// 喂养食物
+	public static int TeachFeedID = 17;				// 喂养食物
 	public static int TeachRideID = 17;				// 进入骑乘界面
-	public static int TeachShopID = 21;				// 商店
+	public static int TeachShopID = 19;				// 商店
 	public static int TeachGameBCID = 20;			// 赛场
 	public static int TeachHumanID = 18;
 	public static int TeachCTypeID = 19;

@@ -579,6 +579,8 @@ public class StartUI : MonoBehaviour {
             SetButtonState(ButtonState.ChallengePath);
             NGUITools.SetActive(iUIChallengePath, true);
             NGUITools.SetActive(iUILevel, true);
+            CommonData.cType = 1;
+            iUILevel.GetComponent<UIStartLevel>().Init();
 
             UIStartChallengePath aUI = iUIChallengePath.GetComponent<UIStartChallengePath>();
             aUI.SetList(1, UIGrid.Arrangement.Vertical);
@@ -687,6 +689,7 @@ public class StartUI : MonoBehaviour {
             NGUITools.SetActive(iUIZooNew, true);
             NGUITools.SetActive(iUIZooUI, true);
             iUIZooNew.GetComponent<UIStartZooNew>().InitUI();
+            iUIZooUI.GetComponent<UIStartZoo>().InitUI();
         }
     }
     public void ToRank() {

@@ -23,4 +23,9 @@ public class UIFirstBuy : MonoBehaviour
         StartController.Controller().PlayEffect(13);
         AliPay.Pay(AliPay.PAY_TYPE.Shop, ConstData.FBShopID);
     }
+
+    public void Close()
+    {
+        NGUITools.SetActive(gameObject, false);
+    }
 }

@@ -78,6 +78,8 @@ public class StartPanelsTests
         Assert.Equal(0, CommonData.AllSta().ShopItem[ConstData.FBShopID]);
         Assert.True(Active(UI + "/iFirstBuyShow"));
         Assert.True(Active(UI + "/iBtnFirstBuy"));
+        GameRun.Do("tap " + UI + "/iFirstBuyShow Close");
+        Assert.DoesNotContain(UI + "/iFirstBuyShow/", GameRun.Do("show"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -155,7 +157,8 @@ public class StartPanelsTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    // J6: a track picked in the track list, then a level of the level map with its info and start.
+    // J6: a track picked in the track list, then a level of the level map, built when shown, with its
+    // info and start.
     [Fact]
     public void TrackListAndLevelMapPickTheTrack()
     {
@@ -165,7 +168,6 @@ public class StartPanelsTests
         GameRun.Do("tap " + UI + "/iUIChallengePath/iList/Row0");
         Assert.Equal(1, CommonData.GetChallengePathID());
 
-        GameRun.Do("tap " + UI + "/iUILevel Init");
         GameRun.Frames(1);
         // No track has a time yet: level 1 is open, level 2 is locked and ignores the tap.
         GameRun.Do("tap " + UI + "/iUILevel/mMapItemLayer/Level2");
@@ -184,6 +186,19 @@ public class StartPanelsTests
         GameRun.Do("tap " + UI + "/iUILevel StartGamePath");
         GameRun.Frames(3);
         Assert.Equal("GameScene", EngineHost.CurrentScene);
+    }
+
+    // J6: Go with a picked track starts a distance run on it.
+    [Fact]
+    public void TrackGoStartsADistanceRun()
+    {
+        GameRun.ToChallenge(() => CommonData.cType = 0);
+        GameRun.Do("tap " + UI + " ToChallengePath");
+        GameRun.Do("tap " + UI + "/iUIChallengePath/iList/Row0");
+        GameRun.Do("tap " + UI + "/iUIChallengePath ButtonGo");
+        GameRun.Frames(3);
+        Assert.Equal("GameScene", EngineHost.CurrentScene);
+        Assert.Equal(1, CommonData.cType);
     }
 
     // J6: Go without a picked track says so and stays.

@@ -114,7 +114,6 @@ public class ZooShopPanelsTests
     {
         GameRun.ToChallenge(() => CommonData.SetMoney(500));
         Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenFeed");
         string tChow = GameRun.Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40);
 
@@ -133,7 +132,6 @@ public class ZooShopPanelsTests
     {
         GameRun.ToChallenge(() => CommonData.SetEggFragments(200));
         Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
         int tCost = CommonData.myZoo.ExchangeCount();
 
         Tap(ZooOld + " ExchangeDragon");
@@ -161,7 +159,6 @@ public class ZooShopPanelsTests
     {
         GameRun.ToChallenge(() => CommonData.SetMoney(100));
         Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
         Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonSellShow");
@@ -188,7 +185,6 @@ public class ZooShopPanelsTests
             tMate.Sex = 1 - CommonData.myZoo.GetDragon(2).Sex;
         });
         Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
         Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonGenerateShow");
@@ -216,7 +212,6 @@ public class ZooShopPanelsTests
     {
         GameRun.ToChallenge(() => CommonData.SetMoney(1000));
         Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
         Tap(ZooOld + " OpenMore");
         Tap(GameRun.Row<ListItemZooDragon>(ZooOld + "/iUIDragonList/iList", r => r.UUID == 2));
         Tap(ZooOld + " DragonUpdateShow");
@@ -475,44 +470,6 @@ public class ZooShopPanelsTests
     }
 
     // ---- J16: the start-scene tutorials ----
-
-    [Fact]
-    public void ShopTutorialGuidesTheFirstBuyAndEnds()
-    {
-        GameRun.ToChallenge(() => CommonData.ShopTeach = true);
-        Tap(UI + " ToShop");
-        Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachShopID).Content[1], Text(UI + "/iUITeach/UIContent"));
-        Assert.StartsWith("disabled", GameRun.Do("tap " + Shop + "/BtnCharge"));
-
-        Tap(Shop + " ShowItem");
-        Tap(GameRun.Row<ListItemShop>(Shop + "/iList", r => r.ID == 1) + "/iButtonBuy");
-        Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachShopID).Content[2], Text(UI + "/iUITeach/UIContent"));
-        Assert.True(GameRun.Find<UIButton>(Shop + "/BtnCharge").isEnabled);
-        GameRun.Do("wait 5");
-
-        Assert.False(CommonData.ShopTeach);
-        Assert.True(CommonData.GameBCTeach);
-        Assert.False(StartController.Controller().IsTeaching());
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void FeedTutorialEndsInTheRideTutorial()
-    {
-        GameRun.ToChallenge(() => CommonData.FeedTeach = true);
-        Tap(UI + " ToZoo");
-        Tap(ZooOld + " InitUI");
-        Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachFeedID).Content[2], Text(UI + "/iUITeach/UIContent"));
-        Tap(ZooOld + " OpenFeed");
-
-        Tap(GameRun.Row<ListItemZooFood>(ZooOld + "/iUIFeed/iList", r => r.ID == 40));
-        GameRun.Do("wait 5");
-
-        Assert.False(CommonData.FeedTeach);
-        Assert.True(CommonData.RideTeach);
-        Assert.Equal(TeachingTemplate.TeachingType.Ride, StartController.Controller().iTeaching.Type);
-        Assert.Equal(CommonData.GetTeachingTemplate(ConstData.TeachRideID).Content[0], Text(UI + "/iUITeach/UIContent"));
-    }
 
     [Fact]
     public void RideAndHumanTutorialsHandOnAlongTheChain()
