@@ -1,8 +1,8 @@
 // The start: does the engine host's part (loads the first scene, runs frames) and reads the player's
-// commands (tap, swipe, key, wait, show) from standard input, one a line.
+// commands (tap, swipe, key, wait, show, type) from standard input, one a line.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -67,6 +67,13 @@ public static class Program
 
         // Both scenes: the pop-ups stay hidden until the code shows them.
         Hidden("PopUI.PopParent", "PopGainUI.PopParent");
+        // Their text, pictures and buttons sit under that parent, hidden with it; Y and Sure answer Yes (the sure
+        // function is kept in yFun), N answers No.
+        Under<PopUI>(c => c.PopParent, "UITitle", "UIContent", "UIInfo", "UIAnimation", "UIbuttonY.Yes", "UIbuttonN.No", "UIbuttonSure.Yes");
+        Under<PopGainUI>(c => c.PopParent, "UITitle", "UIContent", "UIAnimation", "UIbuttonY.Yes", "UIbuttonN.No", "UIbuttonSure.Yes");
+        // The gain pop's icons and texts, three of each (the dragon pop fills the first and hides the other two).
+        EngineHost.SetFieldObject("PopGainUI", "UIGainIcon", c => Array.ConvertAll(new[] { 0, 1, 2 }, i => Carrying<UISprite>("UIGainIcon[" + i + "]", ((PopGainUI)c).PopParent.transform)));
+        EngineHost.SetFieldObject("PopGainUI", "UIGainText", c => Array.ConvertAll(new[] { 0, 1, 2 }, i => Carrying<UILabel>("UIGainText[" + i + "]", ((PopGainUI)c).PopParent.transform)));
 
         // StartScene: pop-ups and panels hidden until the code shows them.
         Hidden("StartController.mSignIn", "StartController.sNotice", "StartController.LoadUI", "StartUI.iUISetting",
@@ -151,12 +158,24 @@ public static class Program
         }
     }
 
-    // Each of aFields of T is a placeholder under the object aParent gives, hidden with it.
+    // Each of aFields of T is a placeholder under the object aParent gives, hidden with it; "field.Message" is a
+    // button that sends Message to T's object.
     static void Under<T>(Func<T, GameObject> aParent, params string[] aFields) where T : Component
     {
         foreach (string field in aFields)
         {
-            EngineHost.SetFieldObject(typeof(T).Name, field, c => EngineHost.NewPlaceholder(field, aParent((T)c).transform));
+            string[] names = field.Split('.');
+            EngineHost.SetFieldObject(typeof(T).Name, names[0], c =>
+            {
+                GameObject placed = EngineHost.NewPlaceholder(names[0], aParent((T)c).transform);
+                if (names.Length > 1)
+                {
+                    UIButtonMessage message = placed.AddComponent<UIButtonMessage>();
+                    message.target = c.gameObject;
+                    message.functionName = names[1];
+                }
+                return placed;
+            });
         }
     }
 
@@ -223,6 +242,9 @@ public static class Program
             case "show":
                 Show(output);
                 break;
+            case "type":
+                TypeText(words, output);
+                break;
             default:
                 output.WriteLine("unknown command: " + words[0]);
                 break;
@@ -231,7 +253,15 @@ public static class Program
 
     static void Tap(string[] words, TextWriter output)
     {
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        GameObject target = words.Length > 1 ? Find(words[1]) : null;
+        string method = words.Length > 2 ? words[2] : "OnClick";
+        // A scene button sends neither what only billing or the Android side sends (SinaSdk's answers, the paid
+        // callbacks) nor the game's debug handlers.
+        if (method.Contains("Sucess") || method.Contains("Success") || method.EndsWith("Test") || (target != null && target.GetComponents<SinaSdk>().Length > 0))
+        {
+            output.WriteLine("refused: " + method + " on " + words[1]);
+            return;
+        }
         if (target == null)
         {
             output.WriteLine("no object: " + (words.Length > 1 ? words[1] : string.Empty));
@@ -251,7 +281,6 @@ public static class Program
             target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return;
         }
-        string method = words[2];
         ParameterInfo[] parameters = FindParameters(target, method);
         if (parameters == null)
         {
@@ -289,7 +318,7 @@ public static class Program
     {
         if (aType == typeof(GameObject))
         {
-            return GameObject.Find(aValue);
+            return Find(aValue);
         }
         if (aType.IsEnum)
         {
@@ -333,12 +362,49 @@ public static class Program
             {
                 continue;
             }
-            List<string> names = new List<string>();
-            for (Transform t = label.transform; t != null; t = t.parent)
-            {
-                names.Insert(0, t.name);
-            }
-            output.WriteLine(string.Join("/", names) + ": " + label.text);
+            output.WriteLine(PathOf(label.transform) + ": " + label.text);
         }
+    }
+
+    // An object's path as show prints it: the second and later of same-named siblings are NAME#2, NAME#3, ...
+    static string PathOf(Transform aObject)
+    {
+        int place = 1;
+        foreach (Transform sibling in aObject.parent != null ? (IEnumerable)aObject.parent : Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.parent == null))
+        {
+            if (sibling == aObject)
+            {
+                break;
+            }
+            if (sibling != null && sibling.name == aObject.name)
+            {
+                place++;
+            }
+        }
+        return (aObject.parent != null ? PathOf(aObject.parent) + "/" : string.Empty) + aObject.name + (place > 1 ? "#" + place : string.Empty);
+    }
+
+    // The active object at a path as show prints it, or at a scene path or unique name (GameObject.Find).
+    static GameObject Find(string aPath)
+    {
+        if (aPath.Contains("#"))
+        {
+            Transform found = Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => aPath.Contains(t.name) && PathOf(t) == aPath);
+            return found != null ? found.gameObject : null;
+        }
+        return GameObject.Find(aPath);
+    }
+
+    // The keyboard fills the label at PATH with the rest of the line.
+    static void TypeText(string[] words, TextWriter output)
+    {
+        GameObject target = words.Length > 2 ? Find(words[1]) : null;
+        UILabel[] labels = target != null ? target.GetComponents<UILabel>() : new UILabel[0];
+        if (labels.Length == 0)
+        {
+            output.WriteLine("no label: " + (words.Length > 1 ? words[1] : string.Empty));
+            return;
+        }
+        labels[0].text = string.Join(" ", words, 2, words.Length - 2);
     }
 }

@@ -79,7 +79,7 @@ public class GameSceneTests
         tShield.iButton.SendMessage("OnClick");
         GameRun.Frames(1);
         Assert.True(GameController.Controller().Pop.PopParent.activeInHierarchy);
-        Assert.Contains("GameController/Pop/UIContent: ", GameRun.Do("show"));
+        Assert.Contains("GameController/Pop/PopParent/UIContent: ", GameRun.Do("show"));
 
         GameRun.Do("tap GameController/Pop Yes");
         GameRun.Do("wait 0.5");

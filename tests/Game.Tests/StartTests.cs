@@ -28,9 +28,21 @@ public class StartTests
         tPop.PopWait(string.Empty, "wait", 1f, false, false);
         GameRun.Frames(10);
         Assert.True(tPop.PopParent.activeInHierarchy);
-        Assert.Contains("Pop/UIContent: wait", GameRun.Do("show"));
+        Assert.Contains("Pop/PopParent/UIContent: wait", GameRun.Do("show"));
 
         GameRun.Do("wait 2");
         Assert.False(tPop.PopParent.activeInHierarchy);
+    }
+
+    [Fact]
+    public void PlayerRefusesToSendThePaidAnswerAfterAnUnpaidTopUp()
+    {
+        GameRun.ToChallenge(() => CommonData.SetCash(20));
+        GameRun.Do("tap StartController/iUI ToShop");
+        GameRun.Do("tap " + GameRun.Row<ListItemShop>("StartController/iUI/iUIShop/iList", r => r.ID == 50) + "/iButtonBuy");
+
+        Assert.StartsWith("refused: ", GameRun.Do("tap SinaSdk PaySucess paid"));
+        GameRun.Frames(2);
+        Assert.Equal(20, CommonData.Cash());
     }
 }
