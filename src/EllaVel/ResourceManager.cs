@@ -110,6 +110,12 @@ namespace EllaVel
 
 		public void UpdateComplete (BaseServerPacket aBSP)
 		{
+			UpdateServerPacket updateServerPacket = (UpdateServerPacket)aBSP;
+			this.ServerResVersion = new Dictionary<string, ResourcePacket> ();
+			this.ParseVersionFile (updateServerPacket.tUpdateJD.ToJson (), this.ServerResVersion);
+			this.NeedDownFiles = new List<string> ();
+			this.CompareVersion ();
+			this.DownLoadRes ();
 		}
 
 		public void UpdateError (int aError)
@@ -149,7 +155,7 @@ namespace EllaVel
 						resourcePacket2.Ver = current.Value.Ver;
 						resourcePacket2.UrlName = current.Value.UrlName;
 						resourcePacket2.ResName = (string[])current.Value.ResName.Clone ();
-						this.LocalResVersion.Add (resourcePacket2.UrlName, resourcePacket2);
+						this.LocalResVersion [resourcePacket2.UrlName] = resourcePacket2;
 					}
 				}
 				ResourcePacket[] array = new ResourcePacket[this.LocalResVersion.Count];
@@ -199,16 +205,16 @@ namespace EllaVel
 					dict.Add (resourcePacket.UrlName, resourcePacket);
 				}
 			}
-			if (aData ["url"] != null) {
+			if (aData.ContainsKey ("url") && aData ["url"] != null) {
 				ResourceManager.UpdateUrl = AbsJsonObject.ReadString ("url", aData, null);
 			}
-			if (aData ["mMV"] != null) {
+			if (aData.ContainsKey ("mMV") && aData ["mMV"] != null) {
 				ResourceManager.mMainVersion = AbsJsonObject.ReadString ("mMV", aData, null);
 			}
-			if (aData ["mSV"] != null) {
+			if (aData.ContainsKey ("mSV") && aData ["mSV"] != null) {
 				ResourceManager.mSideVersion = AbsJsonObject.ReadString ("mSV", aData, null);
 			}
-			if (aData ["download"] != null) {
+			if (aData.ContainsKey ("download") && aData ["download"] != null) {
 				this.NeedDownloadUrl = AbsJsonObject.ReadString ("download", aData, null);
 			}
 		}

@@ -15,14 +15,16 @@ public class GameServer : IDisposable
 {
 	private readonly TcpListener mListener;
 	private readonly SignService mSign = new SignService();
-	private readonly PlayerService mPlayer = new PlayerService();
+	private readonly PlayerService mPlayer;
 
 	/// <summary>
-	/// Port 0 takes a free port; Port tells which once started.
+	/// Port 0 takes a free port; Port tells which once started. aResFile names the resource packs the
+	/// update check offers (see PlayerService); none without it.
 	/// </summary>
-	public GameServer(int aPort)
+	public GameServer(int aPort, string aResFile = null)
 	{
 		mListener = new TcpListener(IPAddress.Loopback, aPort);
+		mPlayer = new PlayerService(aResFile);
 	}
 
 	public int Port

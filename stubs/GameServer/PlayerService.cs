@@ -3,6 +3,7 @@
 // PacketFactory read it, and the same session values in the SID/UID/SVER/UPDATE-REQUIRED headers.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -16,8 +17,18 @@ public class PlayerService
 	private const string SideVersion = "0";
 
 	private readonly Dictionary<string, int> mSessions = new Dictionary<string, int>();
+	private readonly string mResFile;
 	private readonly object mLock = new object();
 	private int mNextUid = 1;
+
+	/// <summary>
+	/// aResFile, when given, is a JSON list of the packs to offer, [{"ver":2,"url":"a","resName":["a"]}],
+	/// as ResourcePacket reads them; it is read at each update call.
+	/// </summary>
+	public PlayerService(string aResFile)
+	{
+		mResFile = aResFile;
+	}
 
 	/// <summary>
 	/// A request without a known sid opens a session (a new sid, and a new uid unless the request
@@ -65,13 +76,12 @@ public class PlayerService
 		reply["id"] = replyId;
 		if (method == "update")
 		{
-			// Op code 0 is the update reply; res lists resource packs newer than the client's
-			// (there are none to download).
+			// Op code 0 is the update reply; res lists the resource packs on offer (none without a file).
 			JsonObject result = new JsonObject();
 			result["opCode"] = 0;
 			result["mMV"] = MainVersion;
 			result["mSV"] = SideVersion;
-			result["res"] = new JsonArray();
+			result["res"] = mResFile == null ? new JsonArray() : JsonNode.Parse(File.ReadAllText(mResFile));
 			reply["result"] = result;
 			reply["error"] = null;
 		}

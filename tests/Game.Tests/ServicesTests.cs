@@ -137,6 +137,26 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
+    public void UpdateCheckAtStartRecordsAnOfferedNewerPackInRes()
+    {
+        // The save holds pack a at version 1; a server started with a pack file offers version 2.
+        const string tSaved = "{\"res\":[{\"ver\":1,\"url\":\"a\",\"resName\":[\"a\"]}]}";
+        PlayerPrefs.SetString("Res", tSaved);
+        string tFile = System.IO.Path.GetTempFileName();
+        File.WriteAllText(tFile, "[{\"ver\":2,\"url\":\"a\",\"resName\":[\"a\"]}]");
+        using (GameServer tServer = new GameServer(0, tFile).Start())
+        {
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + tServer.Port);
+            EngineHost.LoadScene("StartScene");
+            RunUntil(() => PlayerPrefs.GetString("Res", tSaved) != tSaved);
+        }
+
+        // The download ends without a bundle (none here); the newer version replaces the old in the record.
+        Assert.Equal("{\"res\":[{\"ver\":2,\"url\":\"a\",\"resName\":[\"a\"]}]}", PlayerPrefs.GetString("Res", string.Empty));
+        File.Delete(tFile);
+    }
+
+    [Fact]
     public void UpdateCheckWithoutServerReachesUpdateError()
     {
         mServer.Dispose();
