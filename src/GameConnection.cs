@@ -165,7 +165,7 @@ public class GameConnection : BaseConnection
 	
 	/// <summary>
 	/// Only one request is tracked: a new call replaces iGameHandler and iResponseStr of any
-	/// request still running.
+	/// request still running, whose reply is then dropped.
 	/// </summary>
 	public override void DoRequest(GameObject rHandler,string rCompletFunc,string rErrorFunc,int requestId, params object[] a_params)
 	{
@@ -198,7 +198,12 @@ public class GameConnection : BaseConnection
 	
 	private IEnumerator WaitForRequest(WWW nHttp)
 	{
+		HandlerHttpInfo handler = iGameHandler;
 	    yield return nHttp;
+		if (handler != iGameHandler)
+		{
+			yield break;
+		}
 		// check for errors
 	    if (string.IsNullOrEmpty(nHttp.error))
 	    {

@@ -171,6 +171,27 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
+    public void ARequestSentBeforeTheLastReplyGetsItsOwnReply()
+    {
+        UpdateRecorder tFirst = new GameObject("First").AddComponent<UpdateRecorder>();
+        UpdateRecorder tSecond = new GameObject("Second").AddComponent<UpdateRecorder>();
+
+        // The first goes to a page the server lacks; the second is sent before that error arrives.
+        GameConnection.Connection().InitConnection(GamePacketsFactory.CreateF(), "http://game.example/none?");
+        GameConnection.Connection().DoRequest(tFirst.gameObject, "UpdateComplete", "UpdateError", 1);
+        GameConnection.Connection().InitConnection(GamePacketsFactory.CreateF(), string.Empty);
+        GameConnection.Connection().DoRequest(tSecond.gameObject, "UpdateComplete", "UpdateError", 1);
+        RunUntil(() => tSecond.Packet != null || tSecond.Error != 0);
+        Settle();
+
+        // The second call replaced the first: its own reply reaches its handler, the first's is dropped.
+        Assert.Equal(0, tSecond.Error);
+        Assert.IsType<UpdateServerPacket>(tSecond.Packet);
+        Assert.Equal(0, tFirst.Error);
+        Assert.Null(tFirst.Packet);
+    }
+
+    [Fact]
     public void ResourceManagerLoadsFromResourcesWhenNoBundleHoldsTheFile()
     {
         EllaVel.ResourceManager tManager = new GameObject("ResourceManager").AddComponent<EllaVel.ResourceManager>();
