@@ -122,6 +122,10 @@ public class SignUI : MonoBehaviour {
         form.AddField("channel", string.Empty);
         WWW SignInterface = new WWW("http://game-server.example/hwdd/signIn.do", form);
         yield return SignInterface;
+        if (SignInterface.error != null)
+        {
+            yield break;
+        }
 
         SignJson aSign = new SignJson();
         aSign.ReadJson(LitJson.JsonSimpleMapper.ToObject(SignInterface.text));

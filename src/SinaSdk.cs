@@ -428,6 +428,7 @@ public class SinaSdk : MonoBehaviour
     public void Message(string msgJson)
     {
         JsonData msgData = JsonSimpleMapper.ToObject(msgJson);
+        MsgContent = null;
 
         if (msgData["messages"].Count > 0)
         {

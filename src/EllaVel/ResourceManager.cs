@@ -76,8 +76,11 @@ namespace EllaVel
 			if (resourcePacket != null) {
 				WWW www = WWW.LoadFromCacheOrDownload (resourcePacket.UrlName, resourcePacket.Ver);
 				AssetBundle assetBundle = www.assetBundle;
+				www.Dispose ();
 				if (assetBundle != null) {
-					return assetBundle.Load (aName);
+					UnityEngine.Object asset = assetBundle.Load (aName);
+					assetBundle.Unload (false);
+					return asset;
 				}
 				return null;
 			}

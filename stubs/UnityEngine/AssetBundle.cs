@@ -12,5 +12,9 @@ namespace UnityEngine
 		{
 			return null;
 		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+		}
 	}
 }
