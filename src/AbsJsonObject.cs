@@ -82,9 +82,9 @@ public abstract class AbsJsonObject
 		}
 		if(string.IsNullOrEmpty(aBody))
 		{
-			return "\"" + aName + "\":\"" + aParam + "\"";
+			return "\"" + aName + "\":\"" + aParam.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 		}
-		return aBody + ",\"" + aName + "\":\"" +aParam + "\"";
+		return aBody + ",\"" + aName + "\":\"" +aParam.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 	}
 
 	public static string AddArrayAttr(string aBody, string aName, int[] aParam)
@@ -195,7 +195,7 @@ public abstract class AbsJsonObject
 				}
 				else if(aParam[j] is string)
 				{
-					param = param + "\"" + (string) aParam[j] + "\"";
+					param = param + "\"" + ((string) aParam[j]).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 				}
 				else if(aParam[j] is AbsJsonObject)
 				{
@@ -269,8 +269,8 @@ public abstract class AbsJsonObject
 		{
 			aParam = "null";
 		}
-		// aParam is member text; the braces are added here.
-		aParam = AddObjMark(aParam);
+		// aParam is member text; the braces are added here, and a null stays null.
+		aParam = aParam == "null" ? aParam : AddObjMark(aParam);
 		if(string.IsNullOrEmpty(aBody))
 		{
 			return "\"" + aName + "\":" + aParam;
@@ -302,7 +302,7 @@ public abstract class AbsJsonObject
 		{
 			return byte.Parse(aData[aName].ToString());
 		}
-		return byte.Parse("-1");
+		return 0;
 	}
 	
 	/// <summary>

@@ -475,9 +475,7 @@ public class BaseAttribute : AbsJsonObject
 	}
 
 	/// <summary>
-	/// Adds two stat blocks field by field into a new instance. Energy and MoneyPer are not summed
-	/// and stay 0 in the result, so only the listed fields carry over. Both operands must be
-	/// non-null.
+	/// Adds two stat blocks field by field into a new instance. Both operands must be non-null.
 	/// </summary>
 	public static BaseAttribute operator +(BaseAttribute c1, BaseAttribute c2)
 	{
@@ -486,6 +484,7 @@ public class BaseAttribute : AbsJsonObject
 			SpeedMax = c1.SpeedMax + c2.SpeedMax,
 			Acceleration = c1.Acceleration + c2.Acceleration,
 			AD = c1.AD + c2.AD,
+			Energy = c1.Energy + c2.Energy,
 			EnergyMax = c1.EnergyMax + c2.EnergyMax,
 			EnergyRecover = c1.EnergyRecover + c2.EnergyRecover,
 			Jump = c1.Jump + c2.Jump,
@@ -509,6 +508,7 @@ public class BaseAttribute : AbsJsonObject
 			BindTime = c1.BindTime + c2.BindTime,
 			LoosenTime = c1.LoosenTime + c2.LoosenTime,
 			Money = c1.Money + c2.Money,
+			MoneyPer = c1.MoneyPer + c2.MoneyPer,
 		};
 	}
 }

@@ -156,7 +156,7 @@ public class LuckDrawPool : AbsJsonObject
 		}
 
 		// r is in [0, total); weights 1, 2, 3 give totals 1, 3, 6 and r = 2 picks index 1.
-		int r = (int)(UnityEngine.Random.value * c);
+		int r = UnityEngine.Random.Range(0, c);
 		int[] rs = new int[myGetWeight.Length];
 		for (int i = 0; i < myGetWeight.Length; i ++ )
 		{

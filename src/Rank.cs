@@ -27,8 +27,8 @@ public class Rank : AbsJsonObject
 		{
 			id = 1;
 		}
-		// Near the top a 15-slot table is built, and the player goes in the slot whose index
-		// equals id, so id 1 lands on RankID 2.
+		// Near the top a 15-slot table is built, and the player goes in the slot whose RankID
+		// equals id, so id 1 lands on index 0.
 		if (id < 15)
 		{
 			World = new RankItem[15];
@@ -36,7 +36,7 @@ public class Rank : AbsJsonObject
 			{
 				World[i] = new RankItem();
 				World[i].RankID = i + 1;
-				if (id != i)
+				if (id != i + 1)
 				{
 					World[i].Name = "Test" + i;
 					World[i].Recoder = 10000 - i + string.Empty;
@@ -102,7 +102,7 @@ public class Rank : AbsJsonObject
 			{
 				World[i] = new RankItem();
 				World[i].RankID = i + 1;
-				if (id != i)
+				if (id != i + 1)
 				{
 					World[i].Name = "Test" + i;
 					World[i].RTime = i + string.Empty;
@@ -133,8 +133,8 @@ public class Rank : AbsJsonObject
 				World[i].RankID = id + (i - 15);
 				if (i != 15)
 				{
-					World[i].Name = "Test" + i;
-					World[i].RTime = i + string.Empty;
+					World[i].Name = "Test" + (id + (i - 15));
+					World[i].RTime = id + (i - 15) + string.Empty;
 					World[i].IsMy = false;
 				}
 				else

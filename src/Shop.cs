@@ -119,51 +119,51 @@ public class Shop : AbsJsonObject
 	{
 		// Categories are searched in a fixed order, so when an id appears twice the first category
 		// wins.
-		for (int i = 0; i < Items.Length; i++)
+		for (int i = 0; Items != null && i < Items.Length; i++)
 		{
-			if (Items[i].ID == aID)
+			if (Items[i] != null && Items[i].ID == aID)
 			{
 				return Buy(Items[i]);
 			}
 		}
-		for (int i = 0; i < Pack.Length; i++)
+		for (int i = 0; Pack != null && i < Pack.Length; i++)
 		{
-			if (Pack[i].ID == aID)
+			if (Pack[i] != null && Pack[i].ID == aID)
 			{
 				return Buy(Pack[i]);
 			}
 		}
-		for (int i = 0; i < Egg.Length; i++)
+		for (int i = 0; Egg != null && i < Egg.Length; i++)
 		{
-			if (Egg[i].ID == aID)
+			if (Egg[i] != null && Egg[i].ID == aID)
 			{
 				return Buy(Egg[i]);
 			}
 		}
-		for (int i = 0; i < Charge.Length; i++)
+		for (int i = 0; Charge != null && i < Charge.Length; i++)
 		{
-			if (Charge[i].ID == aID)
+			if (Charge[i] != null && Charge[i].ID == aID)
 			{
 				return Buy(Charge[i]);
 			}
 		}
-		for (int i = 0; i < ZooFeed.Length; i++)
+		for (int i = 0; ZooFeed != null && i < ZooFeed.Length; i++)
 		{
-			if (ZooFeed[i].ID == aID)
+			if (ZooFeed[i] != null && ZooFeed[i].ID == aID)
 			{
 				return Buy(ZooFeed[i]);
 			}
 		}
-		for (int i = 0; i < Hide.Length; i++)
+		for (int i = 0; Hide != null && i < Hide.Length; i++)
 		{
-			if (Hide[i].ID == aID)
+			if (Hide[i] != null && Hide[i].ID == aID)
 			{
 				return Buy(Hide[i]);
 			}
 		}
-		for (int i = 0; i < LuckDraw.Length; i++)
+		for (int i = 0; LuckDraw != null && i < LuckDraw.Length; i++)
 		{
-			if (LuckDraw[i].ID == aID)
+			if (LuckDraw[i] != null && LuckDraw[i].ID == aID)
 			{
 				return Buy(LuckDraw[i]);
 			}
@@ -305,51 +305,51 @@ public class Shop : AbsJsonObject
 	/// </summary>
 	public ShopItem GetItems(int aID)
 	{
-		for (int i = 0; i < Items.Length; i++)
+		for (int i = 0; Items != null && i < Items.Length; i++)
 		{
-			if (Items[i].ID == aID)
+			if (Items[i] != null && Items[i].ID == aID)
 			{
 				return Items[i];
 			}
 		}
-		for (int i = 0; i < Pack.Length; i++)
+		for (int i = 0; Pack != null && i < Pack.Length; i++)
 		{
-			if (Pack[i].ID == aID)
+			if (Pack[i] != null && Pack[i].ID == aID)
 			{
 				return Pack[i];
 			}
 		}
-		for (int i = 0; i < Egg.Length; i++)
+		for (int i = 0; Egg != null && i < Egg.Length; i++)
 		{
-			if (Egg[i].ID == aID)
+			if (Egg[i] != null && Egg[i].ID == aID)
 			{
 				return Egg[i];
 			}
 		}
-		for (int i = 0; i < Charge.Length; i++)
+		for (int i = 0; Charge != null && i < Charge.Length; i++)
 		{
-			if (Charge[i].ID == aID)
+			if (Charge[i] != null && Charge[i].ID == aID)
 			{
 				return Charge[i];
 			}
 		}
-		for (int i = 0; i < ZooFeed.Length; i++)
+		for (int i = 0; ZooFeed != null && i < ZooFeed.Length; i++)
 		{
-			if (ZooFeed[i].ID == aID)
+			if (ZooFeed[i] != null && ZooFeed[i].ID == aID)
 			{
 				return ZooFeed[i];
 			}
 		}
-		for (int i = 0; i < Hide.Length; i++)
+		for (int i = 0; Hide != null && i < Hide.Length; i++)
 		{
-			if (Hide[i].ID == aID)
+			if (Hide[i] != null && Hide[i].ID == aID)
 			{
 				return Hide[i];
 			}
 		}
-		for (int i = 0; i < LuckDraw.Length; i++)
+		for (int i = 0; LuckDraw != null && i < LuckDraw.Length; i++)
 		{
-			if (LuckDraw[i].ID == aID)
+			if (LuckDraw[i] != null && LuckDraw[i].ID == aID)
 			{
 				return LuckDraw[i];
 			}
@@ -360,10 +360,10 @@ public class Shop : AbsJsonObject
 	
 	public ShopItem GetItemByGoodsType(GoodsTemplate.GoodsType aType)
 	{
-		for (int i = 0; i < Items.Length; i++)
+		for (int i = 0; Items != null && i < Items.Length; i++)
 		{
 			// Only Items is searched, using each item's first template id.
-			if (CommonData.GetGoodsTemplate(Items[i].TemplateID[0]).Type == (int)aType)
+			if (Items[i] != null && CommonData.GetGoodsTemplate(Items[i].TemplateID[0]).Type == (int)aType)
 			{
 				return Items[i];
 			}

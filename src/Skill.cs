@@ -38,9 +38,9 @@ public class Skill : AbsJsonObject
     /// <returns></returns>
     public bool IsMax()
     {
-        // Maxed once Level is past the last price index; with 4 prices, Level 4 or higher counts
+        // Maxed once Level reaches the last price index; with 4 prices, Level 3 or higher counts
         // as max.
-        if (Level > ST.LevelPrice.Length - 1)
+        if (Level >= ST.LevelPrice.Length - 1)
         {
             return true;
         }
@@ -54,14 +54,13 @@ public class Skill : AbsJsonObject
     /// </summary>
     public int LevelUp()
     {
-        // Returns -2 when already past the table, -1 when coins fall short, 0 on success.
-        if (Level > ST.LevelPrice.Length - 1)
+        // Returns -2 when already at the top of the table, -1 when coins fall short, 0 on success.
+        if (Level >= ST.LevelPrice.Length - 1)
         {
             return -2;
         }
 
-        // The price of the next level is LevelPrice[Level + 1]; at Level == Length - 1 this index
-        // is one past the end.
+        // The price of the next level is LevelPrice[Level + 1].
         if (CommonData.Money() < ST.LevelPrice[Level + 1])
         {
             return -1;

@@ -277,8 +277,8 @@ public class Statistics : AbsJsonObject
     }
 
     /// <summary>
-    /// Arrays take the saved lengths, which can differ from the defaults above and then break the
-    /// merge.
+    /// Arrays take the saved lengths, which can differ from the defaults above; a shorter best-time or
+    /// best-score array is padded with 0 (nothing recorded) to the 128 slots the merge reads.
     /// </summary>
     public override void ReadJson(LitJson.JsonData aData)
     {
@@ -287,6 +287,8 @@ public class Statistics : AbsJsonObject
         Length = ReadLong("length", aData);
         MaxTime = ReadArray<float[]>("maxTime", aData);
         MaxScore = ReadArray<float[]>("maxScore", aData);
+        System.Array.Resize(ref MaxTime, System.Math.Max(MaxTime.Length, 128));
+        System.Array.Resize(ref MaxScore, System.Math.Max(MaxScore.Length, 128));
         Timer = ReadFloat("time", aData);
         Record = ReadInt("record", aData);
         Barefoot = ReadInt("barefoot", aData);
@@ -322,35 +324,34 @@ public class Statistics : AbsJsonObject
     }
 
     /// <summary>
-    /// Element-wise sum; returns null when the lengths differ, so a mismatched saved array clears
-    /// that counter in the result.
+    /// Element-wise sum over the longer array; the shorter one counts as 0 past its end.
     /// </summary>
     static int[] AddArray(int[] a, int[] b)
     {
         int[] tR = null;
-        if (a.Length == b.Length)
+        if (a.Length >= b.Length)
         {
             tR = new int[a.Length];
             for (int i = 0; i < a.Length; i++)
             {
-                tR[i] = a[i] + b[i];
+                tR[i] = a[i] + (i < b.Length ? b[i] : 0);
             }
         }
-        return tR;
+        return tR == null ? AddArray(b, a) : tR;
     }
 
     static long[] AddArray(long[] a, long[] b)
     {
         long[] tR = null;
-        if (a.Length == b.Length)
+        if (a.Length >= b.Length)
         {
             tR = new long[a.Length];
             for (int i = 0; i < a.Length; i++)
             {
-                tR[i] = a[i] + b[i];
+                tR[i] = a[i] + (i < b.Length ? b[i] : 0);
             }
         }
-        return tR;
+        return tR == null ? AddArray(b, a) : tR;
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text.Json;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -140,5 +141,74 @@ public class CommonDataTests
         Assert.Equal(3, CommonData.Cash());
         Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
         Assert.True(CommonData.myZoo.GetDragon(1).IsLock);
+    }
+
+    // An older save whose counters are shorter than today's, with the lucky charm (goods 9, a coin bonus
+    // kept for good) in the packet: the runner has the charm's bonus, and the round is added to the totals.
+    [Fact]
+    public void RunHasTheCharmsBonusAndAddsToShorterSavedCounters()
+    {
+        GameRun.StartFinished("StartScene", () =>
+        {
+            CommonData.cType = 1;
+            CommonData.GetMyPacket().SetGoods(9, 1);
+            CommonData.GameStatistics[1].Item = new int[12];
+            CommonData.GameStatistics[1].Item[0] = 7;
+            CommonData.GameStatistics[1].MaxTime = new float[64];
+        });
+        GameRun.Start("GameScene", false);
+        Assert.Equal(CommonData.GetGoodsTemplate(9).BA.MoneyPer, GameController.Controller().GetPlayer().MoneyPer);
+
+        GameRun.Do("wait 1.3");
+        GameRun.Do("tap GameController/iUI/iBuffChoices StartGame");
+        Assert.True(GameRun.WaitFor(() => CommonData.GameStatistics[1].Count == 1, 8));
+        Assert.Equal(13, CommonData.GameStatistics[1].Item.Length);
+        Assert.Equal(7, CommonData.GameStatistics[1].Item[0]);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    // A skill at the last level of its price table is at the top: no upgrade, no charge.
+    [Fact]
+    public void SkillAtTheTopRefusesTheUpgrade()
+    {
+        GameRun.StartFinished();
+        CommonData.SetMoney(5000);
+        CommonData.AddSkill(0, CommonData.GetSkillTemplate(0).LevelPrice.Length - 1);
+        Skill tSkill = CommonData.GetSkillByTemplate(0);
+
+        Assert.True(tSkill.IsMax());
+        Assert.Equal(-2, tSkill.LevelUp());
+        Assert.Equal(5000, CommonData.Money());
+    }
+
+    // Shop data with a category left null and a slot that is no item: lookups skip them.
+    [Fact]
+    public void ShopLookupSkipsAnEmptyCategoryAndABlankSlot()
+    {
+        GameRun.Start();
+        JsonData tData = JsonMapper.ToObject(File.ReadAllText(System.IO.Path.Combine(EngineHost.ResourcesPath, "Shop.json")));
+        int tLuck = (int)tData["luckDraw"][0]["id"];
+        tData["pack"] = null;
+        tData["items"][0] = null;
+        Shop tShop = new Shop();
+        tShop.ReadJson(tData);
+
+        Assert.Equal(tLuck, tShop.GetItems(tLuck).ID);
+        Assert.Null(tShop.GetItems(-5));
+        Assert.Equal(-2, tShop.BuyItems(-5));
+        Assert.Equal((int)GoodsTemplate.GoodsType.Forever, CommonData.GetGoodsTemplate(tShop.GetItemByGoodsType(GoodsTemplate.GoodsType.Forever).TemplateID[0]).Type);
+    }
+
+    // A track cell whose value is null reads as 0.
+    [Fact]
+    public void TrackCellWithANullValueReadsZero()
+    {
+        GameRun.Start();
+        JsonData tData = JsonMapper.ToObject(File.ReadAllText(System.IO.Path.Combine(EngineHost.ResourcesPath, "PathData.json")))["path"][0];
+        tData["pathCell"][0]["height"] = null;
+        PathData tPath = new PathData();
+        tPath.ReadJson(tData);
+
+        Assert.Equal(0, tPath.pathList[0].Height);
     }
 }
