@@ -41,6 +41,7 @@ public class LoadingUI : MonoBehaviour
     public void Close()
     {
         iIsPop = false;
+        iPopDuration = -1;
         NGUITools.SetActive(this.gameObject, false);
     }
     public bool IsPop() { return iIsPop; }

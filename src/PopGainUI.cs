@@ -56,6 +56,9 @@ public class PopGainUI : MonoBehaviour
         TweenPosition.Begin(PopParent, 0.3f, new Vector3(0, 0, -4));
         NGUITools.SetActive(UImark, aIsMark);
         NGUITools.SetActive(UIbound, true);
+        NGUITools.SetActive(UIbuttonY, false);
+        NGUITools.SetActive(UIbuttonN, false);
+        NGUITools.SetActive(UIbuttonSure, false);
         NGUITools.SetActive(UIContent.transform.parent.gameObject, true);
         UITitle.text = aTitle;
 
@@ -75,6 +78,7 @@ public class PopGainUI : MonoBehaviour
 
         UIGainIcon[0].transform.localPosition = new Vector3(-90, -40, 0);
         UIIconBg.transform.localPosition = new Vector3(-90, -40, 0);
+        NGUITools.SetActive(UIIconBg.gameObject, true);
         UIGainText[0].text = "[" + ConstData.RateColor[aRateID] + "]"+aDragon.DT.Name+"[-]";
         UIGainText[0].transform.localPosition = new Vector3(-10, -40, 0);
         for (int i = 1; i <= 2; i++)
@@ -124,6 +128,9 @@ public class PopGainUI : MonoBehaviour
         temppos.Toggle();
         NGUITools.SetActive(UImark, aIsMark);
         NGUITools.SetActive(UIbound, true);
+        NGUITools.SetActive(UIbuttonY, false);
+        NGUITools.SetActive(UIbuttonN, false);
+        NGUITools.SetActive(UIbuttonSure, false);
 
         NGUITools.SetActive(UIContent.transform.parent.gameObject, true);
         UITitle.text = aTitle;
@@ -133,6 +140,8 @@ public class PopGainUI : MonoBehaviour
         //奖励物品是template的情况
         for (int i = 0; i < aReward.SIID.Length; i++)
         {
+            NGUITools.SetActive(UIGainIcon[i].gameObject, true);
+            NGUITools.SetActive(UIGainText[i].gameObject, true);
             UIGainText[i].text = string.Empty+aReward.Count[i];
 
             ShopItem aItem = CommonData.myShop.GetItems(aReward.SIID[i]);

@@ -526,7 +526,11 @@ public class StartUI : MonoBehaviour {
             ToMain();
             NGUITools.SetActive(iUIBegin, false);
             NGUITools.SetActive(iUITitleBar, true);
+            // The camera may still be sliding back from the zoo; that must not stop the panel.
+            bool aRun = IsCameraRun;
+            IsCameraRun = false;
             ToChallenge();
+            IsCameraRun = aRun;
         }
     }
 

@@ -68,14 +68,14 @@ public class UIScrollBarWithArrow : UIScrollBar
 	{
 		float delta = GetStep();
 
-		float fs = mScroll;
+		float fs = mInverted ? (1f - mScroll) : mScroll;
 
 		// Clamping at 0 keeps a partial last step from overshooting the start.
 		fs -= delta;
 		if (fs < 0)
 			fs = 0;
 
-		scrollValue = fs;
+		scrollValue = mInverted ? (1f - fs) : fs;
 	}
 
 	private void OnMaxArrowClicked(GameObject go)
@@ -84,13 +84,13 @@ public class UIScrollBarWithArrow : UIScrollBar
 
 		float delta = GetStep();
 
-		float fs = mScroll;
+		float fs = mInverted ? (1f - mScroll) : mScroll;
 
 		fs += delta;
 		if (fs > 1f)
 			fs = 1f;
 
-		scrollValue = fs;
+		scrollValue = mInverted ? (1f - fs) : fs;
 	}
 
     /// <summary>

@@ -35,8 +35,7 @@ public class UISpriteScreenCenterFill : MonoBehaviour {
 		if (padTB < 0) {//填充满屏幕
 			_y = Screen.height;
 		} else if (padTB > 0) {
-			// Camera.current, not Camera.main as used for the width.
-			float _H = Camera.current.GetScreenHeight();//当前屏幕的实际大小
+			float _H = Camera.main.GetScreenHeight();//当前屏幕的实际大小
 
 			float _h = _H*UIRoot.list[0].pixelSizeAdjustment;
 			_y = _h - padTB*2;

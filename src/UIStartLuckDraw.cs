@@ -197,6 +197,7 @@ public class UIStartLuckDraw : MonoBehaviour
 		StartController.Controller().iUI.RefreshInfo();
 
 		NGUITools.SetActive(UIGet, false);
+		getShowTime = 2f;
 	}
 
 	private void DrawHandleAmina()

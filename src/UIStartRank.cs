@@ -130,7 +130,7 @@ public class UIStartRank : MonoBehaviour
             NGUITools.SetLayer(tUID, UIRunner.layer);
             tUID.transform.localScale = new Vector3(1f, 1f, 1f);
             tUID.transform.localPosition = new Vector3(0.0f, 0f, .0f);
-            tUID.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            tUID.transform.localRotation = Quaternion.identity;
         }
         else
         {

@@ -154,8 +154,7 @@ public class UIStartZoo : MonoBehaviour
         }
         else
         {
-            // AddTweenPosition adds a new TweenPosition, so the callback set here runs when this
-            // slide ends.
+            // AddTweenPosition clears the old callback, so the one set here runs when this slide ends.
             TweenPosition pTween = AddTweenPosition(iUIFeed, 260, -200);
             pTween.duration = 0.3f;
             pTween.eventReceiver = gameObject;
@@ -553,14 +552,14 @@ public class UIStartZoo : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds a new TweenPosition every call instead of reusing one, keeping the current y and z.
+    /// Restarts the panel's one TweenPosition with no finish callback, keeping the current y and z.
     /// Only x moves, over 0.3s unless the caller changes it.
     /// </summary>
     TweenPosition AddTweenPosition(GameObject aUI, float fromPosX, float toPosX)
     {
         StartController.Controller().PlayEffect(16);
 
-        TweenPosition pTween = aUI.AddComponent<TweenPosition>();
+        TweenPosition pTween = UITweener.Begin<TweenPosition>(aUI, 0.3f);
         pTween.from = new Vector3(fromPosX, aUI.transform.localPosition.y, aUI.transform.localPosition.z);
         pTween.to = new Vector3(toPosX, aUI.transform.localPosition.y, aUI.transform.localPosition.z);
         pTween.duration = 0.3f;

@@ -189,7 +189,7 @@ public class UIStartZooDragonInfo : UnityEngine.MonoBehaviour
 		NGUITools.SetLayer(iDragon,this.UIDragon.layer);
 		iDragon.transform.localScale = new Vector3(1,1,1);
 		iDragon.transform.localPosition = new Vector3(0,0,0);
-		iDragon.transform.localRotation = new Quaternion(0, 0, 0, 0);	
+		iDragon.transform.localRotation = Quaternion.identity;	
 		
 		if(aDragon.IsHungerToDeath)
 		{	

@@ -147,7 +147,7 @@ public class UIStartZooNewDragonShow : MonoBehaviour
 		NGUITools.SetLayer        	( tUID,UIRunner.layer);
         tUID.transform.localScale   = new Vector3(1.0f, 1.0f, 1.0f);
         tUID.transform.localPosition= new Vector3(0.0f, 0.0f, 0.0f);
-        tUID.transform.localRotation= new Quaternion(0f, 0f, 0f, 0f);
+        tUID.transform.localRotation= Quaternion.identity;
                 
         // The old rider is always removed, so clearing the mount also removes the rider from the
         // preview.
@@ -335,8 +335,7 @@ public class UIStartZooNewDragonShow : MonoBehaviour
             }
             else
             {
-                // This view writes an explicit "-" before non-positive counts.
-                bstr += ConstData.BAName.GetBAName( aDes.name ) + " [99FF66]-" + aDes.count.ToString( "F0" ) + "%[-]";
+                bstr += ConstData.BAName.GetBAName( aDes.name ) + " [99FF66]" + aDes.count.ToString( "F0" ) + "%[-]";
             }
             NGUITools.SetActive( BA_Next[i].gameObject,true );
             BA_Next[i].text = bstr;

@@ -52,7 +52,7 @@ public class UIStartZooUpdateResult : MonoBehaviour
         NGUITools.SetLayer        	( tUI ,UIDragon.layer);
         tUI.transform.localScale   	= new Vector3(1.0f, 1.0f, 1.0f);
         tUI.transform.localPosition	= new Vector3(0.0f, 0.0f, 0.0f);
-        tUI.transform.localRotation	= new Quaternion(0f, 0f, 0f, 0f);
+        tUI.transform.localRotation	= Quaternion.identity;
 
 		Level.text = "Lv" + OD.Level + "->Lv" + ND.Level;
 

@@ -9,11 +9,11 @@ public class UIUtils
     /// </summary>
     public static void GetScreenPadBounds(float pl, float pr, float pu, float pd, ref float x, ref float y, ref float z, ref float w)
 	{
-        float _sw = Camera.current.GetScreenWidth();
+        float _sw = Camera.main.GetScreenWidth();
 		// pixelSizeAdjustment of the first UIRoot turns screen pixels into NGUI units, so a UIRoot
 		// must exist.
 		float _nswadj = _sw * UIRoot.list[0].pixelSizeAdjustment;
-        float _sh = Camera.current.GetScreenHeight();
+        float _sh = Camera.main.GetScreenHeight();
 		float _nshadj = _sh * UIRoot.list[0].pixelSizeAdjustment;
 
         if (pl >= 0 && pr >= 0)

@@ -82,9 +82,7 @@ public class UIZoo : MonoBehaviour
 	/// </summary>
 	public UIDragon AddDragon(Dragon aD)
 	{
-        // Stays null when aD.iUI is already set, so the scaling below needs the create branch to
-        // have run.
-        UIDragon _u = null;
+        UIDragon _u = aD.iUI;
 
 		if (aD.iUI == null)
 		{
@@ -150,7 +148,7 @@ public class UIZoo : MonoBehaviour
         if (aD != null && aD.iUI != null)
         {
             GameObject.Destroy(aD.iUI.iZooPath);
-            GameObject.Destroy(aD.iUI);
+            GameObject.Destroy(aD.iUI.gameObject);
         }
     }
 }

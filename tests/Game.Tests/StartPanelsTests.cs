@@ -376,4 +376,54 @@ public class StartPanelsTests
         Assert.False(Active(Ride));
         Assert.Empty(EngineHost.Errors);
     }
+
+    // A logged-in player back to the title from the zoo is sent on to the challenge panel while the
+    // camera still slides.
+    [Fact]
+    public void TitleFromTheZooWhenLoggedInOpensTheChallengePanel()
+    {
+        GameRun.ToChallenge();
+        SinaSdk.Login();
+        Assert.True(GameRun.WaitFor(() => CommonData.isLogin, 1));
+        GameRun.Do("tap " + UI + " ToZoo");
+        GameRun.Do("wait 2");
+
+        GameRun.Do("tap " + UI + " BtnToBegin");
+        Assert.False(Active(UI + "/iUIBegin"));
+        Assert.True(Active(UI + "/iUIChallenge"));
+    }
+
+    // The loading screen shown after a timed wait has run out stays until it is closed.
+    [Fact]
+    public void LoadingAfterATimedWaitStaysOpen()
+    {
+        GameRun.StartFinished();
+        LoadingUI tLoading = StartController.Controller().LoadUI;
+        tLoading.ShowWait("wait", 0.5f);
+        GameRun.Do("wait 1");
+        Assert.False(tLoading.IsPop());
+
+        tLoading.Show("loading");
+        GameRun.Do("wait 1");
+        Assert.True(tLoading.IsPop());
+    }
+
+    class InvertedBar : UIScrollBarWithArrow
+    {
+        void Awake() { mInverted = true; mSize = 0.25f; }
+    }
+
+    // An inverted scroll bar at its start: the arrow left enabled moves the thumb.
+    [Fact]
+    public void InvertedScrollBarArrowMovesTheThumb()
+    {
+        GameRun.StartFinished();
+        InvertedBar tBar = new GameObject("Bar").AddComponent<InvertedBar>();
+        GameRun.Frames(1);
+        Assert.False(tBar.maxArrow.isEnabled);
+        Assert.True(tBar.minArrow.isEnabled);
+
+        GameRun.Do("tap Bar/minArrow");
+        Assert.Equal(0.25f, tBar.scrollValue, 3);
+    }
 }

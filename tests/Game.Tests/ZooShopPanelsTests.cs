@@ -107,6 +107,23 @@ public class ZooShopPanelsTests
         Assert.Equal(10, CommonData.Money());
     }
 
+    // A zoo dragon added again is only rescaled; deleted, its model goes too.
+    [Fact]
+    public void ZooDragonAddedAgainIsRescaledAndDeletedWithItsModel()
+    {
+        GameRun.ToChallenge(() => CommonData.myZoo.GetDragon(2).IsLock = false);
+        Tap(UI + " ToZoo");
+        UIZoo tZoo = StartController.Controller().iUI.iUIZoo;
+        Dragon tDragon = CommonData.myZoo.GetDragon(2);
+        UIDragon tModel = tDragon.iUI;
+        Assert.True(tModel != null);
+
+        Assert.Same(tModel, tZoo.AddDragon(tDragon));
+        tZoo.DelDragon(tDragon);
+        GameRun.Frames(1);
+        Assert.True(tModel.gameObject == null);
+    }
+
     // ---- J11: the older zoo panel ----
 
     [Fact]
@@ -426,6 +443,21 @@ public class ZooShopPanelsTests
         Tap(UI + "/iUIRank ToMission");
         Assert.Equal("100%", Text(GameRun.Row<ListItemMission>(UI + "/iUIMission/iList", r => r.iName.text == "Keep running") + "/iProgressText"));
         Assert.Equal("Jumper", Text(UI + "/iUIMission/iList/Row0/iName"));
+    }
+
+    // A gain popup after others on the same component: every reward slot and only its own buttons.
+    [Fact]
+    public void GainPopupShowsEveryRewardAndOnlyItsOwnButtons()
+    {
+        GameRun.ToChallenge();
+        PopGainUI tPop = StartController.Controller().PopGain[1];
+        tPop.Pop("", "", new Reward { SIID = new[] { 1 }, Count = new[] { 1 } }, "Close", "Close", tPop.gameObject, false);
+
+        tPop.Pop("", "", new Reward { SIID = new[] { 1, 4 }, Count = new[] { 1, 2 } }, "Close", tPop.gameObject, false);
+        Assert.True(tPop.UIGainIcon[1].gameObject.activeSelf);
+        Assert.True(tPop.UIGainText[1].gameObject.activeSelf);
+        Assert.False(tPop.UIbuttonY.activeSelf);
+        Assert.False(tPop.UIbuttonN.activeSelf);
     }
 
     // ---- J15: settings, help and about ----
