@@ -322,9 +322,17 @@ public class ObjectAction : MonoBehaviour
             {
                 lre_content += "Shake";
             }
+            else if (Type == StepType.DISAPPEAR)
+            {
+                lre_content += "Disappear";
+            }
             else if (Type == StepType.EFFECT)
             {
                 lre_content += "Effect";
+            }
+            else if (Type == StepType.EFFECTFOLLOW)
+            {
+                lre_content += "EffectFollow";
             }
             else if (Type == StepType.ANIMATION)
             {
@@ -660,9 +668,9 @@ public class ObjectAction : MonoBehaviour
             }
         }
 
-        // CurrentStepComplete returns true when the index is past the end. Next then runs Complete
-        // again, which matters for looping actions.
-        if (CurrentStepComplete())
+        // CurrentStepComplete returns true when the index is past the end; once a non-looping
+        // action has completed (iIsRun false), Next and Complete do not run again.
+        if (iIsRun && CurrentStepComplete())
         {
             Next();
         }
@@ -683,10 +691,10 @@ public class ObjectAction : MonoBehaviour
                     {
                         if (lre_step[i].IsStart && lre_step[i].IsComplete == false)
                         {
-                            // EFFECT steps have no tween to report back, and ANIMATION steps
-                            // complete as soon as they start. Here they are closed once start plus
-                            // StepTime has passed.
-                            if (lre_step[i].Type == StepType.EFFECT || lre_step[i].Type == StepType.ANIMATION)
+                            // EFFECT and EFFECTFOLLOW steps have no tween to report back, and
+                            // ANIMATION steps complete as soon as they start. Here they are closed
+                            // once start plus StepTime has passed.
+                            if (lre_step[i].Type == StepType.EFFECT || lre_step[i].Type == StepType.EFFECTFOLLOW || lre_step[i].Type == StepType.ANIMATION)
                             {
                                 if (lre_step[i].StepStart + lre_step[i].StepTime <= iStepTimer)
                                 {
@@ -753,6 +761,7 @@ public class ObjectAction : MonoBehaviour
                 GameObject.DestroyObject(iSelfClone);
             }
             iIsRun = false;
+            iActionType = ActionType.NOONE;
         }
     }
 
@@ -947,11 +956,12 @@ public class ObjectAction : MonoBehaviour
             case StepType.CIRCLE: break;
             case StepType.DISAPPEAR:
                 {
-                    // No completion callback is given, so a DISAPPEAR step never completes and its
-                    // phase cannot advance.
                     iTween.FadeTo(this.gameObject, iTween.Hash(
                         "time", aTarget.StepTime,
-                        "alpha", 0));
+                        "alpha", 0,
+                        "onComplete", "StepCompleteCallback",
+                        "onCompleteTarget", this.gameObject,
+                        "onCompleteParams", aTarget));
                     break;
                 }
             case StepType.EFFECT:
@@ -992,11 +1002,15 @@ public class ObjectAction : MonoBehaviour
                 }
             case StepType.PLAYANIMATION:
                 {
-                    // If the clip is already playing, no coroutine starts, so the step never
-                    // completes.
+                    // If the clip is already playing, it is not restarted and the step completes at
+                    // once.
                     if (!this.animation.IsPlaying(aTarget.Name))
                     {
                         StartCoroutine(PlayAnimation(aTarget));
+                    }
+                    else
+                    {
+                        StepCompleteCallback(aTarget);
                     }
                     break;
                 }

@@ -322,4 +322,29 @@ public class GameSceneTests
         Assert.True(GameController.Controller().iUI.iBtnJump.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
+
+    // An action (the story, the background dragons) goes through each kind of step, calls back once
+    // when it ends, and not at all once stopped.
+    [Fact]
+    public void ActionsRunEveryStepAndCallBackOnceUnlessStopped()
+    {
+        GameRun.Start();
+        ObjectAction.InitActionData("{\"data\": [{\"data\": [\"PlayAnimation True 0 0 Idle0 0 0 0\", \"Disappear True 0 0.2 null 0 0 0\", \"EffectFollow True 0 0.2 Fx 0 0 0\"]}, {\"data\": [\"Pos True 0.5 0.2 null 0 5 0\"]}]}", null, null);
+        GameObject tGO = StartController.Controller().iUI.transform.Find("ActionTest").gameObject;
+        tGO.animation.Play("Idle0");
+        ObjectAction tAction = tGO.AddComponent<ObjectAction>();
+        int tDone = 0;
+        tAction.SetAction("a", ObjectAction.ActionType.APPEAR, string.Empty, false, true, (id, go, type) => tDone++, null);
+        GameRun.Do("wait 2");
+        Assert.Equal(1, tDone);
+
+        Vector3 tPos = tGO.transform.position;
+        tAction.SetAction("b", ObjectAction.ActionType.ATTACK, string.Empty, false, true, (id, go, type) => tDone++, null);
+        GameRun.Frames(2);
+        tAction.Stop();
+        GameRun.Do("wait 2");
+        Assert.Equal(1, tDone);
+        Assert.Equal(tPos, tGO.transform.position);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
