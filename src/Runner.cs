@@ -511,6 +511,8 @@ public class Runner : MonoBehaviour
 		
 		InitEffect();
 		
+		iOP = transform.position.x;
+		
 		InitData();
 	}
 	void InitRole(Vector3 aPos)
@@ -1047,6 +1049,7 @@ public class Runner : MonoBehaviour
 		
 		
 		GameController.StopParticle(iUIESEffect,true);
+		GameController.Controller().StopEffectLoop();
 		if (CommonData.mEffect && iFlyTime <= 0)
 		{
 			GameController.StopParticle(iUILineEffect);
@@ -2432,7 +2435,7 @@ public class Runner : MonoBehaviour
 				else if (iB.brickType == Brick.BRICK_TYPE.DAZUIHUA)
 				{
 					GameController.PlayParticle(iUIGasEffect);
-					ToBind(other.gameObject);
+					ToBind(iB.gameObject);
 					iB.SetCollider(false);
 					GameController.Controller().PlayeEffect(GameController.Controller().iAhEMAC[0]);
 				}

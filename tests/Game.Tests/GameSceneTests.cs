@@ -347,4 +347,26 @@ public class GameSceneTests
         Assert.Equal(tPos, tGO.transform.position);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void BigMouthFlowerBindsTheRunnerAndEndsTheSpeedUp()
+    {
+        StartRace(2);
+        CloseBuffChoice();
+        GameRun.Do("tap " + UI + " ReleaseNitro");
+        Assert.True(GameController.Controller().iELoopMAS.isPlaying);
+
+        // What the runner's trigger does on a flower whose collider sits on one of its parts.
+        Brick tFlower = new GameObject("flower").AddComponent<Brick>();
+        tFlower.brickType = Brick.BRICK_TYPE.DAZUIHUA;
+        tFlower.Set();
+        GameObject tPart = new GameObject("part");
+        tPart.transform.parent = tFlower.transform;
+        tPart.tag = "obstacle";
+        Player().BindTime = 2;
+        Player().OnTriggerEnter(tPart.AddComponent<BoxCollider>());
+        Assert.True(Player().IsBind());
+        Assert.False(GameController.Controller().iELoopMAS.isPlaying);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
