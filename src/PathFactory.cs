@@ -193,7 +193,7 @@ public class PathFactory
             if (CommonData.RunDis() - hiDisPointer >= pathTemplate.hiDISa)
             {
                 hiDisPointer = CommonData.RunDis();
-                if ((CommonData.RunDis() > pathTemplate.spcDISs) && (CommonData.RunDis() < pathTemplate.spcDISe))
+                if ((CommonData.RunDis() > pathTemplate.hiDISs) && (CommonData.RunDis() < pathTemplate.hiDISe))
                 {
                     heightX++;
                 }

@@ -60,6 +60,10 @@ public class UIGameChoice : MonoBehaviour
             buffSelect[i] = false;
         }
         buffState = new int[buffTID.Length];
+        foreach (Transform old in iBuffList.transform)
+        {
+            Destroy(old.gameObject);
+        }
         for (int i = 0; i < buffTID.Length;i++ )
         {
             // Slots step 200 units from x=-300, so slot 3 sits at 300; index i links each slot
@@ -145,7 +149,7 @@ public class UIGameChoice : MonoBehaviour
 
         if (CommonData.GameBCTeach && GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.BuffChoice)
         {
-            // Start stays disabled until the tutorial boost is bought in SelectBuff.
+            // Start stays disabled until the tutorial boost is chosen in SelectBuff.
             GameController.Controller().iUI.iTeachBC.ShowTeachUI(0);
             iBtnStart.isEnabled = false;
         }
@@ -214,6 +218,11 @@ public class UIGameChoice : MonoBehaviour
 
             tmp.iCount.text = "[00FF00]"+ ConstData.GetLocalString(43) + "[-]";
 
+            if (CommonData.GameBCTeach && GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.BuffChoice)
+            {
+                GameController.Controller().iUI.iTeachBC.ShowTeachUI(1);
+                iBtnStart.isEnabled = true;
+            }
         }
     }
     void BuyCashByRMB()
@@ -225,7 +234,7 @@ public class UIGameChoice : MonoBehaviour
     {
         // Adds the same 20 the popup offers, then rebuilds the list to refresh prices and cash.
         CommonData.SetCash(CommonData.Cash() + 20);
-        // SetUI resets buffSelect and creates new slot items under iBuffList again.
+        // SetUI resets buffSelect and replaces the slot items under iBuffList.
         SetUI();
         UmengSdk.GetEvent(UmengSdk.UM_Challenge_Type[CommonData.cType] + "BUY", "Cash_RMB");
     }

@@ -369,4 +369,32 @@ public class GameSceneTests
         Assert.False(GameController.Controller().iELoopMAS.isPlaying);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void BoostTutorialGoesOnWithAShieldAlreadyOwned()
+    {
+        GameRun.StartFinished("GameScene", () => { CommonData.GameBCTeach = true; CommonData.cType = 2; CommonData.GetMyPacket().SetGoods(ConstData.GoodsShieldID, 1); });
+        GameRun.Do("wait 1.3");
+        UIGameChoice tChoice = GameRun.Find<UIGameChoice>(UI + "/iBuffChoices");
+        Assert.False(tChoice.iBtnStart.isEnabled);
+
+        BuffRow(ConstData.GoodsShieldID).iButton.SendMessage("OnClick");
+        GameRun.Frames(1);
+        Assert.True(tChoice.iBtnStart.isEnabled);
+        Assert.Contains(UI + "/iTeachBC/UIContent: " + GameController.Controller().iTeaching.Content[1], GameRun.Do("show"));
+    }
+
+    [Fact]
+    public void PaidCashTopUpRebuildsTheBoostList()
+    {
+        GameRun.StartFinished("GameScene", () => { CommonData.SetCash(0); CommonData.cType = 2; });
+        GameRun.Do("wait 1.3");
+        BuffRow(ConstData.GoodsShieldID).iButton.SendMessage("OnClick");
+        GameRun.Frames(1);
+        com.unity3d.player.UnityPlayerActivity.NextPayPaid = true;
+        GameRun.Do("tap GameController/Pop Yes");
+        GameRun.Do("wait 0.5");
+        Assert.Equal(20, CommonData.Cash());
+        Assert.Equal(CommonData.GetChallTemplate(2).GoodsTID.Length, GameRun.Find<Transform>(UI + "/iBuffChoices").GetComponentsInChildren<ListItemBuffChoice>().Length);
+    }
 }
