@@ -261,7 +261,7 @@ public class GameUI : MonoBehaviour
 			// 45500.
 			if (GameController.Controller().GetChallengeTime() <= CommonData.CurrSta().MaxTime[CommonData.GetChallengePathID()]*1000) {
 				iRunRecord.text = CommonData.GetFormatTime((int)(CommonData.CurrSta().MaxTime[CommonData.GetChallengePathID()]*1000));
-				if (NGUITools.GetActive(iRunRecordAdd.gameObject)) {
+				if (!NGUITools.GetActive(iRunRecordAdd.gameObject)) {
 					NGUITools.SetActive(iRunRecordAdd.gameObject,true);
 				}
 				iRunRecordAdd.text = string.Empty;

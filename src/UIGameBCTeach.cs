@@ -152,12 +152,13 @@ public class UIGameBCTeach : MonoBehaviour
 		{
 			ShowTeachUI(4);
 		}
-		else if(step == 4)
+		else if(step == 4 && CommonData.GameBCTeach)
 		{
 			CloseTeachUI();
 					
 			// Clears the flag, resumes play and drops iTeaching before saving, so the choice
-			// screen stops taking the tutorial branch.
+			// screen stops taking the tutorial branch and the second ShowAnima from
+			// CloseContentAuto does not finish it again.
 			CommonData.GameBCTeach = false;
 			GameController.Controller().Resume(0.1f);
 			GameController.Controller().iTeaching = null;

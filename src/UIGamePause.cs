@@ -115,7 +115,7 @@ public class UIGamePause : MonoBehaviour
            NGUITools.SetLayer(tUID, iUIDragon.layer);
            tUID.transform.localScale = new Vector3(1, 1, 1);
            tUID.transform.localPosition = new Vector3(0, 0, 0);
-           tUID.transform.localRotation = new Quaternion(0, 0, 0, 0);
+           tUID.transform.localRotation = Quaternion.identity;
            StartCoroutine(GameController.Controller().PlayAnimation(tUID.animation, "Run0", true, null));
          }
          else

@@ -11,16 +11,14 @@ public class UISpeedSlider : UISlider {
 	// Update is called once per frame
 	void Update () {
 		if (oldValue < newValue) {
-			// Uses fixedDeltaTime, not deltaTime, so the speed depends on the physics step and not
-			// on frame rate.
-			oldValue += Time.fixedDeltaTime * 4;
+			oldValue += Time.deltaTime * 4;
 			if(oldValue>=newValue){
 				oldValue = newValue;
 			}
 			this.sliderValue = oldValue;
 		}
 		if (oldValue > newValue) {
-			oldValue -= Time.fixedDeltaTime * 4;
+			oldValue -= Time.deltaTime * 4;
 			if(oldValue<=newValue){
 				oldValue = newValue;
 			}
