@@ -54,10 +54,12 @@ public class UIGameChoice : MonoBehaviour
         buffTID = CommonData.GetChallTemplate(CommonData.cType).GoodsTID;
         buffCash = CommonData.GetChallTemplate(CommonData.cType).GoodsUsePrice;
 
+        // A rebuild after a cash top-up keeps the boosts already chosen.
+        bool[] oldSelect = buffSelect;
         buffSelect = new bool[buffTID.Length];
         for (int i = 0; i < buffSelect.Length; i++ )
         {
-            buffSelect[i] = false;
+            buffSelect[i] = oldSelect != null && oldSelect[i];
         }
         buffState = new int[buffTID.Length];
         foreach (Transform old in iBuffList.transform)
@@ -123,6 +125,13 @@ public class UIGameChoice : MonoBehaviour
                     }
                     buffState[i] = 2;
                 }
+            }
+            if (buffSelect[i])
+            {
+                NGUITools.SetActive(script.iPrice, false);
+                NGUITools.SetActive(script.iCount.gameObject, true);
+                script.iCount.text = "[00FF00]" + ConstData.GetLocalString(43) + "[-]";
+                script.iButton.GetComponent<BoxCollider>().enabled = false;
             }
 
             UIItemMessage im = script.iButton.GetComponent<UIItemMessage>();
@@ -234,7 +243,7 @@ public class UIGameChoice : MonoBehaviour
     {
         // Adds the same 20 the popup offers, then rebuilds the list to refresh prices and cash.
         CommonData.SetCash(CommonData.Cash() + 20);
-        // SetUI resets buffSelect and replaces the slot items under iBuffList.
+        // SetUI keeps buffSelect and replaces the slot items under iBuffList.
         SetUI();
         UmengSdk.GetEvent(UmengSdk.UM_Challenge_Type[CommonData.cType] + "BUY", "Cash_RMB");
     }

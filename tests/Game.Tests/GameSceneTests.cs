@@ -385,16 +385,22 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void PaidCashTopUpRebuildsTheBoostList()
+    public void PaidCashTopUpRebuildsTheBoostListWithTheBoostsBoughtBefore()
     {
-        GameRun.StartFinished("GameScene", () => { CommonData.SetCash(0); CommonData.cType = 2; });
+        GameRun.StartFinished("GameScene", () => { CommonData.SetCash(2); CommonData.cType = 2; });
         GameRun.Do("wait 1.3");
         BuffRow(ConstData.GoodsShieldID).iButton.SendMessage("OnClick");
+        BuffRow(ConstData.GoodsDoubleMoneyID).iButton.SendMessage("OnClick");
         GameRun.Frames(1);
         com.unity3d.player.UnityPlayerActivity.NextPayPaid = true;
         GameRun.Do("tap GameController/Pop Yes");
         GameRun.Do("wait 0.5");
         Assert.Equal(20, CommonData.Cash());
         Assert.Equal(CommonData.GetChallTemplate(2).GoodsTID.Length, GameRun.Find<Transform>(UI + "/iBuffChoices").GetComponentsInChildren<ListItemBuffChoice>().Length);
+        Assert.False(BuffRow(ConstData.GoodsShieldID).iButton.GetComponent<BoxCollider>().enabled);
+
+        GameRun.Do("tap " + UI + "/iBuffChoices StartGame");
+        GameRun.Do("wait 1");
+        Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
     }
 }
