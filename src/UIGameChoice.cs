@@ -54,12 +54,18 @@ public class UIGameChoice : MonoBehaviour
         buffTID = CommonData.GetChallTemplate(CommonData.cType).GoodsTID;
         buffCash = CommonData.GetChallTemplate(CommonData.cType).GoodsUsePrice;
 
+        // A rebuild after a cash top-up keeps the boosts already chosen.
+        bool[] oldSelect = buffSelect;
         buffSelect = new bool[buffTID.Length];
         for (int i = 0; i < buffSelect.Length; i++ )
         {
-            buffSelect[i] = false;
+            buffSelect[i] = oldSelect != null && oldSelect[i];
         }
         buffState = new int[buffTID.Length];
+        foreach (Transform old in iBuffList.transform)
+        {
+            Destroy(old.gameObject);
+        }
         for (int i = 0; i < buffTID.Length;i++ )
         {
             // Slots step 200 units from x=-300, so slot 3 sits at 300; index i links each slot
@@ -120,6 +126,13 @@ public class UIGameChoice : MonoBehaviour
                     buffState[i] = 2;
                 }
             }
+            if (buffSelect[i])
+            {
+                NGUITools.SetActive(script.iPrice, false);
+                NGUITools.SetActive(script.iCount.gameObject, true);
+                script.iCount.text = "[00FF00]" + ConstData.GetLocalString(43) + "[-]";
+                script.iButton.GetComponent<BoxCollider>().enabled = false;
+            }
 
             UIItemMessage im = script.iButton.GetComponent<UIItemMessage>();
             im.target = this.gameObject;
@@ -145,7 +158,7 @@ public class UIGameChoice : MonoBehaviour
 
         if (CommonData.GameBCTeach && GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.BuffChoice)
         {
-            // Start stays disabled until the tutorial boost is bought in SelectBuff.
+            // Start stays disabled until the tutorial boost is chosen in SelectBuff.
             GameController.Controller().iUI.iTeachBC.ShowTeachUI(0);
             iBtnStart.isEnabled = false;
         }
@@ -214,6 +227,11 @@ public class UIGameChoice : MonoBehaviour
 
             tmp.iCount.text = "[00FF00]"+ ConstData.GetLocalString(43) + "[-]";
 
+            if (CommonData.GameBCTeach && GameController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.BuffChoice)
+            {
+                GameController.Controller().iUI.iTeachBC.ShowTeachUI(1);
+                iBtnStart.isEnabled = true;
+            }
         }
     }
     void BuyCashByRMB()
@@ -225,7 +243,7 @@ public class UIGameChoice : MonoBehaviour
     {
         // Adds the same 20 the popup offers, then rebuilds the list to refresh prices and cash.
         CommonData.SetCash(CommonData.Cash() + 20);
-        // SetUI resets buffSelect and creates new slot items under iBuffList again.
+        // SetUI keeps buffSelect and replaces the slot items under iBuffList.
         SetUI();
         UmengSdk.GetEvent(UmengSdk.UM_Challenge_Type[CommonData.cType] + "BUY", "Cash_RMB");
     }

@@ -322,4 +322,85 @@ public class GameSceneTests
         Assert.True(GameController.Controller().iUI.iBtnJump.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
+
+    // An action (the story, the background dragons) goes through each kind of step, calls back once
+    // when it ends, and not at all once stopped.
+    [Fact]
+    public void ActionsRunEveryStepAndCallBackOnceUnlessStopped()
+    {
+        GameRun.Start();
+        ObjectAction.InitActionData("{\"data\": [{\"data\": [\"PlayAnimation True 0 0 Idle0 0 0 0\", \"Disappear True 0 0.2 null 0 0 0\", \"EffectFollow True 0 0.2 Fx 0 0 0\"]}, {\"data\": [\"Pos True 0.5 0.2 null 0 5 0\"]}]}", null, null);
+        GameObject tGO = StartController.Controller().iUI.transform.Find("ActionTest").gameObject;
+        tGO.animation.Play("Idle0");
+        ObjectAction tAction = tGO.AddComponent<ObjectAction>();
+        int tDone = 0;
+        tAction.SetAction("a", ObjectAction.ActionType.APPEAR, string.Empty, false, true, (id, go, type) => tDone++, null);
+        GameRun.Do("wait 2");
+        Assert.Equal(1, tDone);
+
+        Vector3 tPos = tGO.transform.position;
+        tAction.SetAction("b", ObjectAction.ActionType.ATTACK, string.Empty, false, true, (id, go, type) => tDone++, null);
+        GameRun.Frames(2);
+        tAction.Stop();
+        GameRun.Do("wait 2");
+        Assert.Equal(1, tDone);
+        Assert.Equal(tPos, tGO.transform.position);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BigMouthFlowerBindsTheRunnerAndEndsTheSpeedUp()
+    {
+        StartRace(2);
+        CloseBuffChoice();
+        GameRun.Do("tap " + UI + " ReleaseNitro");
+        Assert.True(GameController.Controller().iELoopMAS.isPlaying);
+
+        // What the runner's trigger does on a flower whose collider sits on one of its parts.
+        Brick tFlower = new GameObject("flower").AddComponent<Brick>();
+        tFlower.brickType = Brick.BRICK_TYPE.DAZUIHUA;
+        tFlower.Set();
+        GameObject tPart = new GameObject("part");
+        tPart.transform.parent = tFlower.transform;
+        tPart.tag = "obstacle";
+        Player().BindTime = 2;
+        Player().OnTriggerEnter(tPart.AddComponent<BoxCollider>());
+        Assert.True(Player().IsBind());
+        Assert.False(GameController.Controller().iELoopMAS.isPlaying);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BoostTutorialGoesOnWithAShieldAlreadyOwned()
+    {
+        GameRun.StartFinished("GameScene", () => { CommonData.GameBCTeach = true; CommonData.cType = 2; CommonData.GetMyPacket().SetGoods(ConstData.GoodsShieldID, 1); });
+        GameRun.Do("wait 1.3");
+        UIGameChoice tChoice = GameRun.Find<UIGameChoice>(UI + "/iBuffChoices");
+        Assert.False(tChoice.iBtnStart.isEnabled);
+
+        BuffRow(ConstData.GoodsShieldID).iButton.SendMessage("OnClick");
+        GameRun.Frames(1);
+        Assert.True(tChoice.iBtnStart.isEnabled);
+        Assert.Contains(UI + "/iTeachBC/UIContent: " + GameController.Controller().iTeaching.Content[1], GameRun.Do("show"));
+    }
+
+    [Fact]
+    public void PaidCashTopUpRebuildsTheBoostListWithTheBoostsBoughtBefore()
+    {
+        GameRun.StartFinished("GameScene", () => { CommonData.SetCash(2); CommonData.cType = 2; });
+        GameRun.Do("wait 1.3");
+        BuffRow(ConstData.GoodsShieldID).iButton.SendMessage("OnClick");
+        BuffRow(ConstData.GoodsDoubleMoneyID).iButton.SendMessage("OnClick");
+        GameRun.Frames(1);
+        com.unity3d.player.UnityPlayerActivity.NextPayPaid = true;
+        GameRun.Do("tap GameController/Pop Yes");
+        GameRun.Do("wait 0.5");
+        Assert.Equal(20, CommonData.Cash());
+        Assert.Equal(CommonData.GetChallTemplate(2).GoodsTID.Length, GameRun.Find<Transform>(UI + "/iBuffChoices").GetComponentsInChildren<ListItemBuffChoice>().Length);
+        Assert.False(BuffRow(ConstData.GoodsShieldID).iButton.GetComponent<BoxCollider>().enabled);
+
+        GameRun.Do("tap " + UI + "/iBuffChoices StartGame");
+        GameRun.Do("wait 1");
+        Assert.Equal(1, CommonData.GetMyPacket().OwnCount(ConstData.GoodsShieldID));
+    }
 }
