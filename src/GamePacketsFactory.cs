@@ -7,7 +7,7 @@ public class GamePacketsFactory
 	/// </summary>
 	public static PacketFactory CreateF()
 	{
-		PacketFactory factory = new global::PacketFactory();
+		PacketFactory factory = new PacketFactory();
 		
 		factory.AddHandler(JsonprcExIdResponsePackets.GetStaticID(),JsonprcExIdResponsePackets.CreateMe);
 
