@@ -70,8 +70,7 @@ public abstract class BaseConnection : MonoBehaviour
 	
 	protected byte[] GetSendingBuffer(string content)
 	{
-		byte[] res = System.Text.Encoding.UTF8.GetBytes(content);
-		return GetSendingBuffer(res);
+		return GetSendingBuffer(System.Text.Encoding.UTF8.GetBytes(content));
 	}
 	
 

@@ -129,8 +129,7 @@ public class GameConnection : BaseConnection
 			// throws.
 			if (nHttp.responseHeaders.ContainsKey("UPDATE-REQUIRED"))
 			{
-				string UPDATE_REQUIRED = nHttp.responseHeaders["UPDATE-REQUIRED"];
-				ex_id_packge.upRq = int.Parse(UPDATE_REQUIRED);
+				ex_id_packge.upRq = int.Parse(nHttp.responseHeaders["UPDATE-REQUIRED"]);
 			}
 
 		}
@@ -210,8 +209,7 @@ public class GameConnection : BaseConnection
 	    	iHttp = nHttp;
 	    	if (iResponseStr == null)
 	    	{
-				byte[] resievedBuff = nHttp.bytes;
-				iResponseStr = GetResievedString(resievedBuff);
+				iResponseStr = GetResievedString(nHttp.bytes);
 			}
 			Debug.Log("Net Response:"+iResponseStr);
 			JsonprcExIdResponsePackets exIdPkg;
@@ -295,8 +293,7 @@ public class GameConnection : BaseConnection
 		{
 			throw new System.Exception("connection is null");
 		}
-		string errorPack = iFactory.GetErrorMessage(iResponseStr);
-		return errorPack;
+		return iFactory.GetErrorMessage(iResponseStr);
 	}
 	
 	public LitJson.JsonData GetErrorPacket()
@@ -307,8 +304,7 @@ public class GameConnection : BaseConnection
 		}
 		try
 		{
-			LitJson.JsonData errorPack = iFactory.GetErrorPacket(iResponseStr);
-			return errorPack;
+			return iFactory.GetErrorPacket(iResponseStr);
 		}
 		catch (Exception ex)
 		{

@@ -115,8 +115,7 @@ public class PacketFactory
 		{
 			JsonData error = json["error"];
 			// Expects "errorId" to hold an integer; int.Parse throws on anything else.
-			int pkg_id = int.Parse(error["errorId"].ToString());
-			return pkg_id;
+			return int.Parse(error["errorId"].ToString());
 		}
 		return 0;
 	}
@@ -126,8 +125,7 @@ public class PacketFactory
 		JsonData json = JsonSimpleMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
-			JsonData error = json["error"];
-			return error;
+			return json["error"];
 		}
 		throw new System.Exception("no error found");
 	}
@@ -172,8 +170,7 @@ public class PacketFactory
 			PackegeCreateFunc func;
 			if (packetHandler.TryGetValue(id,out func))
 			{
-				object result = func(json);
-				ret.Add(result);
+				ret.Add(func(json));
 			}
 		}
 		if (ret.Count > 0)

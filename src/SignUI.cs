@@ -130,8 +130,7 @@ public class SignUI : MonoBehaviour {
         SignJson aSign = new SignJson();
         aSign.ReadJson(LitJson.JsonSimpleMapper.ToObject(SignInterface.text));
 
-        bool result = aSign.result;
-        if (result)
+        if (aSign.result)
         {
             iSI.ifCanPunchIn = false;
             SetUI(iSI);
