@@ -22,15 +22,15 @@ public class GameConnection : BaseConnection
 		public GameObject hObject;
 		public string hCompletFuction;
 		public string hErrorFuction;
-		public HandlerHttpInfo(NetworkSetting.UrlMethod a_method,GameObject a_object,string a_fuc1,string a_fuc2)
+		public HandlerHttpInfo(NetworkSetting.UrlMethod a_method,GameObject a_object,string a_completFunc,string a_errorFunc)
 		{
 			id = a_method.id;
 			url = a_method.url;
 			method = a_method.method;
 			opCode = a_method.rOpCode;
 			hObject = a_object;
-			hCompletFuction = a_fuc1;
-			hErrorFuction = a_fuc2;
+			hCompletFuction = a_completFunc;
+			hErrorFuction = a_errorFunc;
 		}
 	}
 

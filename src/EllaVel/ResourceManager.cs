@@ -41,29 +41,29 @@ namespace EllaVel
 
 		public GameObject LoadPrefab (string aFullPath)
 		{
-			string text = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
-			if (string.IsNullOrEmpty (text)) {
+			string resPacket = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
+			if (string.IsNullOrEmpty (resPacket)) {
 				return Resources.Load (aFullPath) as GameObject;
 			}
-			return this.LoadCache (text, ResourceManager.GetFileName (aFullPath)) as GameObject;
+			return this.LoadCache (resPacket, ResourceManager.GetFileName (aFullPath)) as GameObject;
 		}
 
 		public Texture2D LoadTexture (string aFullPath)
 		{
-			string text = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
-			if (string.IsNullOrEmpty (text)) {
+			string resPacket = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
+			if (string.IsNullOrEmpty (resPacket)) {
 				return Resources.Load (aFullPath) as Texture2D;
 			}
-			return this.LoadCache (text, ResourceManager.GetFileName (aFullPath)) as Texture2D;
+			return this.LoadCache (resPacket, ResourceManager.GetFileName (aFullPath)) as Texture2D;
 		}
 
 		public TextAsset LoadText (string aFullPath)
 		{
-			string text = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
-			if (string.IsNullOrEmpty (text)) {
+			string resPacket = this.IsLocalCache (ResourceManager.GetFileName (aFullPath));
+			if (string.IsNullOrEmpty (resPacket)) {
 				return Resources.Load (aFullPath) as TextAsset;
 			}
-			return this.LoadCache (text, ResourceManager.GetFileName (aFullPath)) as TextAsset;
+			return this.LoadCache (resPacket, ResourceManager.GetFileName (aFullPath)) as TextAsset;
 		}
 
 		private UnityEngine.Object LoadCache (string aResPacket, string aName)
@@ -154,21 +154,21 @@ namespace EllaVel
 					ResourcePacket resourcePacket = null;
 					this.LocalResVersion.TryGetValue (current.Value.UrlName, out resourcePacket);
 					if (resourcePacket == null || resourcePacket.Ver != current.Value.Ver) {
-						ResourcePacket resourcePacket2 = new ResourcePacket ();
-						resourcePacket2.Ver = current.Value.Ver;
-						resourcePacket2.UrlName = current.Value.UrlName;
-						resourcePacket2.ResName = (string[])current.Value.ResName.Clone ();
-						this.LocalResVersion [resourcePacket2.UrlName] = resourcePacket2;
+						ResourcePacket newPacket = new ResourcePacket ();
+						newPacket.Ver = current.Value.Ver;
+						newPacket.UrlName = current.Value.UrlName;
+						newPacket.ResName = (string[])current.Value.ResName.Clone ();
+						this.LocalResVersion [newPacket.UrlName] = newPacket;
 					}
 				}
-				ResourcePacket[] array = new ResourcePacket[this.LocalResVersion.Count];
-				int num = 0;
-				foreach (KeyValuePair<string, ResourcePacket> current2 in this.LocalResVersion) {
-					array [num] = current2.Value;
-					num++;
+				ResourcePacket[] packets = new ResourcePacket[this.LocalResVersion.Count];
+				int index = 0;
+				foreach (KeyValuePair<string, ResourcePacket> current in this.LocalResVersion) {
+					packets [index] = current.Value;
+					index++;
 				}
 				string text = string.Empty;
-				text = AbsJsonObject.AddArrayAttr (text, "res", array);
+				text = AbsJsonObject.AddArrayAttr (text, "res", packets);
 				if (!string.IsNullOrEmpty (ResourceManager.UpdateUrl)) {
 					text = AbsJsonObject.AddAttr (text, "url", ResourceManager.UpdateUrl);
 				}
