@@ -24,7 +24,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetPackets(string jStr,out ArrayList result)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			result = GetPacket(json["error"], null);
@@ -46,7 +46,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetExIDPacket(string jStr,out JsonprcExIdResponsePackets ex_id_packge)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		ex_id_packge = null;
 		if (json["id"]!=null)
 		{
@@ -74,7 +74,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetPacket(string jStr,out BaseServerPacket result,int packetId)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			result = null;
@@ -110,31 +110,29 @@ public class PacketFactory
 	
 	public int GetErrorPacketID(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			JsonData error = json["error"];
 			// Expects "errorId" to hold an integer; int.Parse throws on anything else.
-			int pkg_id = int.Parse(error["errorId"].ToString());
-			return pkg_id;
+			return int.Parse(error["errorId"].ToString());
 		}
 		return 0;
 	}
 	
 	public JsonData GetErrorPacket(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
-			JsonData error = json["error"];
-			return error;
+			return json["error"];
 		}
 		throw new System.Exception("no error found");
 	}
 	
 	public string GetErrorMessage(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			JsonData error = json["error"];
@@ -172,8 +170,7 @@ public class PacketFactory
 			PackegeCreateFunc func;
 			if (packetHandler.TryGetValue(id,out func))
 			{
-				object result = func(json);
-				ret.Add(result);
+				ret.Add(func(json));
 			}
 		}
 		if (ret.Count > 0)
