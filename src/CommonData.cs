@@ -176,7 +176,7 @@ public static class CommonData
     static JsonData LoadResource(string aName)
     {
         TextAsset tTA = (TextAsset)Resources.Load(aName);
-        return JsonSimpleMapper.ToObject(tTA.text);
+        return JsonMapper.ToObject(tTA.text);
     }
 
     static List<T> ReadList<T>(JsonData aData) where T : AbsJsonObject, new()
@@ -464,7 +464,7 @@ public static class CommonData
             SavePlayer(true);
             return;
         }
-        ReadPlayer(JsonSimpleMapper.ToObject(tPlayer));
+        ReadPlayer(JsonMapper.ToObject(tPlayer));
 
         JsonData tData = LoadPart(KEY_PACKET);
         if (tData != null)
@@ -506,7 +506,7 @@ public static class CommonData
         {
             return null;
         }
-        return JsonSimpleMapper.ToObject(tJson);
+        return JsonMapper.ToObject(tJson);
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ public class ConstData {
 		TextAsset aTextAsset = (TextAsset)Resources.Load("GStrList", typeof(TextAsset));
 		string sJson = aTextAsset.text;
 		try{
-			LitJson.JsonData aData = LitJson.JsonSimpleMapper.ToObject(sJson);
+			LitJson.JsonData aData = LitJson.JsonMapper.ToObject(sJson);
 
 			// 龙属性文字
 			if (aData["baName"] != null) {

@@ -24,7 +24,7 @@ public class MissionManager : AbsJsonObject
 	{
 		// Loads the Mission resource; ta is null if the resource does not exist.
 		TextAsset ta = (TextAsset)Resources.Load("Mission");
-		JsonData jd = JsonSimpleMapper.ToObject(ta.text);
+		JsonData jd = JsonMapper.ToObject(ta.text);
 
 		MissionTL = new List<MissionTemplate>();
 		// Missing sections give empty lists; entries that are not objects are skipped.

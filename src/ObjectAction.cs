@@ -490,7 +490,7 @@ public class ObjectAction : MonoBehaviour
     public static void InitActionData(string aData, Camera aActionCam, Camera aCloseUpCam)
     {
         // Must run before any SetAction, because SetAction reads iData without checking for null.
-        JsonData lre_action = JsonSimpleMapper.ToObject(aData);
+        JsonData lre_action = JsonMapper.ToObject(aData);
         iData = new ActionData();
         iData.ReadJson(lre_action);
 

@@ -24,7 +24,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetPackets(string jStr,out ArrayList result)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			result = GetPacket(json["error"], null);
@@ -46,7 +46,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetExIDPacket(string jStr,out JsonprcExIdResponsePackets ex_id_packge)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		ex_id_packge = null;
 		if (json["id"]!=null)
 		{
@@ -74,7 +74,7 @@ public class PacketFactory
 	/// </summary>
 	public int GetPacket(string jStr,out BaseServerPacket result,int packetId)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			result = null;
@@ -110,7 +110,7 @@ public class PacketFactory
 	
 	public int GetErrorPacketID(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			JsonData error = json["error"];
@@ -123,7 +123,7 @@ public class PacketFactory
 	
 	public JsonData GetErrorPacket(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			JsonData error = json["error"];
@@ -134,7 +134,7 @@ public class PacketFactory
 	
 	public string GetErrorMessage(string jStr)
 	{
-		JsonData json = JsonSimpleMapper.ToObject(jStr);
+		JsonData json = JsonMapper.ToObject(jStr);
 		if (json["error"] != null)
 		{
 			JsonData error = json["error"];

@@ -128,7 +128,7 @@ public class SignUI : MonoBehaviour {
         }
 
         SignJson aSign = new SignJson();
-        aSign.ReadJson(LitJson.JsonSimpleMapper.ToObject(SignInterface.text));
+        aSign.ReadJson(LitJson.JsonMapper.ToObject(SignInterface.text));
 
         bool result = aSign.result;
         if (result)

@@ -258,7 +258,7 @@ public class SinaSdk : MonoBehaviour
 
     public void GetUserInfo(string userJson)
     {
-        JsonData userData = JsonSimpleMapper.ToObject(userJson);
+        JsonData userData = JsonMapper.ToObject(userJson);
 
         SU = new User();
         SU.ReadJson(userData);
@@ -268,7 +268,7 @@ public class SinaSdk : MonoBehaviour
 
     public void GetMyRank(string rankJson)
     {
-        JsonData rankData = JsonSimpleMapper.ToObject(rankJson);
+        JsonData rankData = JsonMapper.ToObject(rankJson);
         if (rankType == Rank_Type.Distance)
         {
             if (myDistanceRank == null)
@@ -327,7 +327,7 @@ public class SinaSdk : MonoBehaviour
 
     public void GetMyRankPre(string rankJson)
     {
-        JsonData rankData = JsonSimpleMapper.ToObject(rankJson);
+        JsonData rankData = JsonMapper.ToObject(rankJson);
         
         {
             if (myRankPreList == null)
@@ -351,14 +351,14 @@ public class SinaSdk : MonoBehaviour
 
     public void UpdateRankResult(string resultJson)
     {
-        JsonData resultData = JsonSimpleMapper.ToObject(resultJson);
+        JsonData resultData = JsonMapper.ToObject(resultJson);
 		int i = AbsJsonObject.ReadInt("order", resultData, -1);
         RankList(CommonData.cType, SinaSdk.rank_scope_friend);
     }
 
     public void Power(string pJson)
     {
-		JsonData powerData = JsonSimpleMapper.ToObject (pJson);
+		JsonData powerData = JsonMapper.ToObject (pJson);
 
 		CommonData.sPower = AbsJsonObject.ReadInt("power", powerData, -1);
 		CommonData.sPowerMax = AbsJsonObject.ReadInt("max_power", powerData, -1);
@@ -366,7 +366,7 @@ public class SinaSdk : MonoBehaviour
 
     public void StartGameOK(string strJson)
     {
-		JsonData powerData = JsonSimpleMapper.ToObject (strJson);
+		JsonData powerData = JsonMapper.ToObject (strJson);
 		CommonData.sPower = AbsJsonObject.ReadInt("power", powerData, -1);
 
         StartController.Controller().LoadGameScene1();
@@ -427,7 +427,7 @@ public class SinaSdk : MonoBehaviour
 
     public void Message(string msgJson)
     {
-        JsonData msgData = JsonSimpleMapper.ToObject(msgJson);
+        JsonData msgData = JsonMapper.ToObject(msgJson);
         MsgContent = null;
 
         if (msgData["messages"].Count > 0)

@@ -472,7 +472,7 @@ public class StartController : IgnoreTimeScale
         if (openNetwork.error == null && openNetwork.text != null)
         {
             signJson = new SignJson();
-            signJson.ReadJson(LitJson.JsonSimpleMapper.ToObject(openNetwork.text));
+            signJson.ReadJson(LitJson.JsonMapper.ToObject(openNetwork.text));
             if (userName == string.Empty || PWD == string.Empty)
             {
                 PlayerPrefs.SetString("USERNAME", signJson.userName);

@@ -200,7 +200,7 @@ namespace EllaVel
 			if (content == null || content.Length == 0) {
 				return;
 			}
-			LitJson.JsonData aData = LitJson.JsonSimpleMapper.ToObject (content);
+			LitJson.JsonData aData = LitJson.JsonMapper.ToObject (content);
 			if (aData ["res"] != null) {
 				for (int i = 0; i < aData["res"].Count; i++) {
 					ResourcePacket resourcePacket = new ResourcePacket ();
