@@ -29,9 +29,9 @@ public class Dragon : AbsJsonObject
 			int val;
 			if(DT.Grow > 0)
 			{
-            	// Ticks / 10000000 gives seconds, so Birthday must be stored in seconds; /60 gives
+            	// Ticks / TicksPerSecond gives seconds, so Birthday must be stored in seconds; /60 gives
             	// minutes, /Grow gives years. With Grow 2 and 600 s elapsed, age is 5.
-            	val = (int) ((System.DateTime.UtcNow.Ticks / 10000000 - Birthday) / 60 / DT.Grow);
+            	val = (int) ((System.DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond - Birthday) / 60 / DT.Grow);
 			}
 			else
 			{
