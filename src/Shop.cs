@@ -229,19 +229,19 @@ public class Shop : AbsJsonObject
 	{
 		for (int i = 0; i < aItem.Type.Length; i++)
 		{
-			if (aItem.Type[i] == 0)
+			if (aItem.Type[i] == (int)ShopItem.ShopType.PlayerMoney)
 			{
 				CommonData.SetMoney(CommonData.Money() + aItem.Count[i] * aCount);
 			}
-			else if (aItem.Type[i] == 1)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.PlayerCash)
 			{
 				CommonData.SetCash(CommonData.Cash() + aItem.Count[i] * aCount);
 			}
-			else if (aItem.Type[i] == 6)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.Egg)
 			{
 				CommonData.SetEggFragments(CommonData.EggFragments() + aItem.Count[i] * aCount);
 			}
-			else if (aItem.Type[i] == 1001)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.Dragon)
 			{
 				int tempid;
 				// With more than one reward type, the dragon template at the same index is used;
@@ -262,7 +262,7 @@ public class Shop : AbsJsonObject
 				                                            null, false);
 				StartController.Controller ().PlayEffect (19);
 			}
-			else if (aItem.Type[i] == 4)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.ZooFeed)
 			{
 				// Feeding runs once for each unit bought, with the whole item passed each time.
 				for (int j = 0; j < aCount; j++)
@@ -270,7 +270,7 @@ public class Shop : AbsJsonObject
 					CommonData.myZoo.Feed(aItem);
 				}
 			}
-			else if (aItem.Type[i] == 5)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.GoodsFreeCount)
 			{
 				if (CommonData.GetMyPacket().OwnCount(aItem.TemplateID[i]) > 0)
 				{
@@ -284,7 +284,7 @@ public class Shop : AbsJsonObject
 					CommonData.GetMyPacket().AddGoodsFreeCount(aItem.TemplateID[i], aItem.Count[i] * aCount);
 				}
 			}
-			else if (aItem.Type[i] == 1003)
+			else if (aItem.Type[i] == (int)ShopItem.ShopType.Goods)
 			{
 				if (CommonData.GetMyPacket().OwnCount(aItem.TemplateID[i]) > 0)
 				{
