@@ -188,9 +188,9 @@ public class LuckDrawPool : AbsJsonObject
 	{
         // Clears the pending draw so CheckRefresh may refresh again.
         IsDraw = false;
-		ShopItem id = CommonData.myShop.GetItems(myGetShop[myGetIndex]);
-		CommonData.myShop.GetItem(id, 1);
+		ShopItem item = CommonData.myShop.GetItems(myGetShop[myGetIndex]);
+		CommonData.myShop.GetItem(item, 1);
 		CommonData.Save(true, false, null);
-		return id;
+		return item;
 	}
 }
