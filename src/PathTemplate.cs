@@ -148,8 +148,7 @@ public class PathTemplate : AbsJsonObject
         	pPathIds = new List<int[]>();
         	for(int i = 0; i < aData["pathId"].Count; i++)
         	{
-			int[] pathids = ReadArray<int[]>("id", aData["pathId"][i]);
-        	pPathIds.Add(pathids);
+        	pPathIds.Add(ReadArray<int[]>("id", aData["pathId"][i]));
         	}
         }
 		
@@ -160,8 +159,7 @@ public class PathTemplate : AbsJsonObject
         	pPathIdXs = new List<int[]>();
         	for(int i = 0; i < aData["pathIdXs"].Count; i++)
         	{
-			int[] pathidXs = ReadArray<int[]>("Xs", aData["pathIdXs"][i]);
-        	pPathIdXs.Add(pathidXs);
+        	pPathIdXs.Add(ReadArray<int[]>("Xs", aData["pathIdXs"][i]));
         	}
         }
     }

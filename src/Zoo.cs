@@ -107,8 +107,7 @@ public class Zoo : AbsJsonObject
     /// </summary>
     public void CheckDragon()
     {
-        DateTime utc = DateTime.UtcNow;
-        long ltime = (utc.Ticks / TimeSpan.TicksPerSecond);
+        long ltime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 
         // Only checked after the food has run out, meaning now is past FeedTime + FoodTime.
         if (iDragonH.Count > 0 && ltime - FeedTime > FoodTime)
@@ -161,8 +160,7 @@ public class Zoo : AbsJsonObject
     /// <returns>返回是否支付成功</returns>
     public bool Feed(ShopItem aItem)
     {
-        DateTime utc = DateTime.UtcNow;
-        long ltime = (utc.Ticks / TimeSpan.TicksPerSecond);
+        long ltime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
         if ((aItem.Count[0] * 60) < CurrFoodTime())
         {
             return false;
@@ -190,8 +188,7 @@ public class Zoo : AbsJsonObject
     /// <returns></returns>
     public long CurrFoodTime()
     {
-        DateTime utc = DateTime.UtcNow;
-        long LTime = (utc.Ticks / TimeSpan.TicksPerSecond);
+        long LTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
         if (LTime - FeedTime > FoodTime)
         {
             return 0;
@@ -295,8 +292,7 @@ public class Zoo : AbsJsonObject
     /// <returns></returns>
     public int ExchangeCount()
     {
-        DragonTemplate dt = CommonData.GetDragonTemplate(ExchangeDragonTID);
-        return dt.Egg;
+        return CommonData.GetDragonTemplate(ExchangeDragonTID).Egg;
     }
 
     /// <summary>
@@ -333,7 +329,7 @@ public class Zoo : AbsJsonObject
         {
             // Acts on the shared myZoo instance; unknown UUIDs are skipped yet still counted as
             // sold.
-            Dragon d = CommonData.myZoo.DelDragon(aUUID[i]);
+            CommonData.myZoo.DelDragon(aUUID[i]);
             CommonData.AllSta().SellCount++;
         }
         StartController.Controller().RefreshMission();
