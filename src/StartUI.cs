@@ -466,7 +466,7 @@ public class StartUI : MonoBehaviour {
     public void ToAbout() {
         NGUITools.SetActive(iUISetting, false);
         NGUITools.SetActive(iUIAbout, true);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
     public void CloseAbout() {
         NGUITools.SetActive(iUIAbout, false);
@@ -478,7 +478,7 @@ public class StartUI : MonoBehaviour {
         NGUITools.SetActive(iBG, true);
         NGUITools.SetActive(iUISetting, true);
         iUISetting.GetComponent<UIStartSetting>().Init();
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     public void ToHelp() {
@@ -488,7 +488,7 @@ public class StartUI : MonoBehaviour {
         UIStartHelp help=iUIHelp.GetComponent<UIStartHelp>();
         help.Dragpanel.ResetPosition();
         help.Init(iUIHelp, null);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     public void ToLuckDraw() {
@@ -497,7 +497,7 @@ public class StartUI : MonoBehaviour {
         NGUITools.SetActive(iBG, true);
         NGUITools.SetActive(iUILuckDraw, true);
         iUILuckDraw.GetComponent<UIStartLuckDraw>().Init();
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
     /// <summary>
     /// cType picks the game mode for the next scene: 0 while the game tutorial runs, 2 for quick
@@ -518,7 +518,7 @@ public class StartUI : MonoBehaviour {
     /// goes to the challenge panel.
     /// </summary>
     void ToStart() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.GameTeach) {
             CommonData.cType = 3;
             StartController.Controller().LoadGameScene();
@@ -548,7 +548,7 @@ public class StartUI : MonoBehaviour {
         // 更新体力
         SinaSdk.GetPower();
         StartController.Controller().PlayEffect(0);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         // The panels are rebuilt only when switching from another button, so repeated taps do not
         // reset list scroll.
         if (iButtonState != ButtonState.Challenge) {
@@ -599,7 +599,7 @@ public class StartUI : MonoBehaviour {
         }
 
         StartController.Controller().PlayEffect(1);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Player) {
             ResetUI();
             ToMain();
@@ -625,7 +625,7 @@ public class StartUI : MonoBehaviour {
         }
 
         StartController.Controller().PlayEffect(1);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Skill) {
             ResetUI();
             ToMain();
@@ -647,7 +647,7 @@ public class StartUI : MonoBehaviour {
         }
 
         StartController.Controller().PlayEffect(7);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Shop) {
             ResetUI();
             ToMain();
@@ -664,7 +664,7 @@ public class StartUI : MonoBehaviour {
         if (IsCameraRun) {
             return;
         }
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Ride) {
             ResetUI();
             ToMain();
@@ -703,7 +703,7 @@ public class StartUI : MonoBehaviour {
         }
 
         StartController.Controller().PlayEffect(4);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Rank) {
             ResetUI();
             ToMain();
@@ -730,7 +730,7 @@ public class StartUI : MonoBehaviour {
         }
 
         StartController.Controller().PlayEffect(5);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (iButtonState != ButtonState.Mission) {
             ResetUI();
             ToMain();
@@ -837,7 +837,7 @@ public class StartUI : MonoBehaviour {
             iFAchieveCount = 0;
             PopAchieve();
         }
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     /// <summary>
@@ -870,7 +870,7 @@ public class StartUI : MonoBehaviour {
         if (iFAchieveCount < iFAchieve.Length) {
             PopAchieve();
         }
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void PopAchieve() {
@@ -891,7 +891,7 @@ public class StartUI : MonoBehaviour {
     }
 
     public void FistBuy() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         NGUITools.SetActive(iFirstBuyShow, true);
         iFirstBuyShow.GetComponent<UIFirstBuy>().SetUI();
     }

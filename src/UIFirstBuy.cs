@@ -20,7 +20,7 @@ public class UIFirstBuy : MonoBehaviour
 
     public void Buy()
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         AliPay.Pay(AliPay.PAY_TYPE.Shop, ConstData.FBShopID);
     }
 

@@ -95,7 +95,7 @@ public class UIStartChallenge : AbsListViewUI {
 	public void GetChallenge(GameObject aUIC)
 	{
 		//播放音效
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 		// During Ride or Human steps a pick only plays the sound, so the player follows the
 		// tutorial path.
 		if(StartController.Controller().IsTeaching())

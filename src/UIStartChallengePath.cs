@@ -90,7 +90,7 @@ public class UIStartChallengePath : AbsListViewUI {
 	public void ButtonGo()
 	{
 		//播放音效
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 		// A path ID of 0 or less means none is picked yet, so a notice is shown for 2 seconds
 		// instead of loading.
 		if (CommonData.GetChallengePathID () > 0) {

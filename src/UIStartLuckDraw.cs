@@ -323,7 +323,7 @@ public class UIStartLuckDraw : MonoBehaviour
 
 		NGUITools.SetActive(this.gameObject, false);
 
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
 		StartController.Controller().iUI.ToChallenge();
 	}

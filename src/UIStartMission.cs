@@ -154,7 +154,7 @@ public class UIStartMission : AbsListViewUI
 
 	public void ChangeMission()
 	{
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
 		isMission = true;
 
@@ -163,7 +163,7 @@ public class UIStartMission : AbsListViewUI
 
 	public void ChangeAchieve()
 	{
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
 		isMission = false;
 

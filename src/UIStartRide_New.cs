@@ -128,7 +128,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// </summary>
     void ToBack() {
         if (isUpdateUI) {
-            StartController.Controller().PlayEffect(13);
+            StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
             isUpdateUI = false;
             NGUITools.SetActive(DragonUpdate.gameObject, false);
             Refresh();
@@ -156,7 +156,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// taps on other rows do nothing.
     /// </summary>
     void SelectDragon(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         if (!aListItem.NotOpen.gameObject.activeSelf && !CommonData.myZoo.GetDragon(aListItem.UUID).IsLock) {
             if (CommonData.CurrDragon != aListItem.UUID) {
@@ -193,7 +193,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// the dragon's UUID.
     /// </summary>
     void UnLockDragon(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.EggFragments() >= aDragon.DT.UnLock[0]) {
@@ -214,7 +214,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// has become too low nothing happens and the popup stays up.
     /// </summary>
     void UnLockDSure(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.EggFragments() >= aDragon.DT.UnLock[0]) {
@@ -260,7 +260,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// popup and opens the shop.
     /// </summary>
     void UnLockByCashOK(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.Cash() >= aDragon.DT.UnLock[1]) {
@@ -281,7 +281,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// set so ToBack knows to rebuild the list.
     /// </summary>
     void ShowUpdate(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         foreach (Transform i in iList.transform) {
             GameObject.Destroy(i.gameObject);
         }
@@ -319,7 +319,7 @@ public class UIStartRideNew : AbsListViewUI {
     }
 
     void CloseMyPopUI() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         NGUITools.SetActive(UIOperateByCash, false);
     }
 
@@ -484,7 +484,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// is needed first and OK simply closes it.
     /// </summary>
     void UpdateFull() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (curDragon.Level < curDragon.DT.Rate[curDragon.RateID].MaxLevel) {
             string ss = "是否花费￥" + AliPay.PAY_DRAGON_UPFULL_PRICE[curDragon.RateID] + ",提升恐龙至满级?";
             MyPopUI(ss, "UpdateFullByRMBOK");
@@ -515,7 +515,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// the panel are hidden before the shop opens.
     /// </summary>
     void UpdateFullOK() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.Rate[curDragon.RateID].LevelFullNeed) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.Rate[curDragon.RateID].LevelFullNeed);
             while (curDragon.Level < curDragon.DT.Rate[curDragon.RateID].MaxLevel) {
@@ -538,7 +538,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// LevelNeed[Level][1] cash through UpdateByCash.
     /// </summary>
     void UpdateByMoney() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Money() >= curDragon.DT.LevelNeed[curDragon.Level][0]) {
             // The price is read before LevelUp. After LevelUp the same expression would index the
             // next level's price.
@@ -563,7 +563,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void UpdateByCash() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.LevelNeed[curDragon.Level][1]) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.LevelNeed[curDragon.Level][1]);
             curDragon.LevelUp();
@@ -585,13 +585,13 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// rate.
     /// </summary>
     void RateSure() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         string ss = "是否花费" + ConstData.GetLocalNewString(25) + curDragon.DT.Rate[curDragon.RateID].Need[0] + ",进行恐龙突破?";
         MyPopUI(ss, "RateByEgg");
 
     }
     void RateByEgg() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         // Rate-up goes through LevelUp as well. SetValue then picks the next mode from the updated
         // Level and RateID.
         if (CommonData.EggFragments() >= curDragon.DT.Rate[curDragon.RateID].Need[0]) {
@@ -625,7 +625,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void RateByCash() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.Rate[curDragon.RateID].Need[1]) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.Rate[curDragon.RateID].Need[1]);
             curDragon.LevelUp();
@@ -664,7 +664,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void CloseMyPopUI() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         NGUITools.SetActive(UIOperateByCash, false);
     }
 

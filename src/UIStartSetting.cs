@@ -133,7 +133,7 @@ public class UIStartSetting : MonoBehaviour {
 		/// </summary>
 		private void CloseSetting(){
 				NGUITools.SetActive(gameObject, false);
-				StartController.Controller().PlayEffect(13);
+				StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 				StartController.Controller().iUI.ToChallenge();
 				CommonData.Save(true,false,null);
 		}

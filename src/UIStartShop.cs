@@ -106,7 +106,7 @@ public class UIStartShop : AbsListViewUI {
 
 		private void BuyItem(GameObject aUIS){
 
-				StartController.Controller().PlayEffect(13);
+				StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
 
 				ListItemShop aShop = aUIS.GetComponent<ListItemShop>();

@@ -88,7 +88,7 @@ public class UIStartSkill : AbsListViewUI {
 		}
 		
 		private void GetUpdateLv(GameObject aUIS){
-			StartController.Controller().PlayEffect(13);
+			StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 				ListItemSkill aItem = aUIS.GetComponent<ListItemSkill>();
 				Skill aSkill = CommonData.GetSkillByTemplate(aItem.TID);
 				if(aSkill == null){

@@ -136,7 +136,7 @@ public class UIStartZoo : MonoBehaviour
         BtnFeed.isEnabled = false;
 
         StartController.Controller().PlayEffect(11);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         if (StartController.Controller().IsTeaching() && StartController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.Feed)
         {
@@ -172,7 +172,7 @@ public class UIStartZoo : MonoBehaviour
 
     public void BuyFood(GameObject aUI)
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         int id = aUI.GetComponent<ListItemZooFood>().ID;
 
@@ -238,7 +238,7 @@ public class UIStartZoo : MonoBehaviour
             // still moves on to ZooFeed.
             if (d != null)
             {
-                StartController.Controller().PlayEffect(13);
+                StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
                 StartController.Controller().iUI.iUIZoo.AddDragon(d);
 
                 NGUITools.SetActive(iUIExchange, true);
@@ -264,7 +264,7 @@ public class UIStartZoo : MonoBehaviour
 
     public void OpenMore()
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         if (iUIFeed.activeSelf)
         {
@@ -291,7 +291,7 @@ public class UIStartZoo : MonoBehaviour
 
     public void ShowDragonInfo(GameObject aUI)
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         // The selection is updated before the list refresh so the list can mark the chosen dragon.
         curDragonUUID = aUI.GetComponent<ListItemZooDragon>().UUID;
         Dragon d = CommonData.myZoo.GetDragon(curDragonUUID);
@@ -372,7 +372,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(10);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonGenerateShow()
@@ -381,7 +381,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(8);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonSellShow()
@@ -390,7 +390,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(9);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonOperateShow()
@@ -430,7 +430,7 @@ public class UIStartZoo : MonoBehaviour
     /// </summary>
     void OperateDragon()
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         UIStartZooDragonOperate dod = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
         List<int> uuids = dod.GetDragonList();

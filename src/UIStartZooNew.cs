@@ -40,7 +40,7 @@ public class UIStartZooNew : UnityEngine.MonoBehaviour
 
 	public void ShowDragonInfo(GameObject aUI)
 	{
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 		curDragonUUID = aUI.GetComponent<ListItemZooDragon>().UUID;
 		
 		Dragon Data = CommonData.myZoo.GetDragon(curDragonUUID);
