@@ -91,7 +91,7 @@ public class UIStartShop : AbsListViewUI {
 				for(int i=0;i<dcArray.Length;i++){
 						dcArray[i].draggableCamera = uid;
 				}
-				ListItemShop newItem = newlistItemShop.GetComponent<ListItemShop>() as ListItemShop;
+				ListItemShop newItem = newlistItemShop.GetComponent<ListItemShop>();
 				newItem.aType = aShopType;
 				newItem.SetItem(aItem);
 

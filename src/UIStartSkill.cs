@@ -74,7 +74,7 @@ public class UIStartSkill : AbsListViewUI {
 				for(int i=0;i<dcArray.Length;i++){
 						dcArray[i].draggableCamera = uid;
 				}
-				ListItemSkill newItem = newlistItemSkill.GetComponent<ListItemSkill>() as ListItemSkill;
+				ListItemSkill newItem = newlistItemSkill.GetComponent<ListItemSkill>();
 				newItem.TID = tSkill.ID;
 				newItem.SetByLevel();
 				
