@@ -59,9 +59,7 @@ public class UIScrollBarWithArrow : UIScrollBar
 
 		int steps = (int)(1.0f / mSize);
 
-		float delta = (1.0f) / steps;
-
-		return delta;
+		return 1.0f / steps;
 	}
 
 	private void OnMinArrowClicked(GameObject go)
