@@ -757,8 +757,8 @@ public class StartUI : MonoBehaviour {
     /// up. Ride and Mission share button 3, and Rank and Player share button 4. Any state not
     /// listed, such as Null, leaves aGO null.
     /// </summary>
-    void SetButtonState(ButtonState iState) {
-        iButtonState = iState;
+    void SetButtonState(ButtonState aState) {
+        iButtonState = aState;
         GameObject aGO = null;
         if (iButtonState == ButtonState.Challenge || iButtonState == ButtonState.ChallengePath) {
             aGO = iMainButton[0];
