@@ -45,8 +45,8 @@ public class UIStartRideNew : AbsListViewUI {
     /// layout also set repositionNow on the UITable.
     /// </summary>
     public override void Refresh() {
-        foreach (Transform i in iList.transform) {
-            GameObject.Destroy(i.gameObject);
+        foreach (Transform child in iList.transform) {
+            GameObject.Destroy(child.gameObject);
         }
         foreach (DictionaryEntry iDr in CommonData.myZoo.iDragonH) {
             Dragon tDragon = (Dragon)iDr.Value;
@@ -165,8 +165,8 @@ public class UIStartRideNew : AbsListViewUI {
                 // then plays the upgrade particle on the matching row.
                 Refresh();
                 iList.GetComponent<UITable>().repositionNow = true;
-                foreach (Transform i in iList.transform) {
-                    ListItemRideNew tListItem = i.GetComponent<ListItemRideNew>();
+                foreach (Transform child in iList.transform) {
+                    ListItemRideNew tListItem = child.GetComponent<ListItemRideNew>();
                     if (tListItem.UUID == CommonData.CurrDragon) {
                         StartController.PlayParticle(tListItem.UpdateParEffect, false);
                     }
@@ -282,8 +282,8 @@ public class UIStartRideNew : AbsListViewUI {
     /// </summary>
     void ShowUpdate(GameObject aUIS) {
         StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
-        foreach (Transform i in iList.transform) {
-            GameObject.Destroy(i.gameObject);
+        foreach (Transform child in iList.transform) {
+            GameObject.Destroy(child.gameObject);
         }
         Title.text = "升级信息";
         for (int i = 0; i < ListArrow.Length; i++) {
