@@ -393,17 +393,17 @@ public class UIStartRideNewUpdate : MonoBehaviour {
         // There must be at least as many labels as entries, or the index goes out of range.
         List<BaseAttribute.BADesShow> tBA = aDragon.BA.GetBADesShow(CommonData.GetZooTemplate().BAG, new BaseAttribute());
         for (int i = 0; i < tBA.Count; i++) {
-            BaseAttribute.BADesShow ts = tBA[i];
-            string aa = "";
+            BaseAttribute.BADesShow tDes = tBA[i];
+            string tLine = "";
             // Positive values get an explicit "+". Zero and negative values are printed as they
             // are, for example -5 shows as "-5%" and 0 as "0%".
-            if (ts.count > 0f) {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]+" + ts.count.ToString("F0") + "%[-]";
+            if (tDes.count > 0f) {
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]+" + tDes.count.ToString("F0") + "%[-]";
             } else {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]" + ts.count.ToString("F0") + "%[-]";
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]" + tDes.count.ToString("F0") + "%[-]";
             }
             NGUITools.SetActive(BA[i].gameObject, true);
-            BA[i].text = aa;
+            BA[i].text = tLine;
         }
         for (int i = tBA.Count; i < BA.Length; i++) {
             NGUITools.SetActive(BA[i].gameObject, false);
@@ -412,15 +412,15 @@ public class UIStartRideNewUpdate : MonoBehaviour {
 
         List<BaseAttribute.BADesShow> tBANext = curDragon.BA_Next.GetBADesShow(CommonData.GetZooTemplate().BAG, new BaseAttribute());
         for (int i = 0; i < tBANext.Count; i++) {
-            BaseAttribute.BADesShow ts = tBANext[i];
-            string aa = "";
-            if (ts.count > 0f) {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]+" + ts.count.ToString("F0") + "%[-]";
+            BaseAttribute.BADesShow tDes = tBANext[i];
+            string tLine = "";
+            if (tDes.count > 0f) {
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]+" + tDes.count.ToString("F0") + "%[-]";
             } else {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]" + ts.count.ToString("F0") + "%[-]";
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]" + tDes.count.ToString("F0") + "%[-]";
             }
             NGUITools.SetActive(BA_Next[i].gameObject, true);
-            BA_Next[i].text = aa;
+            BA_Next[i].text = tLine;
         }
         for (int i = tBANext.Count; i < BA_Next.Length; i++) {
             NGUITools.SetActive(BA_Next[i].gameObject, false);
