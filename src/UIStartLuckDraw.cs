@@ -17,11 +17,11 @@ public class UIStartLuckDraw : MonoBehaviour
 		// "animating" flag.
 		if (!BtnDraw.GetComponent<UIImageButton>().isEnabled)
 		{
-			t += Time.deltaTime;
+			animaTime += Time.deltaTime;
 
 			// AnimaSpeed holds a delay per step in milliseconds; each entry is the wait before the
 			// marker moves again.
-			if (t >= CommonData.myLuckDrawPool.LDT.AnimaSpeed[animaSpeedPointer] / 1000f)
+			if (animaTime >= CommonData.myLuckDrawPool.LDT.AnimaSpeed[animaSpeedPointer] / 1000f)
 			{
 				ChangePosAnima();
 			}
@@ -245,7 +245,7 @@ public class UIStartLuckDraw : MonoBehaviour
 		// entries. In the 64-step example, 12-(64-60) gives 8.
 		animaSpeedPointer = myGrids.Length - (tAnimaAllCount - 5 * myGrids.Length);
 
-		t = 0f;
+		animaTime = 0f;
 		// The next spin continues from the cell where this one landed.
 		startGridIndex = result;
 	}
@@ -253,7 +253,7 @@ public class UIStartLuckDraw : MonoBehaviour
 	private Vector3[] animaPos;
 	private int animaPosPointer;
 	private int animaSpeedPointer;
-	private float t;
+	private float animaTime;
 
 	private void ChangePosAnima()
 	{
@@ -266,7 +266,7 @@ public class UIStartLuckDraw : MonoBehaviour
 
 			animaSpeedPointer++;
 
-			t = 0f;
+			animaTime = 0f;
 		}
 		else
 		{
