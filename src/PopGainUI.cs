@@ -136,7 +136,7 @@ public class PopGainUI : MonoBehaviour
         UITitle.text = aTitle;
         UIContent.text = aContent;
         NGUITools.SetActive(UIIconBg.gameObject, false);
-        float temp = 0 - ((aReward.SIID.Length - 1) * 100 / 2);
+        float tStartX = 0 - ((aReward.SIID.Length - 1) * 100 / 2);
         //奖励物品是template的情况
         for (int i = 0; i < aReward.SIID.Length; i++)
         {
@@ -153,8 +153,8 @@ public class PopGainUI : MonoBehaviour
             {
                 UIGainIcon[i].spriteName = CommonData.GetGoodsTemplate(aItem.TemplateID[0]).Icon;
             }
-            UIGainIcon[i].transform.localPosition = new Vector3(temp + i * 100, -40, 0);
-            UIGainText[i].transform.localPosition = new Vector3(temp + i * 100-5, -65, 0);
+            UIGainIcon[i].transform.localPosition = new Vector3(tStartX + i * 100, -40, 0);
+            UIGainText[i].transform.localPosition = new Vector3(tStartX + i * 100-5, -65, 0);
         }
         for (int i = aReward.SIID.Length; i < UIGainIcon.Length; i++)
         {
