@@ -128,10 +128,10 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIFeed, true);
         AddTweenPosition(iUIFeed, -200, 260);
 
-        UIStartZooFeed temp = iUIFeed.GetComponent<UIStartZooFeed>();
-        temp.SetParent(this);
-        temp.SetList(1, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIFeed, null);
+        UIStartZooFeed aFeed = iUIFeed.GetComponent<UIStartZooFeed>();
+        aFeed.SetParent(this);
+        aFeed.SetList(1, UIGrid.Arrangement.Vertical);
+        aFeed.Init(iUIFeed, null);
 
         BtnFeed.isEnabled = false;
 
@@ -281,10 +281,10 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIDragonList, true);
         AddTweenPosition(iUIDragonList, -200, 0);
 
-        UIStartZooDragon temp = iUIDragonList.GetComponent<UIStartZooDragon>();
-        temp.SetParent(this);
-        temp.SetList(1, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIDragonList, null);
+        UIStartZooDragon aUIDragon = iUIDragonList.GetComponent<UIStartZooDragon>();
+        aUIDragon.SetParent(this);
+        aUIDragon.SetList(1, UIGrid.Arrangement.Vertical);
+        aUIDragon.Init(iUIDragonList, null);
 
         ShowDragonInfo();
     }
@@ -299,8 +299,8 @@ public class UIStartZoo : MonoBehaviour
 
         AddTweenPosition(iUIDragonInfo, 250, -420);
 
-        UIStartZooDragonInfo temp = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
-        temp.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
+        UIStartZooDragonInfo aInfo = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
+        aInfo.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
 
         // 刷新
         iUIDragonList.GetComponent<UIStartZooDragon>().Refresh();
@@ -323,8 +323,8 @@ public class UIStartZoo : MonoBehaviour
 
                 AddTweenPosition(iUIDragonInfo, 250, -420);
 
-                UIStartZooDragonInfo temp = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
-                temp.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
+                UIStartZooDragonInfo aInfo = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
+                aInfo.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
             }
         }
 
@@ -400,10 +400,10 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIDragonOperate, true);
         AddTweenPosition(iUIDragonOperate, 250, -370);
 
-        UIStartZooDragonOperate temp = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
-        temp.SetParent(this);
-        temp.SetList(2, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIDragonOperate, null);
+        UIStartZooDragonOperate aOperate = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
+        aOperate.SetParent(this);
+        aOperate.SetList(2, UIGrid.Arrangement.Vertical);
+        aOperate.Init(iUIDragonOperate, null);
     }
 
     public void CloseDragonOperate()
@@ -435,7 +435,7 @@ public class UIStartZoo : MonoBehaviour
         UIStartZooDragonOperate dod = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
         List<int> uuids = dod.GetDragonList();
 
-        bool b = false;
+        bool isAsked = false;
         for (int i = 0; i < uuids.Count; i++)
         {
             int iRateID = CommonData.myZoo.GetDragon(uuids[i]).DT.GetRateID(CommonData.myZoo.GetDragon(uuids[i]).Rate);
@@ -445,11 +445,11 @@ public class UIStartZoo : MonoBehaviour
                 StartController.Controller().Pop.Pop(string.Empty, ConstData.GetLocalString(60) + sRate + ConstData.GetLocalString(61), "OperateDragonSure", "Close", gameObject, false);
                 StartController.Controller().PlayEffect(19);
 
-                b = true;
+                isAsked = true;
                 return;
             }
         }
-        if (!b)
+        if (!isAsked)
         {
             OperateDragonSure();
         }
