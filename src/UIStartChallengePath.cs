@@ -64,7 +64,7 @@ public class UIStartChallengePath : AbsListViewUI {
 		}
 		ListItemChallengePath tlistItem = tlistItemObject.GetComponent<ListItemChallengePath>();
 		tlistItem.SetValue(tPath);
-		//处理UIUIButtonMessage 未知类型。请警告 #287 问题；替代：如果要把点击和拖拽支持，需要像角色模式一样自定义Add UIItemMessage点击事件
+		//处理UIUIButtonMessage 未知类型。替代：如果要把点击和拖拽支持，需要像角色模式一样自定义Add UIItemMessage点击事件
 		UIItemMessage tMe = tlistItem.GetComponent<UIItemMessage>();
 		tMe.target=this.gameObject;
 		tMe.functionName="GetPath";
