@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Picker for treat, breed or sell. SetParent must run before Init, because Refresh and
+/// Picker for upgrade, breed or sell. SetParent must run before Init, because Refresh and
 /// CreatDragonItem read the operation type from parent.
 /// </summary>
 public class UIStartZooDragonOperate : AbsListViewUI 
@@ -65,7 +65,7 @@ public class UIStartZooDragonOperate : AbsListViewUI
 		
 		bool isCreated = false;
 		
-		// Treat excludes the selected dragon, dead-from-hunger dragons and the current dragon.
+		// Upgrade excludes the selected dragon, dead-from-hunger dragons and the current dragon.
 		if(parent.GetDOType() == UIStartZoo.DragonOperate.Update)
 		{
 			foreach(DictionaryEntry item in CommonData.myZoo.iDragonH)
