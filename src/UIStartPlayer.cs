@@ -93,15 +93,15 @@ public class UIStartPlayer : AbsListViewUI
 		// 传入 NGUI 描边字体
 		tItem.SetItem(aItem, aUIPrefab, StartController.Controller().mNGUIOutLine);
 
-		UIItemMessage tUI = tItem.GetComponent<UIItemMessage>();
-		tUI.target = this.gameObject;
-		tUI.functionName = "SelectHuman";
-		tUI.messageContent = tListItem;
+		UIItemMessage tRowMessage = tItem.GetComponent<UIItemMessage>();
+		tRowMessage.target = this.gameObject;
+		tRowMessage.functionName = "SelectHuman";
+		tRowMessage.messageContent = tListItem;
 
-		UIItemMessage tP = tItem.ButtonSel.GetComponent<UIItemMessage>();
-		tP.target = this.gameObject;
-		tP.functionName = "ShowUpdate";
-		tP.messageContent = tListItem;
+		UIItemMessage tButtonMessage = tItem.ButtonSel.GetComponent<UIItemMessage>();
+		tButtonMessage.target = this.gameObject;
+		tButtonMessage.functionName = "ShowUpdate";
+		tButtonMessage.messageContent = tListItem;
 
 		// During the character tutorial the upgrade button does nothing until the teaching UI
 		// reaches the Human step.
@@ -109,7 +109,7 @@ public class UIStartPlayer : AbsListViewUI
 					&& StartController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.Human
 						&& StartController.Controller().iUI.iUITeachNew.aTUI != UIStartTeachNew.TeachUI.Human)
 		{
-			tP.functionName = string.Empty;
+			tButtonMessage.functionName = string.Empty;
 		}
 
 		return tListItem;
