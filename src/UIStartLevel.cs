@@ -152,10 +152,10 @@ public class UIStartLevel : MonoBehaviour
 		// target.
 		if (pData.ID <= CommonData.GetOpenPathDataCoutn() + 1)
 		{
-			UIItemMessage tUI = tListItem.GetComponent<UIItemMessage>();
-			tUI.target = this.gameObject;
-			tUI.functionName = "ShowLevelInfo";
-			tUI.messageContent = tListItem;
+			UIItemMessage tMessage = tListItem.GetComponent<UIItemMessage>();
+			tMessage.target = this.gameObject;
+			tMessage.functionName = "ShowLevelInfo";
+			tMessage.messageContent = tListItem;
 		}
 	}
 	#endregion
@@ -208,11 +208,11 @@ public class UIStartLevel : MonoBehaviour
 
 		for (int i = 0; i < mPicParents.Count; i++)
 		{
-			UIItemMessage tUI = mPicParents[i].GetComponent<UIItemMessage>();
+			UIItemMessage tMessage = mPicParents[i].GetComponent<UIItemMessage>();
 
-			tUI.target = this.gameObject;
-			tUI.functionName = "ShowMorePic";
-			tUI.messageContent = mPicParents[i];
+			tMessage.target = this.gameObject;
+			tMessage.functionName = "ShowMorePic";
+			tMessage.messageContent = mPicParents[i];
 
 			// A level's avatar tap is enabled only when it holds two or more textures. Before
 			// Update adds the player's own avatar, that count covers only the friends.
