@@ -51,10 +51,10 @@ public class UIStartRankList : AbsListViewUI
   
         for (int i = 0; i < iRankList.Length; i++)
         {
-            GameObject RankItem = CreatRankItem(iRankList[i]);
-            RankItem.transform.parent = iList.transform;
-            RankItem.transform.localPosition = new Vector3(0, 0, 0);
-            RankItem.transform.localScale = new Vector3(1, 1, 1);
+            GameObject tRankRow = CreatRankItem(iRankList[i]);
+            tRankRow.transform.parent = iList.transform;
+            tRankRow.transform.localPosition = new Vector3(0, 0, 0);
+            tRankRow.transform.localScale = new Vector3(1, 1, 1);
         }
     }
 
@@ -66,29 +66,29 @@ public class UIStartRankList : AbsListViewUI
 
     private GameObject CreatRankItem(SinaSdk.Rank rankItem)
     {
-        GameObject RankItem = (GameObject)Instantiate(listItemRankPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        GameObject tRankRow = (GameObject)Instantiate(listItemRankPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
 
         // Every draggable part of the row must point to the list camera, or dragging on that part
         // will not scroll the list.
         UIDraggableCamera iDCamera = iListCamera.GetComponent<UIDraggableCamera>();
 
-        RankItem.GetComponent<UIDragCamera>().draggableCamera = iDCamera;
-        UIDragCamera[] aDCList = RankItem.GetComponentsInChildren<UIDragCamera>();
+        tRankRow.GetComponent<UIDragCamera>().draggableCamera = iDCamera;
+        UIDragCamera[] aDCList = tRankRow.GetComponentsInChildren<UIDragCamera>();
         for (int i = 0; i < aDCList.Length; i++)
         {
             aDCList[i].draggableCamera = iDCamera;
         }
 
-        ListItemRank iItemRank = RankItem.GetComponent<ListItemRank>();
+        ListItemRank iItemRank = tRankRow.GetComponent<ListItemRank>();
         iItemRank.SetRank(rankItem);
 
         // The row's button sends "Guanzhu" to this object with the row as payload.
         UIItemMessage iItemMessage = iItemRank.Button.GetComponent<UIItemMessage>();
         iItemMessage.target = this.gameObject;
         iItemMessage.functionName = "Guanzhu";
-        iItemMessage.messageContent = RankItem;
+        iItemMessage.messageContent = tRankRow;
 
-        return RankItem;
+        return tRankRow;
     }
 
     //------------------------------------------------
