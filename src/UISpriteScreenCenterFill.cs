@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class UISpriteScreenCenterFill : MonoBehaviour {
 	
-	private UISprite iS;
+	private UISprite iSprite;
 	
 	public float padLR = -1;
 	public float padTB = -1;
 	// Use this for initialization
 	void Start () {
-		iS = this.gameObject.GetComponent<UISprite> ();
+		iSprite = this.gameObject.GetComponent<UISprite> ();
 		Fill ();
 	}
 	
