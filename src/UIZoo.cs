@@ -137,10 +137,10 @@ public class UIZoo : MonoBehaviour
 
             aD.iUI = _u;
 		}
-        int _y = aD.Age;
+        int _age = aD.Age;
         // Scale grows with age from 0.8 at age 0 to 1.3 at MaxAge; the integer age is divided as a
         // float.
-        _u.transform.localScale = new Vector3(_y / 2f / aD.DT.MaxAge, _y / 2f / aD.DT.MaxAge, _y / 2f / aD.DT.MaxAge) + new Vector3(0.8f, 0.8f, 0.8f);
+        _u.transform.localScale = new Vector3(_age / 2f / aD.DT.MaxAge, _age / 2f / aD.DT.MaxAge, _age / 2f / aD.DT.MaxAge) + new Vector3(0.8f, 0.8f, 0.8f);
         return _u;
 	}
     public void DelDragon(Dragon aD)
