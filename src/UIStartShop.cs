@@ -85,11 +85,11 @@ public class UIStartShop : AbsListViewUI {
 		
 		private GameObject CreatShopItem(ShopItem aItem){
 				GameObject newlistItemShop = (GameObject)Instantiate(listItemShopPrefab, new Vector3(0,0,0), Quaternion.identity);
-				UIDraggableCamera uid = iListCamera.GetComponent<UIDraggableCamera>();
-				newlistItemShop.GetComponent<UIDragCamera>().draggableCamera = uid;
+				UIDraggableCamera dragCamera = iListCamera.GetComponent<UIDraggableCamera>();
+				newlistItemShop.GetComponent<UIDragCamera>().draggableCamera = dragCamera;
 				UIDragCamera [] dcArray = newlistItemShop.GetComponentsInChildren<UIDragCamera>();
 				for(int i=0;i<dcArray.Length;i++){
-						dcArray[i].draggableCamera = uid;
+						dcArray[i].draggableCamera = dragCamera;
 				}
 				ListItemShop newItem = newlistItemShop.GetComponent<ListItemShop>();
 				newItem.aType = aShopType;

@@ -68,11 +68,11 @@ public class UIStartSkill : AbsListViewUI {
 
 		private GameObject CreatSkillItem(SkillTemplate tSkill){
 				GameObject newlistItemSkill = (GameObject)Instantiate(listItemSkillPrefab, new Vector3(0,0,0), Quaternion.identity);
-				UIDraggableCamera uid = iListCamera.GetComponent<UIDraggableCamera>();
-				newlistItemSkill.GetComponent<UIDragCamera>().draggableCamera = uid;
+				UIDraggableCamera dragCamera = iListCamera.GetComponent<UIDraggableCamera>();
+				newlistItemSkill.GetComponent<UIDragCamera>().draggableCamera = dragCamera;
 				UIDragCamera [] dcArray = newlistItemSkill.GetComponentsInChildren<UIDragCamera>();
 				for(int i=0;i<dcArray.Length;i++){
-						dcArray[i].draggableCamera = uid;
+						dcArray[i].draggableCamera = dragCamera;
 				}
 				ListItemSkill newItem = newlistItemSkill.GetComponent<ListItemSkill>();
 				newItem.TID = tSkill.ID;
