@@ -64,7 +64,7 @@ public class UIStartChallengePath : AbsListViewUI {
 		}
 		ListItemChallengePath tlistItem = tlistItemObject.GetComponent<ListItemChallengePath>();
 		tlistItem.SetValue(tPath);
-		//处理UIUIButtonMessage 未知类型。请警告 #287 问题；替代：如果要把点击和拖拽支持，需要像角色模式一样自定义Add UIItemMessage点击事件
+		//处理UIUIButtonMessage 未知类型。替代：如果要把点击和拖拽支持，需要像角色模式一样自定义Add UIItemMessage点击事件
 		UIItemMessage tMe = tlistItem.GetComponent<UIItemMessage>();
 		tMe.target=this.gameObject;
 		tMe.functionName="GetPath";
@@ -90,7 +90,7 @@ public class UIStartChallengePath : AbsListViewUI {
 	public void ButtonGo()
 	{
 		//播放音效
-		StartController.Controller().PlayEffect(13);
+		StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 		// A path ID of 0 or less means none is picked yet, so a notice is shown for 2 seconds
 		// instead of loading.
 		if (CommonData.GetChallengePathID () > 0) {

@@ -45,8 +45,8 @@ public class UIStartRideNew : AbsListViewUI {
     /// layout also set repositionNow on the UITable.
     /// </summary>
     public override void Refresh() {
-        foreach (Transform i in iList.transform) {
-            GameObject.Destroy(i.gameObject);
+        foreach (Transform child in iList.transform) {
+            GameObject.Destroy(child.gameObject);
         }
         foreach (DictionaryEntry iDr in CommonData.myZoo.iDragonH) {
             Dragon tDragon = (Dragon)iDr.Value;
@@ -128,7 +128,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// </summary>
     void ToBack() {
         if (isUpdateUI) {
-            StartController.Controller().PlayEffect(13);
+            StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
             isUpdateUI = false;
             NGUITools.SetActive(DragonUpdate.gameObject, false);
             Refresh();
@@ -156,7 +156,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// taps on other rows do nothing.
     /// </summary>
     void SelectDragon(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         if (!aListItem.NotOpen.gameObject.activeSelf && !CommonData.myZoo.GetDragon(aListItem.UUID).IsLock) {
             if (CommonData.CurrDragon != aListItem.UUID) {
@@ -165,8 +165,8 @@ public class UIStartRideNew : AbsListViewUI {
                 // then plays the upgrade particle on the matching row.
                 Refresh();
                 iList.GetComponent<UITable>().repositionNow = true;
-                foreach (Transform i in iList.transform) {
-                    ListItemRideNew tListItem = i.GetComponent<ListItemRideNew>();
+                foreach (Transform child in iList.transform) {
+                    ListItemRideNew tListItem = child.GetComponent<ListItemRideNew>();
                     if (tListItem.UUID == CommonData.CurrDragon) {
                         StartController.PlayParticle(tListItem.UpdateParEffect, false);
                     }
@@ -193,7 +193,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// the dragon's UUID.
     /// </summary>
     void UnLockDragon(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.EggFragments() >= aDragon.DT.UnLock[0]) {
@@ -214,7 +214,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// has become too low nothing happens and the popup stays up.
     /// </summary>
     void UnLockDSure(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.EggFragments() >= aDragon.DT.UnLock[0]) {
@@ -260,7 +260,7 @@ public class UIStartRideNew : AbsListViewUI {
     /// popup and opens the shop.
     /// </summary>
     void UnLockByCashOK(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         ListItemRideNew aListItem = aUIS.GetComponent<ListItemRideNew>();
         Dragon aDragon = CommonData.myZoo.GetDragon(aListItem.UUID);
         if (CommonData.Cash() >= aDragon.DT.UnLock[1]) {
@@ -281,9 +281,9 @@ public class UIStartRideNew : AbsListViewUI {
     /// set so ToBack knows to rebuild the list.
     /// </summary>
     void ShowUpdate(GameObject aUIS) {
-        StartController.Controller().PlayEffect(13);
-        foreach (Transform i in iList.transform) {
-            GameObject.Destroy(i.gameObject);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
+        foreach (Transform child in iList.transform) {
+            GameObject.Destroy(child.gameObject);
         }
         Title.text = "升级信息";
         for (int i = 0; i < ListArrow.Length; i++) {
@@ -319,7 +319,7 @@ public class UIStartRideNew : AbsListViewUI {
     }
 
     void CloseMyPopUI() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         NGUITools.SetActive(UIOperateByCash, false);
     }
 
@@ -393,17 +393,17 @@ public class UIStartRideNewUpdate : MonoBehaviour {
         // There must be at least as many labels as entries, or the index goes out of range.
         List<BaseAttribute.BADesShow> tBA = aDragon.BA.GetBADesShow(CommonData.GetZooTemplate().BAG, new BaseAttribute());
         for (int i = 0; i < tBA.Count; i++) {
-            BaseAttribute.BADesShow ts = tBA[i];
-            string aa = "";
+            BaseAttribute.BADesShow tDes = tBA[i];
+            string tLine = "";
             // Positive values get an explicit "+". Zero and negative values are printed as they
             // are, for example -5 shows as "-5%" and 0 as "0%".
-            if (ts.count > 0f) {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]+" + ts.count.ToString("F0") + "%[-]";
+            if (tDes.count > 0f) {
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]+" + tDes.count.ToString("F0") + "%[-]";
             } else {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]" + ts.count.ToString("F0") + "%[-]";
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]" + tDes.count.ToString("F0") + "%[-]";
             }
             NGUITools.SetActive(BA[i].gameObject, true);
-            BA[i].text = aa;
+            BA[i].text = tLine;
         }
         for (int i = tBA.Count; i < BA.Length; i++) {
             NGUITools.SetActive(BA[i].gameObject, false);
@@ -412,15 +412,15 @@ public class UIStartRideNewUpdate : MonoBehaviour {
 
         List<BaseAttribute.BADesShow> tBANext = curDragon.BA_Next.GetBADesShow(CommonData.GetZooTemplate().BAG, new BaseAttribute());
         for (int i = 0; i < tBANext.Count; i++) {
-            BaseAttribute.BADesShow ts = tBANext[i];
-            string aa = "";
-            if (ts.count > 0f) {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]+" + ts.count.ToString("F0") + "%[-]";
+            BaseAttribute.BADesShow tDes = tBANext[i];
+            string tLine = "";
+            if (tDes.count > 0f) {
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]+" + tDes.count.ToString("F0") + "%[-]";
             } else {
-                aa = aa + ConstData.BAName.GetBAName(ts.name) + " [99FF66]" + ts.count.ToString("F0") + "%[-]";
+                tLine = tLine + ConstData.BAName.GetBAName(tDes.name) + " [99FF66]" + tDes.count.ToString("F0") + "%[-]";
             }
             NGUITools.SetActive(BA_Next[i].gameObject, true);
-            BA_Next[i].text = aa;
+            BA_Next[i].text = tLine;
         }
         for (int i = tBANext.Count; i < BA_Next.Length; i++) {
             NGUITools.SetActive(BA_Next[i].gameObject, false);
@@ -484,7 +484,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// is needed first and OK simply closes it.
     /// </summary>
     void UpdateFull() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (curDragon.Level < curDragon.DT.Rate[curDragon.RateID].MaxLevel) {
             string ss = "是否花费￥" + AliPay.PAY_DRAGON_UPFULL_PRICE[curDragon.RateID] + ",提升恐龙至满级?";
             MyPopUI(ss, "UpdateFullByRMBOK");
@@ -515,7 +515,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// the panel are hidden before the shop opens.
     /// </summary>
     void UpdateFullOK() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.Rate[curDragon.RateID].LevelFullNeed) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.Rate[curDragon.RateID].LevelFullNeed);
             while (curDragon.Level < curDragon.DT.Rate[curDragon.RateID].MaxLevel) {
@@ -538,7 +538,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// LevelNeed[Level][1] cash through UpdateByCash.
     /// </summary>
     void UpdateByMoney() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Money() >= curDragon.DT.LevelNeed[curDragon.Level][0]) {
             // The price is read before LevelUp. After LevelUp the same expression would index the
             // next level's price.
@@ -563,7 +563,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void UpdateByCash() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.LevelNeed[curDragon.Level][1]) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.LevelNeed[curDragon.Level][1]);
             curDragon.LevelUp();
@@ -585,13 +585,13 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     /// rate.
     /// </summary>
     void RateSure() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         string ss = "是否花费" + ConstData.GetLocalNewString(25) + curDragon.DT.Rate[curDragon.RateID].Need[0] + ",进行恐龙突破?";
         MyPopUI(ss, "RateByEgg");
 
     }
     void RateByEgg() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         // Rate-up goes through LevelUp as well. SetValue then picks the next mode from the updated
         // Level and RateID.
         if (CommonData.EggFragments() >= curDragon.DT.Rate[curDragon.RateID].Need[0]) {
@@ -625,7 +625,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void RateByCash() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         if (CommonData.Cash() >= curDragon.DT.Rate[curDragon.RateID].Need[1]) {
             CommonData.SetCash(CommonData.Cash() - curDragon.DT.Rate[curDragon.RateID].Need[1]);
             curDragon.LevelUp();
@@ -664,7 +664,7 @@ public class UIStartRideNewUpdate : MonoBehaviour {
     }
 
     void CloseMyPopUI() {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         NGUITools.SetActive(UIOperateByCash, false);
     }
 

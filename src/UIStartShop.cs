@@ -85,13 +85,13 @@ public class UIStartShop : AbsListViewUI {
 		
 		private GameObject CreatShopItem(ShopItem aItem){
 				GameObject newlistItemShop = (GameObject)Instantiate(listItemShopPrefab, new Vector3(0,0,0), Quaternion.identity);
-				UIDraggableCamera uid = iListCamera.GetComponent<UIDraggableCamera>();
-				newlistItemShop.GetComponent<UIDragCamera>().draggableCamera = uid;
+				UIDraggableCamera dragCamera = iListCamera.GetComponent<UIDraggableCamera>();
+				newlistItemShop.GetComponent<UIDragCamera>().draggableCamera = dragCamera;
 				UIDragCamera [] dcArray = newlistItemShop.GetComponentsInChildren<UIDragCamera>();
 				for(int i=0;i<dcArray.Length;i++){
-						dcArray[i].draggableCamera = uid;
+						dcArray[i].draggableCamera = dragCamera;
 				}
-				ListItemShop newItem = newlistItemShop.GetComponent<ListItemShop>() as ListItemShop;
+				ListItemShop newItem = newlistItemShop.GetComponent<ListItemShop>();
 				newItem.aType = aShopType;
 				newItem.SetItem(aItem);
 
@@ -106,7 +106,7 @@ public class UIStartShop : AbsListViewUI {
 
 		private void BuyItem(GameObject aUIS){
 
-				StartController.Controller().PlayEffect(13);
+				StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
 
 				ListItemShop aShop = aUIS.GetComponent<ListItemShop>();

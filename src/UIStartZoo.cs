@@ -128,15 +128,15 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIFeed, true);
         AddTweenPosition(iUIFeed, -200, 260);
 
-        UIStartZooFeed temp = iUIFeed.GetComponent<UIStartZooFeed>();
-        temp.SetParent(this);
-        temp.SetList(1, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIFeed, null);
+        UIStartZooFeed aFeed = iUIFeed.GetComponent<UIStartZooFeed>();
+        aFeed.SetParent(this);
+        aFeed.SetList(1, UIGrid.Arrangement.Vertical);
+        aFeed.Init(iUIFeed, null);
 
         BtnFeed.isEnabled = false;
 
         StartController.Controller().PlayEffect(11);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         if (StartController.Controller().IsTeaching() && StartController.Controller().iTeaching.Type == TeachingTemplate.TeachingType.Feed)
         {
@@ -172,7 +172,7 @@ public class UIStartZoo : MonoBehaviour
 
     public void BuyFood(GameObject aUI)
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         int id = aUI.GetComponent<ListItemZooFood>().ID;
 
@@ -238,7 +238,7 @@ public class UIStartZoo : MonoBehaviour
             // still moves on to ZooFeed.
             if (d != null)
             {
-                StartController.Controller().PlayEffect(13);
+                StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
                 StartController.Controller().iUI.iUIZoo.AddDragon(d);
 
                 NGUITools.SetActive(iUIExchange, true);
@@ -264,7 +264,7 @@ public class UIStartZoo : MonoBehaviour
 
     public void OpenMore()
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         if (iUIFeed.activeSelf)
         {
@@ -281,17 +281,17 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIDragonList, true);
         AddTweenPosition(iUIDragonList, -200, 0);
 
-        UIStartZooDragon temp = iUIDragonList.GetComponent<UIStartZooDragon>();
-        temp.SetParent(this);
-        temp.SetList(1, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIDragonList, null);
+        UIStartZooDragon aUIDragon = iUIDragonList.GetComponent<UIStartZooDragon>();
+        aUIDragon.SetParent(this);
+        aUIDragon.SetList(1, UIGrid.Arrangement.Vertical);
+        aUIDragon.Init(iUIDragonList, null);
 
         ShowDragonInfo();
     }
 
     public void ShowDragonInfo(GameObject aUI)
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
         // The selection is updated before the list refresh so the list can mark the chosen dragon.
         curDragonUUID = aUI.GetComponent<ListItemZooDragon>().UUID;
         Dragon d = CommonData.myZoo.GetDragon(curDragonUUID);
@@ -299,8 +299,8 @@ public class UIStartZoo : MonoBehaviour
 
         AddTweenPosition(iUIDragonInfo, 250, -420);
 
-        UIStartZooDragonInfo temp = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
-        temp.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
+        UIStartZooDragonInfo aInfo = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
+        aInfo.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
 
         // 刷新
         iUIDragonList.GetComponent<UIStartZooDragon>().Refresh();
@@ -323,8 +323,8 @@ public class UIStartZoo : MonoBehaviour
 
                 AddTweenPosition(iUIDragonInfo, 250, -420);
 
-                UIStartZooDragonInfo temp = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
-                temp.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
+                UIStartZooDragonInfo aInfo = iUIDragonInfo.GetComponent<UIStartZooDragonInfo>();
+                aInfo.SetValue(d, StartController.Controller().DragonPrefab[d.DT.ID]);
             }
         }
 
@@ -372,7 +372,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(10);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonGenerateShow()
@@ -381,7 +381,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(8);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonSellShow()
@@ -390,7 +390,7 @@ public class UIStartZoo : MonoBehaviour
         DragonOperateShow();
 
         StartController.Controller().PlayEffect(9);
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
     }
 
     void DragonOperateShow()
@@ -400,10 +400,10 @@ public class UIStartZoo : MonoBehaviour
         NGUITools.SetActive(iUIDragonOperate, true);
         AddTweenPosition(iUIDragonOperate, 250, -370);
 
-        UIStartZooDragonOperate temp = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
-        temp.SetParent(this);
-        temp.SetList(2, UIGrid.Arrangement.Vertical);
-        temp.Init(iUIDragonOperate, null);
+        UIStartZooDragonOperate aOperate = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
+        aOperate.SetParent(this);
+        aOperate.SetList(2, UIGrid.Arrangement.Vertical);
+        aOperate.Init(iUIDragonOperate, null);
     }
 
     public void CloseDragonOperate()
@@ -430,12 +430,12 @@ public class UIStartZoo : MonoBehaviour
     /// </summary>
     void OperateDragon()
     {
-        StartController.Controller().PlayEffect(13);
+        StartController.Controller().PlayEffect(StartController.MusicEffects.ButtonEffect_1);
 
         UIStartZooDragonOperate dod = iUIDragonOperate.GetComponent<UIStartZooDragonOperate>();
         List<int> uuids = dod.GetDragonList();
 
-        bool b = false;
+        bool isAsked = false;
         for (int i = 0; i < uuids.Count; i++)
         {
             int iRateID = CommonData.myZoo.GetDragon(uuids[i]).DT.GetRateID(CommonData.myZoo.GetDragon(uuids[i]).Rate);
@@ -445,11 +445,11 @@ public class UIStartZoo : MonoBehaviour
                 StartController.Controller().Pop.Pop(string.Empty, ConstData.GetLocalString(60) + sRate + ConstData.GetLocalString(61), "OperateDragonSure", "Close", gameObject, false);
                 StartController.Controller().PlayEffect(19);
 
-                b = true;
+                isAsked = true;
                 return;
             }
         }
-        if (!b)
+        if (!isAsked)
         {
             OperateDragonSure();
         }
