@@ -1305,7 +1305,7 @@ public class GameController : IgnoreTimeScale
 						{
 							// Every model object in the cell goes back to the pool slot given by
 							// its own path type.
-							gamePool.UnspawnmyPath( (int)goA[j].GetComponent<Path>().iPathType , goA[j] );
+							gamePool.UnspawnmyPath( goA[j].GetComponent<Path>().iPathType , goA[j] );
 						}
 						iPathList.RemoveAt( i );
 					}
@@ -1536,7 +1536,7 @@ public class GameController : IgnoreTimeScale
 			GameObject[] goA = iPathList[i].ModelObj.ToArray();
 			for( int j = 0; j < goA.Length; j++ )
 			{
-				gamePool.UnspawnmyPath( (int)goA[j].GetComponent<Path>().iPathType , goA[j] );
+				gamePool.UnspawnmyPath( goA[j].GetComponent<Path>().iPathType , goA[j] );
 			}
 		}
 		iPathList.Clear();

@@ -1151,7 +1151,7 @@ public class PathFactory
     private PathMore.TYPE RndPathMoreType(PathMore.POSITION aPos)
     {
         PathMore.TYPE type = PathMore.TYPE.EMPTY;
-        if ((int)aPos == (int)PathMore.POSITION.FORWARD)
+        if (aPos == PathMore.POSITION.FORWARD)
         {
             if(CommonData.SceneryID == 0)
             {
