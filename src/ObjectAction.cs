@@ -1093,8 +1093,7 @@ public class ObjectAction : MonoBehaviour
         /// </summary>
         public string[] GetData(ActionType aType)
         {
-            int lre_type = (int)aType;
-            return data[lre_type].data;
+            return data[(int)aType].data;
         }
 
         public virtual void ReadJson(JsonData aData)

@@ -471,7 +471,7 @@ public class PathFactory
             if (iPathsPointer >= pathData.pathList.Count)
             {
                 this.pathData = this.CreateDesignPath();
-                this.iPathsPointer = (this.iBricksPointer = (this.iItemsPointer = 0));
+                this.iPathsPointer = this.iBricksPointer = this.iItemsPointer = 0;
             }
         }
         else
@@ -615,8 +615,7 @@ public class PathFactory
 			usePathId.Add(v);
 		}
 		
-		PathData pd = CommonData.GetDesignPathData(pathTemplate.pPathIds[pdv][v]);
-		return pd;
+		return CommonData.GetDesignPathData(pathTemplate.pPathIds[pdv][v]);
     }
     
 	/// <summary>

@@ -73,8 +73,7 @@ public class UIGameChoice : MonoBehaviour
             GameObject item = (GameObject)Instantiate(iBuffItemPrefab, new Vector3(0, 0, 0), Quaternion.identity);
             item.transform.parent = iBuffList.transform;
             item.transform.localScale = iBuffList.transform.localScale;
-            Vector3 p = new Vector3(-300 + i * 200, 0, 0);
-            item.transform.localPosition = p;
+            item.transform.localPosition = new Vector3(-300 + i * 200, 0, 0);
             ListItemBuffChoice script = item.GetComponent<ListItemBuffChoice>();
             script.index = i;
             GoodsTemplate tmp = CommonData.GetGoodsTemplate(buffTID[i]);
