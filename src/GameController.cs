@@ -1297,7 +1297,7 @@ public class GameController : IgnoreTimeScale
 					// A cell's end is its start plus its real length plus three units per space.
 					// For example, start 100, length 60 and 2 spaces give an end of 166, so the
 					// cell is returned to the pool once the player passes 191.
-					lastX = iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * 3;
+					lastX = iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * PathFactory.OFFSET_PRE_SPACES;
 					if( iPlayer.transform.position.x > lastX + 25 )
 					{
 						GameObject[] goA = iPathList[i].ModelObj.ToArray();
@@ -1371,7 +1371,7 @@ public class GameController : IgnoreTimeScale
 		for( int i = 0; i < iPathList.Count; i++ )
 		{
 			// The cell under the player is found. If none is found, an empty cell is passed on.
-			if( px >= iPathList[i].StartPos.x && px <= iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * 3 )
+			if( px >= iPathList[i].StartPos.x && px <= iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * PathFactory.OFFSET_PRE_SPACES )
 			{
 				pCell = iPathList[i];
 				break;
@@ -1457,7 +1457,7 @@ public class GameController : IgnoreTimeScale
 			GetPlayer().RoundStatistics.Barefoot = CommonData.CurrDragon;
 		}
 		//egg fragments
-		CommonData.SetEggFragments( CommonData.EggFragments() + GetPlayer().RoundStatistics.Item[6] );
+		CommonData.SetEggFragments( CommonData.EggFragments() + GetPlayer().RoundStatistics.Item[(int)Item.ITEM_TYPE.DRAGON_FRAGMENT] );
 		// Five slots: the slot for the current mode and slot 4 both hold this round, and the other
 		// slots stay null.
 		Statistics[] mSta = new Statistics[5];

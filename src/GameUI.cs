@@ -363,7 +363,7 @@ public class GameUI : MonoBehaviour
 			} else {
 				// While the gauge is not active, it fills toward the runner's maximum plus the
 				// Dream bonus of item template 7.
-				float aMax23 = aRunner.DreamMax+CommonData.GetItemTemplate(7).BA.Dream;
+				float aMax23 = aRunner.DreamMax+CommonData.GetItemTemplate((int)Item.ITEM_TYPE.DREAM).BA.Dream;
 				iSpeed.sliderValue = aRunner.GetDreamValue()/aMax23;
 			}
 			if (GameController.Controller().GetPlayer().CurrentESTime()>0) {
@@ -397,14 +397,14 @@ public class GameUI : MonoBehaviour
 			}
 			
 			//goods
-			int insCount = CommonData.GetMyPacket().OwnCount(-1,0);
-			int reCount = CommonData.GetMyPacket().OwnCount(-1,1);
+			int insCount = CommonData.GetMyPacket().OwnCount(-1,(int)GoodsTemplate.GoodsType.Launch_Futou);
+			int reCount = CommonData.GetMyPacket().OwnCount(-1,(int)GoodsTemplate.GoodsType.Launch_Shield);
 			iGoodsFutou.GetComponentInChildren<UILabel>().text = string.Empty+insCount;
 			iGoodsShield.GetComponentInChildren<UILabel>().text = string.Empty+reCount;
 			if (insCount>0) {
 				NGUITools.SetActive(iGoodsFutouIcon[2],false);
 				if (GameController.Controller().iFutouCDTime>0) {
-					iGoodsFutou.GetComponentInChildren<UISlider>().sliderValue = GameController.Controller().iFutouCDTime/CommonData.GetMyPacket().GetGoodsByType(0)[0].TT.CDTime;
+					iGoodsFutou.GetComponentInChildren<UISlider>().sliderValue = GameController.Controller().iFutouCDTime/CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Futou)[0].TT.CDTime;
 					iGoodsFutou.GetComponent<BoxCollider>().enabled = false;
 					iGoodsFutouIcon[0].GetComponent<TweenScale>().enabled = false;
 					NGUITools.SetActive(iGoodsFutouIcon[1],false);
@@ -433,7 +433,7 @@ public class GameUI : MonoBehaviour
 			if (reCount>0) {
 				NGUITools.SetActive(iGoodsShieldIcon[2],false);
 				if (GameController.Controller().iHudunCDTime>0) {
-					iGoodsShield.GetComponentInChildren<UISlider>().sliderValue = GameController.Controller().iHudunCDTime/CommonData.GetMyPacket().GetGoodsByType(1)[0].TT.CDTime;
+					iGoodsShield.GetComponentInChildren<UISlider>().sliderValue = GameController.Controller().iHudunCDTime/CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Shield)[0].TT.CDTime;
 					iGoodsShield.GetComponent<BoxCollider>().enabled = false;
 					iGoodsShieldIcon[0].GetComponent<TweenScale>().enabled = false;
 					NGUITools.SetActive(iGoodsShieldIcon[1],false);
@@ -607,7 +607,7 @@ public class GameUI : MonoBehaviour
 	private void UseFutou()
 	{
 		if (!GameController.Controller().IsTeaching()) {
-			Goods[] aGoodsArr = CommonData.GetMyPacket().GetGoodsByType(0);
+			Goods[] aGoodsArr = CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Futou);
 			// Ignored during teaching. With no stock, the game pauses for payment, and
 			// GameFSByRMBSucess or GameFSByRMBFaild resumes it.
 			if (aGoodsArr.Length>0 && aGoodsArr[0].Count>0) {
@@ -625,7 +625,7 @@ public class GameUI : MonoBehaviour
 		if (CommonData.GameBCTeach && GameController.Controller().iTeaching.Type==TeachingTemplate.TeachingType.BuffChoice) {
 			GameController.Controller().iUI.iTeachBC.ShowTeachUI(3);
 		}
-		Goods[] aGoodsArr = CommonData.GetMyPacket().GetGoodsByType(1);
+		Goods[] aGoodsArr = CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Shield);
 		if (aGoodsArr.Length>0 && aGoodsArr[0].Count>0) {
 			useShieldActive = true;
 			GameController.Controller().GetPlayer().OpenShieldEffect();

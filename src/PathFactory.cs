@@ -103,7 +103,7 @@ public class PathFactory
 	/// </summary>
 	private const int Z_OFFSET_PRE_DEPTH = 7;
 	/// <summary>
-	/// World units per Spaces step. Elsewhere in the code the same factor appears as the literal 3.
+	/// World units per Spaces step.
 	/// </summary>
 	public const float OFFSET_PRE_SPACES = 3.0f;
 	private static PathFactory instance;
@@ -372,7 +372,7 @@ public class PathFactory
             if (curID < itemDotPos.Count)
             {
 				item.subPosId = curID;
-                if (item.type == 1 || item.type == 2 || item.type == 3 || item.type == 4)
+                if (item.type == (int)Item.ITEM_TYPE.COPPER || item.type == (int)Item.ITEM_TYPE.SILVER || item.type == (int)Item.ITEM_TYPE.GOLD || item.type == (int)Item.ITEM_TYPE.DIAMONDS)
                 {
                     curID += GetSubItemSize(item.subType, item.subLength);
                 }
@@ -393,7 +393,7 @@ public class PathFactory
 			Vector3 teachPos = Vector3.zero;
             for (int m = 0; m < iPaths.Count; m++)
             {
-                if (teachX >= iPaths[m].StartPos.x && teachX <= (iPaths[m].StartPos.x + iPaths[m].RealLength + (iPaths[m].Spaces * 3.0f)))
+                if (teachX >= iPaths[m].StartPos.x && teachX <= (iPaths[m].StartPos.x + iPaths[m].RealLength + (iPaths[m].Spaces * OFFSET_PRE_SPACES)))
                 {
 					teachPos = new Vector3(teachX, iPaths[m].StartPos.y + basePosYOffset - 1, iPaths[m].StartPos.z);
 					break;
@@ -494,7 +494,7 @@ public class PathFactory
             // switch happens without a gap, as it does inside a chunk.
             if (this.lastPath.Depth != this.iPaths[0].Depth)
             {
-                this.pos.x -= this.lastPath.Spaces * 3f;
+                this.pos.x -= this.lastPath.Spaces * OFFSET_PRE_SPACES;
             }
             for (int i = 0; i < this.iPaths.Count - 1; i++)
             {
@@ -987,7 +987,7 @@ public class PathFactory
             {
                 // A gap of 0 overlaps neighbouring segments by 1 unit, so tiles join without a
                 // seam.
-                pos.x += iPaths[i].Spaces * 3;
+                pos.x += iPaths[i].Spaces * OFFSET_PRE_SPACES;
             }
             else
             {
@@ -1011,7 +1011,7 @@ public class PathFactory
         }
         else
         {
-            this.maxPosX = pos.x - iPaths[iPaths.Count - 1].Spaces * 3;
+            this.maxPosX = pos.x - iPaths[iPaths.Count - 1].Spaces * OFFSET_PRE_SPACES;
         }
 	}
 	
@@ -1322,7 +1322,7 @@ public class PathFactory
                             aPos.z += 1.7f;
                             decObj.transform.position = aPos;
                         }
-                        if (iPathMores[i].type == 14 || iPathMores[i].type == 15 || iPathMores[i].type == 16)
+                        if (iPathMores[i].type == (int)PathMore.TYPE.HUOYAN1 || iPathMores[i].type == (int)PathMore.TYPE.HUOYAN2 || iPathMores[i].type == (int)PathMore.TYPE.HUOYAN3)
                         {
                             decObj.transform.position = new Vector3(decObj.transform.position.x, decObj.transform.position.y + basePosYOffset - 0.9f, decObj.transform.position.z);
                         }
@@ -1341,7 +1341,7 @@ public class PathFactory
             {
                 PathMoreCell newPathMoreCell = new PathMoreCell();
                 newPathMoreCell.pos = 2;
-                newPathMoreCell.type = 8;
+                newPathMoreCell.type = (int)PathMore.TYPE.TIP;
                 float x = iPaths[j].StartPos.x + iPaths[j].RealLength - pdRange - 3f;
                 Vector3 pos = new Vector3(x, iPaths[j].StartPos.y + basePosYOffset - 1, iPaths[j].StartPos.z+1);
                 GameObject decObj = GameController.Controller().gamePool.SpawnmyPathMore(newPathMoreCell.type - 1, pos, Quaternion.identity);
@@ -1358,7 +1358,7 @@ public class PathFactory
         {
             PathMoreCell newPathMoreCell = new PathMoreCell();
             newPathMoreCell.pos = 2;
-            newPathMoreCell.type = 9;
+            newPathMoreCell.type = (int)PathMore.TYPE.FINISH;
             float x = iPaths[iPaths.Count - 2].StartPos.x + iPaths[iPaths.Count - 2].RealLength - pdRange -1f;
             Vector3 pos = new Vector3(x, iPaths[iPaths.Count - 2].StartPos.y + basePosYOffset - 1, iPaths[iPaths.Count - 2].StartPos.z);
             GameObject decObj = GameController.Controller().gamePool.SpawnmyPathMore(newPathMoreCell.type - 1, pos, Quaternion.identity);
@@ -1419,7 +1419,7 @@ public class PathFactory
         	return;
         }
         float pathX = iPaths[0].StartPos.x;
-        float pathXRight = iPaths[iPaths.Count - 1].StartPos.x + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * 3;
+        float pathXRight = iPaths[iPaths.Count - 1].StartPos.x + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * OFFSET_PRE_SPACES;
         float pdRange = iPaths[0].ModelObj[0].GetComponent<Path>().Range.x;
         while (pathX < pathXRight)
         {
@@ -1445,7 +1445,7 @@ public class PathFactory
     {
         iBricks.Clear();
         float pathX = iPaths[0].StartPos.x;
-        float pathXRight = iPaths[iPaths.Count - 1].StartPos.x + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * 3;
+        float pathXRight = iPaths[iPaths.Count - 1].StartPos.x + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * OFFSET_PRE_SPACES;
         float pdRange = iPaths[0].ModelObj[1].GetComponent<Path>().Range.x;
         while (this.iBricksPointer < pathData.brickList.Count && pathX < pathXRight)
         {
@@ -1477,14 +1477,14 @@ public class PathFactory
                     aPos = new Vector3(pathX, iPaths[j].StartPos.y + basePosYOffset - 1, iPaths[j].StartPos.z); 
                     break; 
                 }
-                if (pathX >= iPaths[j].StartPos.x + iPaths[j].RealLength && pathX < iPaths[j].StartPos.x + iPaths[j].RealLength + iPaths[j].Spaces * 3) { 
+                if (pathX >= iPaths[j].StartPos.x + iPaths[j].RealLength && pathX < iPaths[j].StartPos.x + iPaths[j].RealLength + iPaths[j].Spaces * OFFSET_PRE_SPACES) { 
                     aPos = new Vector3(pathX, iPaths[j].StartPos.y + basePosYOffset - 1, iPaths[j].StartPos.z); 
                     pdSpace = true; 
                     break; 
                 }
             }
             // The message for type 3 is shown whether or not the brick was spawned.
-            if (pdSpace == false || (pdSpace && iBricks[i].type == 6)) { 
+            if (pdSpace == false || (pdSpace && iBricks[i].type == (int)Brick.BRICK_TYPE.YILONG)) { 
                 if (iBricks[i].type != (int)Brick.BRICK_TYPE.EMPTY) { 
                     GameObject brick = GameController.Controller().gamePool.SpawnmyBrick(iBricks[i].type - 1, aPos, Quaternion.identity); 
                     brick.GetComponent<Brick>().Set(); 
@@ -1492,7 +1492,7 @@ public class PathFactory
                     iBrickCount++;
                 }
             }
-            if (iBricks[i].type == 3) { 
+            if (iBricks[i].type == (int)Brick.BRICK_TYPE.TUTENG) { 
             	GameController.Controller().iUI.iMessage.ShowMessage(ConstData.Message[57]);
             }
             gc.AddShowBricks(iBricks[i]);
@@ -1562,8 +1562,8 @@ public class PathFactory
 		float startX = pathPoints[0].x;
         for (int i = 0; i < iPaths.Count - 1; i++)
         {
-			startX += iPaths[i].RealLength + iPaths[i].Spaces * 3;
-			pathPoints[j].x = startX - iPaths[i].Spaces * 3;
+			startX += iPaths[i].RealLength + iPaths[i].Spaces * OFFSET_PRE_SPACES;
+			pathPoints[j].x = startX - iPaths[i].Spaces * OFFSET_PRE_SPACES;
 			pathPoints[j].y = iPaths[i].StartPos.y;
 			pathPoints[j].z = iPaths[i].StartPos.z;
 			j++;
@@ -1573,7 +1573,7 @@ public class PathFactory
 			pathPoints[j].z = iPaths[i + 1].StartPos.z;
 			j++;
 		}
-		pathPoints[j].x = startX + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * 3;
+		pathPoints[j].x = startX + iPaths[iPaths.Count - 1].RealLength + iPaths[iPaths.Count - 1].Spaces * OFFSET_PRE_SPACES;
 		pathPoints[j].y = iPaths[iPaths.Count - 1].StartPos.y;
 		pathPoints[j].z = iPaths[iPaths.Count - 1].StartPos.z;
 		
@@ -1651,7 +1651,7 @@ public class PathFactory
             if (curID < itemDotPos.Count)
             {
 				item.subPosId = curID;
-                if (item.type == 1 || item.type == 2 || item.type == 3 || item.type == 4)
+                if (item.type == (int)Item.ITEM_TYPE.COPPER || item.type == (int)Item.ITEM_TYPE.SILVER || item.type == (int)Item.ITEM_TYPE.GOLD || item.type == (int)Item.ITEM_TYPE.DIAMONDS)
                 {
                     curID += GetSubItemSize(item.subType, item.subLength);
                 }
@@ -1674,7 +1674,7 @@ public class PathFactory
         {
 			iItems[i].itemObj = new List<GameObject>();
 			int temp = iItems[i].subPosId;
-            if (iItems[i].type == 1 || iItems[i].type == 2 || iItems[i].type == 3 || iItems[i].type == 4)
+            if (iItems[i].type == (int)Item.ITEM_TYPE.COPPER || iItems[i].type == (int)Item.ITEM_TYPE.SILVER || iItems[i].type == (int)Item.ITEM_TYPE.GOLD || iItems[i].type == (int)Item.ITEM_TYPE.DIAMONDS)
             {
 				// Base height above the dot: 1.4 + 2 per subHeight level. Example: subHeight 2
 				// gives 5.4.

@@ -1008,7 +1008,7 @@ public class Runner : MonoBehaviour
 			}
 			if (iESAcc == 2)
 			{
-				ItemTemplate iIT = CommonData.GetItemTemplate(9);
+				ItemTemplate iIT = CommonData.GetItemTemplate((int)Item.ITEM_TYPE.MAGNET);
 				AddItemBuffer(new ItemBuffer(Item.ITEM_TYPE.MAGNET, iIT.BuffTime));
 				
 				GameController.Controller().PlayEffect(5);
@@ -1511,7 +1511,7 @@ public class Runner : MonoBehaviour
 			{
 				GameController.Controller().ToFlyPath(iSpeed*4,transform.position.z);
 				
-				ItemTemplate iIT = CommonData.GetItemTemplate(10);
+				ItemTemplate iIT = CommonData.GetItemTemplate((int)Item.ITEM_TYPE.SHIELD);
 				AddItemBuffer(new ItemBuffer(Item.ITEM_TYPE.SHIELD, iIT.BuffTime));
 				
 				RaycastHit iHit;
@@ -1779,7 +1779,7 @@ public class Runner : MonoBehaviour
 			iIsJumpTwo = false;
 			FloatingClose();
 			
-			ItemTemplate iIT = CommonData.GetItemTemplate(9);
+			ItemTemplate iIT = CommonData.GetItemTemplate((int)Item.ITEM_TYPE.MAGNET);
 			AddItemBuffer(new ItemBuffer(Item.ITEM_TYPE.MAGNET, iIT.BuffTime));
 			
 			if (CommonData.mEffect)

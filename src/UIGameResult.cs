@@ -158,7 +158,7 @@ public class UIGameResult : MonoBehaviour
             iReliveTip.text = ConstData.GetLocalNewString(4);
         }
 
-		RebirthDragonCount = CommonData.GetMyPacket().OwnCount(-1, 2);
+		RebirthDragonCount = CommonData.GetMyPacket().OwnCount(-1, (int)GoodsTemplate.GoodsType.Launch_Reincarnation);
         // A revive item is offered only if one is owned and no revive has been used this round.
         // BtnReliveOK checks the same condition, so the label always matches what the button does.
         if (RebirthDragonCount > 0 && GameController.Controller().GetPlayer().RoundStatistics.Rebirth == 0)
@@ -287,7 +287,7 @@ public class UIGameResult : MonoBehaviour
         int m = (int)((GameController.Controller().GetPlayer().Money + GameController.Controller().GetRewardMoney()) * (1+GameController.Controller().GetPlayer().MoneyPer));
 		iOverMoney.text = CommonData.GetFormatNum(m);
         iOverMoneyReward.text = ConstData.GetLocalString(118) + "+" + CommonData.GetFormatNum(GameController.Controller().GetRewardMoney());
-		iOverDragFragment.text =  CommonData.GetFormatNum(GameController.Controller().GetPlayer().RoundStatistics.Item[6]);
+		iOverDragFragment.text =  CommonData.GetFormatNum(GameController.Controller().GetPlayer().RoundStatistics.Item[(int)Item.ITEM_TYPE.DRAGON_FRAGMENT]);
         SetMissionUI();
 		
 		// GetScore also writes BRICK_PER and ITEM_PER into UmengAtr. It must run before the OVER
@@ -496,7 +496,7 @@ public class UIGameResult : MonoBehaviour
 		if(RebirthDragonCount > 0 && GameController.Controller().GetPlayer().RoundStatistics.Rebirth == 0){
 			NGUITools.SetActive(iRelive, false);
 			GameController.Controller().iReliveTime = 0;
-			Goods[] tGA = CommonData.GetMyPacket().GetGoodsByType(2);
+			Goods[] tGA = CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Reincarnation);
 			// One item of type 2 is used up, taken from the first stack found.
 			CommonData.GetMyPacket().AddGoods(tGA[0].TID, -1);
 			GameController.Controller().ToRebirth();
