@@ -1023,10 +1023,10 @@ public class GameController : IgnoreTimeScale
 		iPlayer.DownMax = CommonData.GameDownLine;
 		
 		BaseAttribute ba = new BaseAttribute();
-		HumanTemplate hhh = CommonData.GetHumanTemplate( CommonData.CurrHuman );
+		HumanTemplate ht = CommonData.GetHumanTemplate( CommonData.CurrHuman );
 		// Attributes are summed from the human template, the selected dragon, learned skills and
 		// every gift in the packet.
-		ba = ba + hhh.BA;
+		ba = ba + ht.BA;
 		
 		if( CommonData.CurrDragon >= 0 )
 		{
@@ -1035,9 +1035,9 @@ public class GameController : IgnoreTimeScale
 		}
 
 		//Skill
-		for( int i = 0; i < hhh.SkillTID.Length; i++ )
+		for( int i = 0; i < ht.SkillTID.Length; i++ )
 		{
-			Skill s = CommonData.GetSkillByTemplate( hhh.SkillTID[i] );
+			Skill s = CommonData.GetSkillByTemplate( ht.SkillTID[i] );
 			// A skill level is used as an index into its template's attribute table, so negative
 			// levels are skipped.
 			if( s != null && s.Level >= 0 )

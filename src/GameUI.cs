@@ -363,8 +363,8 @@ public class GameUI : MonoBehaviour
 			} else {
 				// While the gauge is not active, it fills toward the runner's maximum plus the
 				// Dream bonus of item template 7.
-				float aMax23 = aRunner.DreamMax+CommonData.GetItemTemplate((int)Item.ITEM_TYPE.DREAM).BA.Dream;
-				iSpeed.sliderValue = aRunner.GetDreamValue()/aMax23;
+				float aDreamMax = aRunner.DreamMax+CommonData.GetItemTemplate((int)Item.ITEM_TYPE.DREAM).BA.Dream;
+				iSpeed.sliderValue = aRunner.GetDreamValue()/aDreamMax;
 			}
 			if (GameController.Controller().GetPlayer().CurrentESTime()>0) {
 				// Random.Range with ints excludes the upper bound, so the +1 makes the jitter

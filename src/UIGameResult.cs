@@ -759,29 +759,29 @@ public class UIGameResult : MonoBehaviour
         // Rank thresholds on the total: 80 or more gives 4, 55 or more gives 3, 40 or more gives
         // 2, 35 or more gives 1, and anything lower gives 0. Example: a total of 40 gives
         // game_rank_2.
-        int int_temp = 0;
+        int rank = 0;
         if (total >= 80)
         {
-            int_temp = 4;
+            rank = 4;
         }
         else if (total >= 55 && total < 80)
         {
-            int_temp = 3;
+            rank = 3;
         }
         else if (total >= 40 && total < 55)
         {
-            int_temp = 2;
+            rank = 2;
         }
         else if (total >= 35 && total < 40)
         {
-            int_temp = 1;
+            rank = 1;
         }
         else if (total < 35)
         {
-            int_temp = 0;
+            rank = 0;
         }
 
-        return "game_rank_" + int_temp;
+        return "game_rank_" + rank;
     }
 
     public void SendWeiBo()
