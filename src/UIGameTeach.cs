@@ -28,7 +28,7 @@ public class UIGameTeach : MonoBehaviour {
 
 	/// <summary>
 	/// Called with the frame's elapsed time. Once the 3 second hint timer set in ShowTeachUI runs
-	/// out, only a Content step closes itself; other step types stay open until something else
+	/// out, only a Show step closes itself; other step types stay open until something else
 	/// closes them.
 	/// </summary>
 	public void CheckTeachTime(float delat)
@@ -55,7 +55,7 @@ public class UIGameTeach : MonoBehaviour {
 		UIA.Reset ();
 		UIA.Toggle ();
 		BoxCollider box = UIBG.GetComponent<BoxCollider> ();
-		// Only Content steps take clicks on the background, so the player can tap anywhere to move
+		// Only Show steps take clicks on the background, so the player can tap anywhere to move
 		// on; other steps let touches reach the controls below.
 		if (teaching.Type == TeachingTemplate.TeachingType.Show) {
 			box.enabled = true;
