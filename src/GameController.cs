@@ -1023,10 +1023,10 @@ public class GameController : IgnoreTimeScale
 		iPlayer.DownMax = CommonData.GameDownLine;
 		
 		BaseAttribute ba = new BaseAttribute();
-		HumanTemplate hhh = CommonData.GetHumanTemplate( CommonData.CurrHuman );
+		HumanTemplate ht = CommonData.GetHumanTemplate( CommonData.CurrHuman );
 		// Attributes are summed from the human template, the selected dragon, learned skills and
 		// every gift in the packet.
-		ba = ba + hhh.BA;
+		ba = ba + ht.BA;
 		
 		if( CommonData.CurrDragon >= 0 )
 		{
@@ -1035,9 +1035,9 @@ public class GameController : IgnoreTimeScale
 		}
 
 		//Skill
-		for( int i = 0; i < hhh.SkillTID.Length; i++ )
+		for( int i = 0; i < ht.SkillTID.Length; i++ )
 		{
-			Skill s = CommonData.GetSkillByTemplate( hhh.SkillTID[i] );
+			Skill s = CommonData.GetSkillByTemplate( ht.SkillTID[i] );
 			// A skill level is used as an index into its template's attribute table, so negative
 			// levels are skipped.
 			if( s != null && s.Level >= 0 )
@@ -1297,7 +1297,7 @@ public class GameController : IgnoreTimeScale
 					// A cell's end is its start plus its real length plus three units per space.
 					// For example, start 100, length 60 and 2 spaces give an end of 166, so the
 					// cell is returned to the pool once the player passes 191.
-					lastX = iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * 3;
+					lastX = iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * PathFactory.OFFSET_PRE_SPACES;
 					if( iPlayer.transform.position.x > lastX + 25 )
 					{
 						GameObject[] goA = iPathList[i].ModelObj.ToArray();
@@ -1305,7 +1305,7 @@ public class GameController : IgnoreTimeScale
 						{
 							// Every model object in the cell goes back to the pool slot given by
 							// its own path type.
-							gamePool.UnspawnmyPath( (int)goA[j].GetComponent<Path>().iPathType , goA[j] );
+							gamePool.UnspawnmyPath( goA[j].GetComponent<Path>().iPathType , goA[j] );
 						}
 						iPathList.RemoveAt( i );
 					}
@@ -1371,7 +1371,7 @@ public class GameController : IgnoreTimeScale
 		for( int i = 0; i < iPathList.Count; i++ )
 		{
 			// The cell under the player is found. If none is found, an empty cell is passed on.
-			if( px >= iPathList[i].StartPos.x && px <= iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * 3 )
+			if( px >= iPathList[i].StartPos.x && px <= iPathList[i].StartPos.x + iPathList[i].RealLength + iPathList[i].Spaces * PathFactory.OFFSET_PRE_SPACES )
 			{
 				pCell = iPathList[i];
 				break;
@@ -1457,7 +1457,7 @@ public class GameController : IgnoreTimeScale
 			GetPlayer().RoundStatistics.Barefoot = CommonData.CurrDragon;
 		}
 		//egg fragments
-		CommonData.SetEggFragments( CommonData.EggFragments() + GetPlayer().RoundStatistics.Item[6] );
+		CommonData.SetEggFragments( CommonData.EggFragments() + GetPlayer().RoundStatistics.Item[(int)Item.ITEM_TYPE.DRAGON_FRAGMENT] );
 		// Five slots: the slot for the current mode and slot 4 both hold this round, and the other
 		// slots stay null.
 		Statistics[] mSta = new Statistics[5];
@@ -1536,7 +1536,7 @@ public class GameController : IgnoreTimeScale
 			GameObject[] goA = iPathList[i].ModelObj.ToArray();
 			for( int j = 0; j < goA.Length; j++ )
 			{
-				gamePool.UnspawnmyPath( (int)goA[j].GetComponent<Path>().iPathType , goA[j] );
+				gamePool.UnspawnmyPath( goA[j].GetComponent<Path>().iPathType , goA[j] );
 			}
 		}
 		iPathList.Clear();

@@ -158,7 +158,7 @@ public class UIGameResult : MonoBehaviour
             iReliveTip.text = ConstData.GetLocalNewString(4);
         }
 
-		RebirthDragonCount = CommonData.GetMyPacket().OwnCount(-1, 2);
+		RebirthDragonCount = CommonData.GetMyPacket().OwnCount(-1, (int)GoodsTemplate.GoodsType.Launch_Reincarnation);
         // A revive item is offered only if one is owned and no revive has been used this round.
         // BtnReliveOK checks the same condition, so the label always matches what the button does.
         if (RebirthDragonCount > 0 && GameController.Controller().GetPlayer().RoundStatistics.Rebirth == 0)
@@ -287,7 +287,7 @@ public class UIGameResult : MonoBehaviour
         int m = (int)((GameController.Controller().GetPlayer().Money + GameController.Controller().GetRewardMoney()) * (1+GameController.Controller().GetPlayer().MoneyPer));
 		iOverMoney.text = CommonData.GetFormatNum(m);
         iOverMoneyReward.text = ConstData.GetLocalString(118) + "+" + CommonData.GetFormatNum(GameController.Controller().GetRewardMoney());
-		iOverDragFragment.text =  CommonData.GetFormatNum(GameController.Controller().GetPlayer().RoundStatistics.Item[6]);
+		iOverDragFragment.text =  CommonData.GetFormatNum(GameController.Controller().GetPlayer().RoundStatistics.Item[(int)Item.ITEM_TYPE.DRAGON_FRAGMENT]);
         SetMissionUI();
 		
 		// GetScore also writes BRICK_PER and ITEM_PER into UmengAtr. It must run before the OVER
@@ -496,7 +496,7 @@ public class UIGameResult : MonoBehaviour
 		if(RebirthDragonCount > 0 && GameController.Controller().GetPlayer().RoundStatistics.Rebirth == 0){
 			NGUITools.SetActive(iRelive, false);
 			GameController.Controller().iReliveTime = 0;
-			Goods[] tGA = CommonData.GetMyPacket().GetGoodsByType(2);
+			Goods[] tGA = CommonData.GetMyPacket().GetGoodsByType((int)GoodsTemplate.GoodsType.Launch_Reincarnation);
 			// One item of type 2 is used up, taken from the first stack found.
 			CommonData.GetMyPacket().AddGoods(tGA[0].TID, -1);
 			GameController.Controller().ToRebirth();
@@ -759,29 +759,29 @@ public class UIGameResult : MonoBehaviour
         // Rank thresholds on the total: 80 or more gives 4, 55 or more gives 3, 40 or more gives
         // 2, 35 or more gives 1, and anything lower gives 0. Example: a total of 40 gives
         // game_rank_2.
-        int int_temp = 0;
+        int rank = 0;
         if (total >= 80)
         {
-            int_temp = 4;
+            rank = 4;
         }
         else if (total >= 55 && total < 80)
         {
-            int_temp = 3;
+            rank = 3;
         }
         else if (total >= 40 && total < 55)
         {
-            int_temp = 2;
+            rank = 2;
         }
         else if (total >= 35 && total < 40)
         {
-            int_temp = 1;
+            rank = 1;
         }
         else if (total < 35)
         {
-            int_temp = 0;
+            rank = 0;
         }
 
-        return "game_rank_" + int_temp;
+        return "game_rank_" + rank;
     }
 
     public void SendWeiBo()
